@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityGame.Utility;
+
+namespace UnityGame.App.Action
+{
+    public class ActionLinePingPong : ActionBase, IAction
+    {
+        protected override void StartAction(ActionDataBase dataBase)
+        {
+            var data = dataBase as ActionLinePingPongData;
+
+            var isRan = data.IsRandom;
+            var range = data.AngleRange;
+
+            var angle = isRan
+                ? Random.Range(0, range)
+                : 0f;
+            angle += data.Angle;
+
+            const float DegToRad = Mathf.PI / 180f;
+            var deg = angle * DegToRad;
+            var dir = transform.rotation * new Vector2(Mathf.Cos(deg), Mathf.Sin(deg));
+
+            // StartPos is a fraction of one leg, so 0.5 starts halfway along the path.
+            var timer = data.StartPos * data.MoveSec;
+            // The path origin is moved back so the current position sits at StartPos along the
+            // path.
+            var basePos = transform.position - dir * data.Speed * data.MoveSec * data.StartPos;
+
+            _Update = () =>
+            {
+                timer += Time.deltaTime;
+
+                // LoopCount 0 or less swings forever; otherwise it stops after LoopCount round
+                // trips, each two legs long.
+                if (data.LoopCount > 0 && timer >= data.LoopCount * data.MoveSec * 2)
+                {
+                    timer = data.LoopCount * data.MoveSec * 2;
+                    SetNothing();
+                }
+
+                // The 0.01 floor keeps a zero MoveSec from dividing by zero.
+                var a = timer / Mathf.Max(data.MoveSec, 0.01f);
+                a = Mathf.PingPong(a, 1);
+                transform.position = basePos + dir * data.Speed * data.MoveSec * a;
+            };
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityGame.Core;
+
+namespace UnityGame.Develop
+{
+    /// <summary>
+    /// Declares no members, so attaching it adds no behaviour.
+    /// </summary>
+    public class ShowOutSafeArea : MonoBehaviour
+    {
+    }
+}
