@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Start
+{
+	/// <summary>The phone: one finger driven by typed commands, and a screen printed as text.</summary>
+	public sealed class Device
+	{
+		readonly TextWriter _Out;
+		bool _Down;
+		Vector2 _Pos;
+
+		public Device(TextWriter output)
+		{
+			_Out = output;
+			Engine.BeforeFrame += () => Input.SetFinger(_Down, _Pos);
+		}
+
+		static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+		/// <summary>Runs one command line; false when it is not understood.</summary>
+		public bool Run(string line)
+		{
+			var a = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (a.Length == 0 || a[0].StartsWith("#")) return true;
+			switch (a[0])
+			{
+				case "wait": Engine.Run(F(a[1])); return true;
+				case "tap": Press(new Vector2(F(a[1]), F(a[2]))); Release(); return true;
+				case "hold": Press(new Vector2(F(a[1]), F(a[2]))); Engine.Run(F(a[3])); Release(); return true;
+				case "drag": Drag(new Vector2(F(a[1]), F(a[2])), new Vector2(F(a[3]), F(a[4])), F(a[5])); return true;
+				case "click": Click(string.Join(" ", a.Skip(1))); return true;
+				case "pause": Engine.Broadcast("OnApplicationPause", true); Engine.Step(); return true;
+				case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Step(); return true;
+				case "screen": _Out.Write(Screen()); return true;
+				default: return false;
+			}
+		}
+
+		void Press(Vector2 p) { _Pos = p; _Down = true; Engine.Step(); }
+		void Release() { _Down = false; Engine.Step(); }
+
+		void Drag(Vector2 from, Vector2 to, float sec)
+		{
+			Press(from);
+			var start = Time.unscaledTime;
+			var end = start + sec;
+			while (Time.unscaledTime < end - 1e-4f)
+			{
+				_Pos = Vector2.Lerp(from, to, (Time.unscaledTime + Time.unscaledDeltaTime - start) / Mathf.Max(sec, 1e-4f));
+				Engine.Step();
+			}
+			_Pos = to;
+			Release();
+		}
+
+		/// <summary>The EventSystem's hit on the active UI object named so: pointer down, up and click.</summary>
+		public void Click(string name)
+		{
+			var target = GameObject.FindObjectsOfType<RectTransform>().Select(r => r.gameObject).LastOrDefault(g => g.name == name && g.activeInHierarchy);
+			if (target == null) { _Out.WriteLine("no active UI object named " + name); return; }
+			var data = new PointerEventData(EventSystem.current) { position = _Pos, button = PointerEventData.InputButton.Left };
+			data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+			Engine.Step();
+			ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
+			Engine.Step();
+		}
+
+		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+		static bool Visible(Graphic g) =>
+			g.isActiveAndEnabled && g.color.a > 0 && g.GetComponentsInParent<CanvasGroup>().All(c => c.alpha > 0);
+
+		/// <summary>What the screen shows: the open screens, the visible texts, the player, and the units by tag.</summary>
+		public static string Screen()
+		{
+			var sb = new StringBuilder();
+			sb.AppendLine($"== screen (t={Time.time:F2}s, scene {UnityEngine.SceneManagement.SceneManager.GetActiveScene().name})");
+			var open = GameObject.FindObjectsOfType<MonoBehaviour>().Where(IsOpenScreen).Select(m => m.name).ToList();
+			if (open.Count > 0) sb.AppendLine("open: " + string.Join(", ", open));
+			foreach (var t in GameObject.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text) && Visible(t)))
+				sb.AppendLine(Path(t.transform) + ": " + t.text.Replace("\n", "\\n"));
+			var player = GameObject.FindWithTag("Player");
+			if (player != null && Camera.main != null)
+			{
+				var p = Camera.main.WorldToScreenPoint(player.transform.position);
+				sb.AppendLine($"player: {p.x:F0} {p.y:F0}");
+			}
+			foreach (var g in GameObject.FindObjectsOfType<GameObject>().Where(g => g.tag.StartsWith("Unit/")).GroupBy(g => g.tag).OrderBy(g => g.Key))
+				sb.AppendLine($"{g.Key}: {g.Count()}");
+			return sb.ToString();
+		}
+
+		static bool IsOpenScreen(MonoBehaviour m)
+		{
+			for (var t = m.GetType(); t != null; t = t.BaseType)
+				if (t.Name == "UIBase") return t.GetProperty("IsShow")?.GetValue(m) is true;
+			return false;
+		}
+	}
+}
