@@ -259,4 +259,21 @@ namespace UnityEngine
 		public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2 * t * t * t + 3 * t * t; return to * t + from * (1 - t); }
 		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8);
 	}
+
+	/// <summary>Unity's random numbers, from a fixed seed each run so that runs repeat.</summary>
+	public static class Random
+	{
+		static System.Random _Random = new System.Random(0);
+		static Random() { StandIn.Engine.ResetStatics += () => _Random = new System.Random(0); }
+		/// <summary>An int in [min, max); min when max &lt;= min.</summary>
+		public static int Range(int min, int max) => max <= min ? min : _Random.Next(min, max);
+		/// <summary>A float in [min, max], both ends included.</summary>
+		public static float Range(float min, float max) => min + (max - min) * (float)(_Random.Next(0, (1 << 24) + 1) / (double)(1 << 24));
+	}
+
+	/// <summary>The GUI draws nothing, so a matrix is only set and reset: the identity is all there is.</summary>
+	public struct Matrix4x4
+	{
+		public static Matrix4x4 identity => new Matrix4x4();
+	}
 }

@@ -35,6 +35,9 @@ namespace UnityEngine
 
 	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 
+	/// <summary>The legacy animation component: it plays nothing; only being enabled or not is kept.</summary>
+	public class Animation : Behaviour { }
+
 	public class Animator : Behaviour
 	{
 		public RuntimeAnimatorController runtimeAnimatorController;
@@ -135,15 +138,23 @@ namespace UnityEngine
 			public float simulationSpeed { get; set; }
 			public MinMaxCurve startLifetime { get => System._Lifetime; set => System._Lifetime = value.constant; }
 			public MinMaxGradient startColor { get; set; }
+			public int maxParticles { get => System._MaxParticles; set => System._MaxParticles = value; }
+		}
+		public struct EmissionModule
+		{
+			internal ParticleSystem System;
+			public float rateOverTimeMultiplier { get => System._RateOverTime; set => System._RateOverTime = value; }
 		}
 		public struct MinMaxCurve { public float constant; public MinMaxCurve(float c) { constant = c; } public static implicit operator MinMaxCurve(float c) => new MinMaxCurve(c); }
 		public struct MinMaxGradient { public Color color; public MinMaxGradient(Color c) { color = c; } public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c); }
 
-		public float _Duration = 1, _Lifetime = 1;
+		public float _Duration = 1, _Lifetime = 1, _RateOverTime = 10;
+		public int _MaxParticles = 1000;
 		public bool _Loop, playOnAwake = true;
 		[NonSerialized] float _StartedAt = -1;
 		[NonSerialized] bool _Stopped;
 		public MainModule main => new MainModule { System = this };
+		public EmissionModule emission => new EmissionModule { System = this };
 		public bool isPlaying => _StartedAt >= 0 && !_Stopped && (_Loop || Time.time - _StartedAt < _Duration);
 		public bool isStopped => !IsAlive();
 		public float time => _StartedAt < 0 ? 0 : Time.time - _StartedAt;

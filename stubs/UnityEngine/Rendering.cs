@@ -34,12 +34,14 @@ namespace UnityEngine
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
+		public Vector3 ClosestPoint(Vector3 p) => new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
 	}
 
 	public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
 	public class Material : Object
 	{
 		readonly System.Collections.Generic.Dictionary<string, Vector2> _Offsets = new System.Collections.Generic.Dictionary<string, Vector2>();
+		readonly System.Collections.Generic.Dictionary<string, float> _Floats = new System.Collections.Generic.Dictionary<string, float>();
 		public Material() { }
 		public Material(Shader shader) { }
 		public Material(Material source) { color = source.color; }
@@ -49,7 +51,8 @@ namespace UnityEngine
 		public Vector2 GetTextureOffset(string name) => _Offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
 		public void SetTextureOffset(string name, Vector2 value) => _Offsets[name] = value;
 		public void SetColor(string name, Color c) { if (name == "_Color") color = c; }
-		public void SetFloat(string name, float v) { }
+		public void SetFloat(string name, float v) => _Floats[name] = v;
+		public float GetFloat(string name) => _Floats.TryGetValue(name, out var v) ? v : 0;
 	}
 
 	public class Renderer : Component
@@ -70,7 +73,18 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public bool flipX, flipY;
 		public Vector2 size = Vector2.one;
+		/// <summary>The sprite's box in world space (scaled by the transform, rotation ignored).</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				var s = sprite != null ? sprite.bounds.size : Vector3.zero;
+				var l = transform.lossyScale;
+				return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x * l.x), Mathf.Abs(s.y * l.y), Mathf.Abs(s.z * l.z)));
+			}
+		}
 	}
+	public class SpriteMask : Renderer { public Sprite sprite; }
 	public class LineRenderer : Renderer { }
 	public class TrailRenderer : Renderer { public float time = 1; public void Clear() { } }
 
