@@ -1,5 +1,6 @@
 namespace UnityGame.Ad
 {
+    using System;
     using UniRx;
     using UnityEngine;
     using UnityEngine.Events;

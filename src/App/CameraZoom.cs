@@ -1,5 +1,6 @@
 namespace UnityGame.App
 {
+    using System;
     using UnityEngine;
 
     using UniRx;

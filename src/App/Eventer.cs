@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityGame.Ad;
 using UnityGame.App.Scenario;
 using UnityGame.App.Tutorial;
-using UnityGame.App.View.PhaseGauge;
+using static UnityGame.App.View.PhaseGauge;
 using UnityGame.Core;
 using UnityGame.Utility;
 using UniRx;

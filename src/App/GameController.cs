@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
@@ -642,7 +643,7 @@ namespace UnityGame.App
             {
                 if (round == 1 && stage == 1)
                 {
-                    Tenjin instance = Tenjin.getInstance("YOUR_TENJIN_API_KEY");
+                    BaseTenjin instance = Tenjin.getInstance("YOUR_TENJIN_API_KEY");
                     instance.SendEvent("stage1_clear");//1週目ステージ1クリア時
                 }
                 Analytics.SendEvent("Game", "StageClear", string.Format("R{0}_Stage{1}", round, stage));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Launcher.AssetBundle;
 using LitJson;
 
 using UnityGame.Core;

@@ -53,7 +53,7 @@ namespace UnityGame.Develop
         /// Every caller gets the same shared stream. It emits only on menu taps, or on SetValue
         /// with onnext set.
         /// </summary>
-        public UniRx.IObservable<int> GetEventChangeValue(DevelopSystem.ContentId id)
+        public IObservable<int> GetEventChangeValue(DevelopSystem.ContentId id)
         {
             return _DebugSetting[(int)id].StreamChangeValue;
         }

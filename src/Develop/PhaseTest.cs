@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityGame.Utility;
 using UnityGame.App;
 using UnityGame.App.Enemy;
-using UnityGame.UI;
 using UnityGame.Core;
-using UnityGame.App.Event;
 using UnityEngine.UI;
 
 namespace UnityGame.Develop

@@ -51,7 +51,7 @@ namespace UnityGame.Touch
         /// ダブルクリックが行われた場合に条件を満たすデータを通知するストリームを取得します.
         /// </summary>
         /// <returns>ダブルクリックが行われた場合に条件を満たすデータを通知するストリーム.</returns>
-        public UniRx.IObservable<Vector3> OnDoubleClickDown()
+        public IObservable<Vector3> OnDoubleClickDown()
         {
             // A double click fires when a press comes after a gap longer than 0.3 s and the next
             // press follows within 0.3 s. Because the first gap must be long, a third quick press
@@ -63,7 +63,7 @@ namespace UnityGame.Touch
         /// ダブルクリック（アップ）が行われた場合に条件を満たすデータを通知するストリームを取得します.
         /// </summary>
         /// <returns>ダブルクリックが行われた場合に条件を満たすデータを通知するストリーム.</returns>
-        public UniRx.IObservable<Vector3> OnDoubleClickUp()
+        public IObservable<Vector3> OnDoubleClickUp()
         {
             // The same rule applies to releases. Both streams report the mouse position from the
             // frame of the second event.

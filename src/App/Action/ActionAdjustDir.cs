@@ -9,7 +9,7 @@ namespace UnityGame.App.Action
 	/// <summary>
 	/// 向きを調整する
 	/// </summary>
-	public class ActionAdjustDir : ActionBase, IActionEnemy
+	public class ActionAdjustDir : UnityGame.Utility.ActionBase, IActionEnemy
 	{
 		public bool IsBack { get; set; } = false;
 		/// <summary>

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityGame.Core;
-using UnityGame.Core.Action;
-using UnityGame.Core.Addressable;
 
 namespace UnityGame.App.Action
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityGame.Core;
-using UnityGame.Core.Action;
 using System;
 
 namespace UnityGame.App.Action

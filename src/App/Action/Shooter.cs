@@ -190,7 +190,7 @@ namespace UnityGame.App.Action
 		#endregion
 
 		#region IObservableShot
-		public UniRx.IObservable<Unit> OnShot()
+		public IObservable<Unit> OnShot()
 		{
 			// Created only when someone subscribes; until then act skips OnNext.
 			return _StreamShot ?? (_StreamShot = new Subject<Unit>());

@@ -7,7 +7,7 @@ namespace UnityGame.App.Action
 	/// 敵が活動可能な時に表示「シューター」を攻撃開始命令を出す
 	/// 活動不能となるやめる
 	/// </summary>
-	public class ShooterInvoker : ActionBase, IActionEnemy
+	public class ShooterInvoker : UnityGame.Utility.ActionBase, IActionEnemy
 	{
 		[Range(0f, 1f)]
 		[SerializeField]

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityGame.App.UI;
 using UnityGame.Core;
 using UnityGame.Utility;
 
@@ -9,7 +8,7 @@ namespace UnityGame.App.Action
     /// <summary>
     /// Declares no members; all behaviour comes from ActionBase.
     /// </summary>
-    public class WeaponTest : ActionBase
+    public class WeaponTest : UnityGame.Utility.ActionBase
     {
 
     }

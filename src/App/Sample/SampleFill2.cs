@@ -1,4 +1,3 @@
-using Sample;
 using UniRx;
 using UnityEngine;
 using UnityGame.Core;

@@ -1,4 +1,3 @@
-using Sample;
 using UnityEngine;
 using UnityGame.Core;
 

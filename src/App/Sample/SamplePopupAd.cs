@@ -1,4 +1,3 @@
-using Sample;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

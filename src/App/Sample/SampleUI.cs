@@ -1,3 +1,4 @@
+using System;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -149,7 +150,7 @@ namespace UnityGame.App.Sample
 		/// <summary>
 		/// Typed as IObservable so that callers subscribe rather than push values.
 		/// </summary>
-		public UniRx.IObservable<int> GetSubject()
+		public IObservable<int> GetSubject()
 		{
 			return _SubjectScore;
 		}

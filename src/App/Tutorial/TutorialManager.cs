@@ -8,7 +8,6 @@ using UniRx;
 using UnityGame.App.View;
 using UnityGame.Core;
 using UnityGame.Core.UI;
-using UnityGame.Core.UI.Screen;
 using UniRx.Triggers;
 using UnityGame.Ad;
 

@@ -9,9 +9,6 @@ using UniRx;
 using UnityGame.Core;
 using UnityGame.Core.UI;
 using UnityGame.App;
-using UnityGame.App.Data;
-using UnityGame.App.Master;
-using UnityGame.App.Manager;
 using UnityGame.Ad;
 
 namespace UnityGame.App.View {

@@ -3,9 +3,9 @@ using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityGame.App;
 using UnityGame.App.Tutorial;
 using UnityGame.Core;
-using UnityGame.Network;
 using UnityGame.Touch;
 
 namespace UnityGame.Core.UI

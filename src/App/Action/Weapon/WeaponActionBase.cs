@@ -6,7 +6,7 @@ namespace UnityGame.App.Action.Weapon
 	/// <summary>
 	/// 弾発射パターン制御スクリプトのベースクラス
 	/// </summary>
-	public abstract class WeaponActionBase : ActionBase, IDeliveryWeaponParameter
+	public abstract class WeaponActionBase : UnityGame.Utility.ActionBase, IDeliveryWeaponParameter
 	{
 		protected WeaponParameter _WeaponParam;
 
