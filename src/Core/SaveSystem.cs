@@ -337,7 +337,7 @@ namespace UnityGame.Core
 			Byte[] enabrypted = new Byte[org.Length];
 			using ( var decrypto = new CryptoStream( new MemoryStream( org ), rm.CreateDecryptor(), CryptoStreamMode.Read ) )
 			{
-				decrypto.Read( enabrypted, 0, enabrypted.Length );
+				for ( int n = 0, r; n < enabrypted.Length && ( r = decrypto.Read( enabrypted, n, enabrypted.Length - n ) ) > 0; n += r ) {}
 			}
 			return enabrypted;
 		}
