@@ -27,6 +27,8 @@ namespace UnityGame.App
             Boss2,	    // 後半ボス.
             Op,         // オープニング.
             Ed,       	// エンディング.
+            BGM7_1,     // シナリオ.
+            BGM7_2,     // エンディングシナリオ.
         }
 
         public enum Se
