@@ -89,7 +89,7 @@ namespace Start
 			if (open.Count > 0) sb.AppendLine("open: " + string.Join(", ", open));
 			foreach (var t in GameObject.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text) && Visible(t)))
 				sb.AppendLine(Path(t.transform) + ": " + t.text.Replace("\n", "\\n"));
-			var player = GameObject.FindWithTag("Player");
+			var player = GameObject.FindWithTag("Unit/Player");
 			if (player != null && Camera.main != null)
 			{
 				var p = Camera.main.WorldToScreenPoint(player.transform.position);

@@ -12,6 +12,9 @@ namespace Start
 	/// </summary>
 	public static class Program
 	{
+		/// <summary>The data assets of this run (ScriptableObjects the scenes and prefabs share).</summary>
+		public static Data.Assets Data { get; private set; }
+
 		public static int Main(string[] args)
 		{
 			var data = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Directory.GetCurrentDirectory(), "data");
@@ -40,6 +43,8 @@ namespace Start
 			Application.systemLanguage = language;
 			UnityEngine.Screen.width = width;
 			UnityEngine.Screen.height = height;
+			foreach (var o in GameScene.ExecutionOrder) Engine.ExecutionOrder[o.Key] = o.Value;
+			Data = Prefabs.Create();
 			Scenes.Register();
 			var device = new Device(output);
 			Engine.Boot();

@@ -13,7 +13,10 @@ namespace Start
 		public static void Register()
 		{
 			Engine.RegisterScene("Init", BuildInit);
-			Engine.RegisterScene("Game", BuildGame);
+			Engine.RegisterScene("Game", GameScene.Build);
+			Engine.RegisterScene("ScenarioText", GameScene.BuildScenarioText);
+			Engine.RegisterScene("Tutorial", StoryScenes.BuildTutorial);
+			Engine.RegisterScene("ScenarioEvent", StoryScenes.BuildScenarioEvent);
 		}
 
 		/// <summary>Scene 0: the boot object and the splash that outlives the load.</summary>
@@ -25,13 +28,5 @@ namespace Start
 			canvas.AddComponent<Splash>().Set("_Splash", image.transform);
 		}
 
-		/// <summary>Scene 1: the game.</summary>
-		static void BuildGame()
-		{
-			var camera = Build.Object("Main Camera", null, typeof(Camera));
-			camera.tag = "MainCamera";
-			camera.transform.position = new Vector3(0, 0, -10);
-			Build.Object("EventSystem", null, typeof(EventSystem), typeof(StandaloneInputModule));
-		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Tests
 			Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 			Assert.Null(Object.FindObjectOfType<Splash>());
 			Assert.Contains("Tenjin.Connect", Sdk.Sent);
-			Assert.Equal("Plugins.PermitNotification", Sdk.Sent.Last());
+			Assert.True(Sdk.Sent.IndexOf("Plugins.PermitNotification") > Sdk.Sent.IndexOf("Tenjin.Connect"));
 			Assert.Empty(Engine.Errors);
 		}
 	}

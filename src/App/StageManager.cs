@@ -191,6 +191,7 @@ namespace UnityGame.App
             {
                 isTransition = false;
                 isValidBonusEnemy = false;
+                game.PhaseEnemyNum = 0;
                 SetNothing();
                 Destroy(_Phase);
                 _Phase = null;
@@ -294,6 +295,7 @@ namespace UnityGame.App
             // null does nothing in Unity, so the first call is fine.
             Destroy(_Phase);
             _Phase = GameObject.Instantiate(level.PrefabPhase);
+            ActivateUnits(_Phase);
 
             // ゲーム
             var game = GameController.Instance;
@@ -325,6 +327,14 @@ namespace UnityGame.App
                 // any score, time or boss condition.
                 StartCoroutine(ImmediatelyPhase());
             }
+        }
+
+        /// <summary>
+        /// Starts the units an instantiated phase holds; each is put away when it is finished.
+        /// </summary>
+        private void ActivateUnits(GameObject phase)
+        {
+            phase.GetComponentsInChildren<IPooler>().ToList().ForEach(unit => unit.Activation(() => (unit as Component).gameObject.SetActive(false)));
         }
 
         /// <summary>

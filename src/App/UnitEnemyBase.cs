@@ -21,6 +21,7 @@ namespace UnityGame.App
         private bool _IsDivisionType;
         private int _DataNoEx = -1;
         private bool _IsSetupValue;
+        private bool _IsPhaseEnemy;
 
         /// <summary>
         /// While _DataNoEx is 0 or more it overrides _DataNo. The result is null if no entry
@@ -88,6 +89,8 @@ namespace UnityGame.App
             _Rigid.simulated = IsDivisionType ? false : true;
             SetFixedParameter();
             _HitIDs.Clear();
+            // Counted as a live enemy of an all-kill phase until it is invalidated.
+            if (_IsPhaseEnemy = GameController.Instance.IsAllKillPhase) GameController.Instance.PhaseEnemyNum++;
             var sprite = _Body?.GetComponent<SpriteRenderer>();
             if (sprite != null)
             {
@@ -195,6 +198,8 @@ namespace UnityGame.App
         protected override void PreInvalidation()
         {
             base.PreInvalidation();
+            if (_IsPhaseEnemy) GameController.Instance.PhaseEnemyNum--;
+            _IsPhaseEnemy = false;
             _Rigid.simulated = false;
             IsDivisionType = false;
             // Clears the SetDataEnemy override and the fixed values so the next activation reads

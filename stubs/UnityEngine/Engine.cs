@@ -37,7 +37,6 @@ namespace StandIn
 		public static readonly List<Exception> Errors = new List<Exception>();
 		/// <summary>Runs at the start of each frame before the scripts (the start's input device and the physics hook).</summary>
 		public static event Action BeforeFrame;
-		public static event Action PhysicsStep;
 		public static SceneData DontDestroyScene { get; private set; }
 		public static SceneData ActiveScene { get; internal set; }
 		public static IReadOnlyList<SceneData> Scenes => _Scenes;
@@ -50,7 +49,7 @@ namespace StandIn
 			foreach (var g in _All.Where(g => !g._Destroyed && g.transform.parent == null).ToList()) DestroyNow(g);
 			_Registered.Clear(); _Resources.Clear(); _LoadedResources.Clear(); _All.Clear(); _Scenes.Clear();
 			_Destroys.Clear(); _Invokes.Clear(); _PendingStart.Clear(); _Started.Clear(); _PendingLoads.Clear();
-			ExecutionOrder.Clear(); Errors.Clear(); BeforeFrame = null; PhysicsStep = null; _Building = null;
+			ExecutionOrder.Clear(); Errors.Clear(); BeforeFrame = null; _Building = null;
 			Time.Reset();
 			DontDestroyScene = new SceneData { Name = "DontDestroyOnLoad", BuildIndex = -1, IsLoaded = true, Handle = ++_SceneHandle };
 			ActiveScene = null;
@@ -177,7 +176,7 @@ namespace StandIn
 		public static void Report(Exception e)
 		{
 			Errors.Add(e);
-			Console.Error.WriteLine("Exception: " + e);
+			Console.Error.WriteLine("Exception: " + string.Join("\n", e.ToString().Split('\n').Take(6)));
 		}
 
 		/// <summary>Sends a message to every enabled behaviour of the loaded scenes.</summary>
@@ -244,7 +243,7 @@ namespace StandIn
 			RunPendingLoads();
 			BeforeFrame?.Invoke();
 			RunStarts();
-			PhysicsStep?.Invoke();
+			Physics2D.Step();
 			RunStarts();
 			Dispatch("Update");
 			RunInvokes();
@@ -274,12 +273,13 @@ namespace StandIn
 			}
 		}
 
+		/// <summary>A frame message to the enabled scripts, and to the engine's own components that run each frame (Animator).</summary>
 		static void Dispatch(string message)
 		{
-			var list = Sorted(AllLive().Where(g => g.activeInHierarchy).SelectMany(g => g._Components).OfType<MonoBehaviour>()
+			var list = Sorted(AllLive().Where(g => g.activeInHierarchy).SelectMany(g => g._Components).OfType<Behaviour>()
 				.Where(b => Find(b.GetType(), message) != null)).ToList();
 			foreach (var b in list)
-				if (!b._Destroyed && b.isActiveAndEnabled && _Started.Contains(b)) Call(b, message, null);
+				if (!b._Destroyed && b.isActiveAndEnabled && (_Started.Contains(b) || !(b is MonoBehaviour))) Call(b, message, null);
 		}
 
 		// ---------------------------------------------------------------- destroy

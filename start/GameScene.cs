@@ -1,0 +1,210 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityGame.Ad;
+using UnityGame.App;
+using UnityGame.App.Scenario;
+using UnityGame.App.View;
+using UnityGame.Core;
+using UnityGame.Core.UI;
+using UnityGame.Touch;
+using UnityGame.Utility;
+using CountDownView = UnityGame.App.View.CountDown;
+
+namespace Start
+{
+	/// <summary>Scene 1, the game: its systems, camera, player, HUD and screens, as the scene file would hold them.</summary>
+	public static class GameScene
+	{
+		/// <summary>Script execution order (the project setting): data and save first; GameController's Start after
+		/// every Start that subscribes to its streams; the HUD labels' Awake after GameController's.</summary>
+		public static readonly Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>
+		{
+			["TextData"] = -100, ["SaveManager"] = -90, ["AdVideoIronSource"] = -80,
+			["GameController"] = 10,
+			["Score"] = 20, ["TotalCoin"] = 20, ["Coin"] = 20, ["CanvasHud"] = 20,
+		};
+
+		static Data.Assets D => Program.Data;
+
+		/// <summary>A private [Serializable] class of a component, made and filled as the inspector would.</summary>
+		static object Item(Type owner, string name, params (string field, object value)[] values)
+		{
+			var t = owner.GetNestedType(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			var o = Activator.CreateInstance(t, true);
+			foreach (var (f, v) in values) o.Set(f, v);
+			return o;
+		}
+
+		static Array Items(Type owner, string name, IEnumerable<object> items)
+		{
+			var list = items.ToList();
+			var a = Array.CreateInstance(owner.GetNestedType(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public), list.Count);
+			for (var i = 0; i < list.Count; i++) a.SetValue(list[i], i);
+			return a;
+		}
+
+		static AudioClip Clip(string name, float length = 60) => new AudioClip { name = name, length = length };
+
+		public static void Build()
+		{
+			Systems();
+			var camera = Camera();
+			Player();
+			Hud();
+			Screens(camera);
+		}
+
+		static void Systems()
+		{
+			Start.Build.Object("TextData", null).AddComponent<TextData>().Set("_Json", Texts.Create());
+			Start.Build.Object("SaveManager", null, typeof(SaveManager));
+			var gc = Start.Build.Object("GameController", null, typeof(IdentificationManager));
+			gc.AddComponent<GameController>().Set("_Asset", D.Game).Set("_AssetLevelDesign", D.LevelDesign);
+			Start.Build.Object("WeaponManager", null).AddComponent<WeaponManager>().Set("_DataWeapon", D.Weapon).Set("_DataWeaponBasic", D.WeaponBasic)
+				.Set("_DataWeaponOrbit", D.WeaponOrbit).Set("_DataWeaponSpecial", D.WeaponSpecial).Set("_ShellData", D.Shell);
+			var bgm = Enum.GetNames(typeof(SoundManager.Bgm)).Select(n => Item(typeof(SoundSystem), "SoundPool", ("Clip", Clip("Bgm" + n)), ("Num", 1)));
+			var se = Enum.GetNames(typeof(SoundManager.Se)).Select(n => Item(typeof(SoundSystem), "SoundPool", ("Clip", Clip("Se" + n, 0.5f)), ("Num", 2)));
+			Start.Build.Object("SoundManager", null).AddComponent<SoundManager>().Set("_BgmCurve", AnimationCurve.Linear(0, 0, 1, 1))
+				.Set("_PoolBgm", Items(typeof(SoundSystem), "SoundPool", bgm)).Set("_PoolSe", Items(typeof(SoundSystem), "SoundPool", se));
+			var effects = typeof(UnityGame.Core.Effect.EffectSystem);
+			var pool = Activator.CreateInstance(typeof(List<>).MakeGenericType(effects.GetNestedType("PoolData", System.Reflection.BindingFlags.NonPublic)));
+			foreach (var e in Enum.GetNames(typeof(EffectType))) ((IList)pool).Add(Item(effects, "PoolData", ("Prefab", Prefabs.Get("Effect/" + e)), ("Num", 20)));
+			Start.Build.Object("EffectManager", null).AddComponent<EffectManager>().Set("_Prefabs", pool);
+			Start.Build.Object("StageManager", null).AddComponent<StageManager>().Set("_AssetLevelDesign", D.LevelDesign).Set("_DataGame", D.Game);
+			Start.Build.Object("Eventer", null, typeof(Eventer));
+			Start.Build.Object("FadeManager", null, typeof(FadeManager));
+			Start.Build.Object("Pooler/Shell", null).tag = "Pooler/Shell";
+			Start.Build.Object("Pooler/Enemy", null, typeof(PoolManager)).tag = "Pooler/Enemy";
+			Start.Build.Object("Pooler/ShellEnemy", null, typeof(PoolManager)).tag = "Pooler/ShellEnemy";
+			Start.Build.Object("Ad", null, typeof(AdVideoIronSource), typeof(AdInterstitialIronSource), typeof(AdRectanglePopup), typeof(AdBanner), typeof(AdRectangle));
+			Start.Build.Object("LocalNotification", null).AddComponent<LocalNotificationController>().Set("_MessageId", "Text_Notification");
+			Start.Build.Object("EventSystem", null, typeof(EventSystem), typeof(StandaloneInputModule));
+		}
+
+		static Camera Camera()
+		{
+			var go = Start.Build.Object("Main Camera", null, typeof(Camera));
+			go.tag = "MainCamera";
+			go.transform.position = new Vector3(0, 0, -10);
+			var camera = go.GetComponent<Camera>();
+			camera.orthographicSize = 8;
+			go.AddComponent<CameraZoom>();
+			go.AddComponent<OuterScreenSetter>();
+			var bg = Start.Build.Object("Background", null, typeof(BgAction));
+			Start.Build.Object("BgLower", bg.transform).AddComponent<SpriteRenderer>().sprite = Start.Build.Sprite("BgLower");
+			return camera;
+		}
+
+		static void Player()
+		{
+			var go = Start.Build.Object("Player", null);
+			go.tag = "Unit/Player";
+			go.layer = Prefabs.LayerPlayer;
+			go.transform.position = new Vector3(0, -5, 0);
+			go.AddComponent<Rigidbody2D>().isKinematic = true;
+			var c = go.AddComponent<CircleCollider2D>();
+			c.isTrigger = true;
+			c.radius = 0.5f;
+			go.AddComponent<Drag2D>();
+			go.AddComponent<Weapon>();
+			go.AddComponent<UnitPlayer>().Set("_Asset", D.Player);
+			var body = Start.Build.Object("Body", go.transform, typeof(SpriteRenderer), typeof(Animation));
+			body.GetComponent<SpriteRenderer>().sprite = Start.Build.Sprite("Player");
+		}
+
+		/// <summary>An animator whose states follow each other: the first waits, a trigger leads to the next.</summary>
+		static RuntimeAnimatorController Controller(string idle, string trigger, string state, float length, bool back)
+		{
+			var c = new RuntimeAnimatorController { name = idle + state };
+			c.States.Add(new AnimationClip { name = idle, isLooping = true });
+			c.States.Add(new AnimationClip { name = state, length = length });
+			c.Triggers[trigger] = state;
+			if (back) c.Next[state] = idle;
+			return c;
+		}
+
+		static GameObject UI(string name, Transform parent, params Type[] components) => Start.Build.UI(name, parent, components);
+		static Text Text(string name, Transform parent, string text = "") => Start.Build.Text(name, parent, text);
+
+		static void Hud()
+		{
+			var canvas = UI("CanvasHud", null, typeof(Canvas), typeof(CanvasScaler), typeof(CanvasGroup), typeof(CanvasHud), typeof(DamageShake)).transform;
+			canvas.GetComponent<DamageShake>().Set("_Amout", new Vector2(20, 0)).Set("_Sec", 0.05f).Set("_Loop", 3);
+			UI("Score", canvas, typeof(Text), typeof(Score));
+			UI("TotalCoin", canvas, typeof(Text), typeof(TotalCoin));
+			UI("Coin", canvas, typeof(Text), typeof(Coin));
+			UI("StageName", canvas, typeof(Text), typeof(StageName));
+			var time = UI("CountDown", canvas, typeof(Text), typeof(UnityGame.App.CountDown), typeof(CountDownView));
+			time.tag = "CountDown";
+			var gauge = UI("WeaponGauge", canvas, typeof(Image), typeof(WeaponGauge));
+			gauge.tag = "Tutorial/Hud/WeaponGaugeFull";
+			gauge.GetComponent<Image>().type = Image.Type.Filled;
+			UI("WeaponButton", canvas, typeof(Image), typeof(Button), typeof(WeaponButton)).tag = "Tutorial/Hud/WeaponGauge";
+			var damage = UI("DamageScreen", canvas, typeof(Image), typeof(Animator), typeof(DamageScreen));
+			damage.GetComponent<Image>().color = new Color(1, 0, 0, 0);
+			damage.GetComponent<Animator>().runtimeAnimatorController = Controller("Idle", "IsPlay", "Play", 0.3f, true);
+			var start = UI("StartText", canvas, typeof(CanvasGroup), typeof(Animator));
+			start.GetComponent<Animator>().runtimeAnimatorController = Controller("Wait", "IsEnd", "Play", 0.2f, false);
+			start.AddComponent<StartText>().Set("_VariableName", "Text_TapToStart")
+				.Set("_TextLeft", Text("TextLeft", start.transform)).Set("_TextRight", Text("TextRight", start.transform));
+			var boss = UI("BossGauge", canvas, typeof(CanvasGroup));
+			boss.AddComponent<BossGauge>().Set("_CanvasGroup", boss.GetComponent<CanvasGroup>()).Set("_Slider", UI("Slider", boss.transform, typeof(Slider)).GetComponent<Slider>());
+			var phase = UI("PhaseGauge", canvas, typeof(Slider));
+			var all = UI("GaugeAll", phase.transform).GetComponent<RectTransform>();
+			all.sizeDelta = new Vector2(800, 20);
+			var boss1 = UI("ImageBoss1", phase.transform, typeof(Image)).GetComponent<RectTransform>();
+			boss1.anchoredPosition = new Vector2(10, 0);
+			phase.AddComponent<PhaseGauge>().Set("_GaugeAll", all).Set("_ImageBoss1", boss1);
+		}
+
+		static T Screen<T>(string name, Transform canvas, out Transform ui) where T : UIBase
+		{
+			var go = UI(name, canvas);
+			ui = UI("UI", go.transform).transform;
+			return (T)go.AddComponent<T>().Set("_UI", ui.gameObject);
+		}
+
+		static Button Button(string name, Transform parent, UnityEngine.Object target, string method)
+		{
+			var b = UI(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
+			b.onClick.AddPersistentListener(target, method);
+			return b;
+		}
+
+		static void Screens(Camera camera)
+		{
+			var canvas = UI("CanvasUI", null, typeof(Canvas), typeof(CanvasScaler));
+			canvas.tag = "CanvasUI";
+			canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1920);
+			var manager = canvas.AddComponent<UIManager>();
+			var sprites = new[] { "_SpriteRarity", "_SpriteSpecial", "_SpriteSpecialBig", "_SpriteShellType", "_SpriteShellTypeBig" };
+			foreach (var f in sprites) manager.Set(f, Enumerable.Range(0, 8).Select(i => Start.Build.Sprite(f.Substring(7) + i)).ToArray());
+			var c = canvas.transform;
+
+			var over = Screen<GameOver>("GameOver", c, out var ui);
+			var bonus = UI("BonusEnemy", ui);
+			over.Set("_TextScore", Text("TextScore", ui)).Set("_TextBonusEnemy", Text("TextBonusEnemy", bonus.transform)).Set("_TextCoin", Text("TextCoin", ui))
+				.Set("_BtnDecide", Button("ButtonDecide", ui, over, "OnDecide"));
+
+			var result = Screen<Result>("Result", c, out ui);
+			var coin = UI("CoinGroup", ui, typeof(CanvasGroup));
+			result.Set("_CanvasGroupCoin", coin.GetComponent<CanvasGroup>()).Set("_CoinMoveTarget", UI("CoinTarget", ui).transform)
+				.Set("_TextAddCoin", Text("TextAddCoin", coin.transform)).Set("_TextTotalCoin", Text("TextTotalCoin", ui));
+			Button("ButtonRetry", ui, result, "OnDecide").tag = "Tutorial/Result/Retry";
+			Menus.Build(c, ui, camera);
+		}
+
+		/// <summary>The additive scene that shows the story's lines; a tap advances.</summary>
+		public static void BuildScenarioText()
+		{
+			var canvas = UI("CanvasScenarioText", null, typeof(Canvas));
+			var text = Text("ScenarioText", canvas.transform);
+			canvas.AddComponent<ScenarioText>().Set("_Text", text);
+		}
+	}
+}
