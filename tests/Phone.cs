@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Start;
+using UniRx;
 using UnityEngine;
+using UnityGame.App;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,8 +20,30 @@ namespace Tests
 
 		public Phone(SystemLanguage language = SystemLanguage.English) => Boot(language);
 
-		/// <summary>Starts the program again on the same data folder (as quitting and launching does).</summary>
-		public void Boot(SystemLanguage language = SystemLanguage.English) => Device = Program.Boot(DataPath, language, 1080, 1920, Output);
+		public readonly List<GameStatus> Statuses = new List<GameStatus>();
+		public readonly List<GameEvent> Events = new List<GameEvent>();
+		public GameController Game => GameController.Instance;
+
+		/// <summary>Starts the program again on the same data folder (as quitting and launching does), up to scene 1.</summary>
+		public void Boot(SystemLanguage language = SystemLanguage.English)
+		{
+			Device = Program.Boot(DataPath, language, 1080, 1920, Output);
+			Statuses.Clear(); Events.Clear();
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+			{
+				if (scene.buildIndex != 1) return;
+				Game.StreamStatus.Subscribe(Statuses.Add);
+				Game.StreamEvent.Subscribe(Events.Add);
+			};
+			Do("wait 0.1");
+		}
+
+		/// <summary>Taps through the stage's text and the start prompt until the round plays.</summary>
+		public void StartRound()
+		{
+			for (var i = 0; i < 20 && !Statuses.Contains(GameStatus.Play); i++) Do("wait 0.3", "tap 540 1000");
+			Assert.Contains(GameStatus.Play, Statuses);
+		}
 
 		public void Do(params string[] commands)
 		{

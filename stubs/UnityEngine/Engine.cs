@@ -296,10 +296,13 @@ namespace StandIn
 			{
 				case GameObject go:
 					var gos = go.SelfAndDescendants(true).ToList();
+					// Being destroyed, the objects are already inactive to lookups (FindObjectOfType) in OnDisable/OnDestroy.
+					foreach (var g in gos) g._Dying = true;
 					foreach (var g in gos)
 						foreach (var c in g._Components.OfType<Behaviour>().Where(b => b._EnableNotified).ToList()) Disable(c);
+					// Components are torn down last-added first, as Unity does.
 					foreach (var g in gos)
-						foreach (var c in g._Components.ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
+						foreach (var c in g._Components.AsEnumerable().Reverse().ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
 					foreach (var g in gos) g._Destroyed = true;
 					go.transform._Parent?._Children.Remove(go.transform);
 					_All.RemoveAll(g => g._Destroyed);

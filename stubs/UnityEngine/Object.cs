@@ -56,7 +56,7 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal readonly List<Component> _Components = new List<Component>();
 		[NonSerialized] internal Engine.SceneData _Scene;     // set on roots only
-		[NonSerialized] internal bool _ActiveNotified;        // the last activeInHierarchy the components were told of
+		[NonSerialized] internal bool _ActiveNotified, _Dying;        // the last activeInHierarchy the components were told of
 		[NonSerialized] internal int _Order = Engine.NextOrder();
 		bool _ActiveSelf = true;
 		public string tag = "Untagged";
@@ -77,7 +77,7 @@ namespace UnityEngine
 		public Transform transform => (Transform)_Components[0];
 		public GameObject gameObject => this;
 		public bool activeSelf => _ActiveSelf;
-		public bool activeInHierarchy => _ActiveSelf && !_Destroyed && (transform.parent != null ? transform.parent.gameObject.activeInHierarchy : _Scene != null && _Scene.IsLoaded);
+		public bool activeInHierarchy => _ActiveSelf && !_Destroyed && !_Dying && (transform.parent != null ? transform.parent.gameObject.activeInHierarchy : _Scene != null && _Scene.IsLoaded);
 		public bool isStatic { get; set; }
 		public SceneManagement.Scene scene => new SceneManagement.Scene(transform.root.gameObject._Scene);
 

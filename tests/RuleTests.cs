@@ -1,0 +1,82 @@
+using System.Linq;
+using StandIn;
+using UniRx;
+using UnityGame.App;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The rules a round rests on: the big number, coins from score, the phase-skip catch-up, weapon levels.</summary>
+	public class RuleTests
+	{
+		[Fact]
+		public void CustomIntegerKeepsWholeNumbersAndShowsThemInUnits()
+		{
+			CustomInteger a = 100;
+			Assert.Equal(new CustomInteger(29), a * 0.29f);
+			Assert.Equal(new CustomInteger(33), a / 3);
+			Assert.True(a * 1e20 > a * 1e19 && CustomInteger.Max(a, 5) == a && CustomInteger.Min(a, 5) == 5);
+			Assert.Equal(0.25f, CustomInteger.Rate(25, 100));
+			Assert.Equal(0f, CustomInteger.Rate(25, 0));
+			Assert.Equal("999", new CustomInteger(999).ToUnit());
+			Assert.Equal("1.23K", new CustomInteger(1234).ToUnit());
+			Assert.Equal("45.6K", new CustomInteger(45678).ToUnit());
+			Assert.Equal("1.5M", new CustomInteger(1500000).ToUnit());
+			Assert.Equal("-45K", new CustomInteger(45678).ToUnit(true, true));
+			Assert.Equal("1234", new CustomInteger(1234).ToAtk(false));
+		}
+
+		[Fact]
+		public void RankPackingKeepsTheOrderOfScoresBeyondAnInt()
+		{
+			var scores = new[] { 0, 5, 99999999, 123456789, 1e15, 3e15, 1e27 }.Select(v => new CustomInteger(v)).ToList();
+			var ranks = scores.Select(s => s.ToRank()).ToList();
+			Assert.Equal(ranks.OrderBy(r => r), ranks);
+			Assert.Equal(new CustomInteger(99999999), CustomInteger.FromRank(99999999));
+			Assert.Equal(new CustomInteger(123456780), CustomInteger.FromRank(scores[3].ToRank()));
+		}
+
+		[Fact]
+		public void ARoundWithoutScoreStillEarnsOneCoin()
+		{
+			using var phone = new Phone();
+			Start.Program.Data.Game.ScoreToCoinRate = 0;
+			phone.StartRound();
+			phone.Do("wait 31");
+			Assert.Equal(new CustomInteger(1), SaveManager.Instance.Game.Coin);
+		}
+
+		[Fact]
+		public void BelowThePhaseSkipScoreEachAddCatchesUpByATenth()
+		{
+			using var phone = new Phone();
+			CustomInteger score = null;
+			phone.Game.StreamScore.Subscribe(s => score = s);
+			phone.Game.PhaseSkip = new DataLevelDesign.PhaseSkipData { Score = 1000 };
+			phone.Game.AddScore(10);
+			Assert.Equal(new CustomInteger(100), score);
+			for (var i = 0; i < 9; i++) phone.Game.AddScore(10);
+			Assert.Equal(new CustomInteger(1000), score);
+			phone.Game.AddScore(10);
+			Assert.Equal(new CustomInteger(1010), score);
+		}
+
+		[Fact]
+		public void WeaponDamageAndCostGrowWithTheSquareOfTheLevel()
+		{
+			using var phone = new Phone();
+			// Weapon 98: ratio 2, sub 1, base 10; cost ratio 2, base 20.
+			var lv1 = WeaponManager.GetWeaponData(98, 1);
+			var lv3 = WeaponManager.GetWeaponData(98, 3);
+			Assert.Equal(new CustomInteger(3 * 3 * (2 - 1) + 10), lv3.Damage);
+			Assert.Equal(new CustomInteger(3 * 3 * 2 + 20), lv3.NextCost);
+			Assert.True(lv3.Dps > lv1.Dps);
+			Assert.Equal(("Normal", "Blaster"), (lv1.Name1, lv1.Name2));
+			ulong add = 3;
+			Assert.Equal(lv1.NextCost + WeaponManager.GetWeaponData(98, 2).NextCost + lv3.NextCost, WeaponManager.GetCostSum(1, ref add, 1000000));
+			add = 100;
+			WeaponManager.GetCostSum(1, ref add, 100);
+			Assert.Equal(1UL, add);
+		}
+	}
+}
