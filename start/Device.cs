@@ -41,6 +41,7 @@ namespace Start
 				case "pause": Engine.Broadcast("OnApplicationPause", true); Engine.Step(); return true;
 				case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Step(); return true;
 				case "screen": _Out.Write(Screen()); return true;
+				case "alert" when a.Length > 1: Alert(a[1]); return true;
 				default: return false;
 			}
 		}
@@ -75,6 +76,16 @@ namespace Start
 			Engine.Step();
 		}
 
+		/// <summary>The user answers the open native alert with button index (the plugin's UnitySendMessage).</summary>
+		void Alert(string index)
+		{
+			var target = Plugins.PendingAlert;
+			Plugins.PendingAlert = null;
+			if (target == null) { _Out.WriteLine("no alert open"); return; }
+			GameObject.Find(target.Value.obj)?.SendMessage(target.Value.method, index);
+			Engine.Step();
+		}
+
 		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
 		static bool Visible(Graphic g) =>
@@ -95,10 +106,21 @@ namespace Start
 				var p = Camera.main.WorldToScreenPoint(player.transform.position);
 				sb.AppendLine($"player: {p.x:F0} {p.y:F0}");
 			}
+			foreach (var s in GameObject.FindObjectsOfType<UnityGame.App.Sample.SampleSwipe>())
+			{
+				var p = Camera.main.WorldToScreenPoint(s.transform.position);
+				sb.AppendLine($"sprite {s.name}: {p.x:F0} {p.y:F0}");
+			}
+			var fade = GameObject.FindObjectOfType<UnityGame.Core.FadeManager>();
+			if (fade != null && Field<float>(fade, "_FadeAlpha") > 0)
+				sb.AppendLine($"fade: {(Field<float>(fade, "_Color") > 0 ? "white" : "black")} {Field<float>(fade, "_FadeAlpha"):F2}");
 			foreach (var g in GameObject.FindObjectsOfType<GameObject>().Where(g => g.tag.StartsWith("Unit/")).GroupBy(g => g.tag).OrderBy(g => g.Key))
 				sb.AppendLine($"{g.Key}: {g.Count()}");
 			return sb.ToString();
 		}
+
+		/// <summary>The fade's overlay is drawn in OnGUI, which draws nothing here: read what it would draw.</summary>
+		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
 
 		static bool IsOpenScreen(MonoBehaviour m)
 		{

@@ -43,10 +43,13 @@ namespace StandIn
 
 		internal static int NextOrder() => ++_Order;
 
-		/// <summary>Forgets every scene, object and setting: a new run of the player.</summary>
+		/// <summary>Forgets every scene, object and setting: a new run of the player. The old objects are destroyed with
+		/// each one's components last added first, so what a script ties to its object's end (UniRx's AddTo) is let go
+		/// before its update trigger completes (else the player's Drag2D, whose Repeat resubscribes to that completed
+		/// stream, recurses without end).</summary>
 		public static void Reset()
 		{
-			foreach (var g in _All.Where(g => !g._Destroyed && g.transform.parent == null).ToList()) DestroyNow(g);
+			foreach (var g in _All.Where(g => !g._Destroyed && g.transform.parent == null).ToList()) DestroyNow(g, true);
 			_Registered.Clear(); _Resources.Clear(); _LoadedResources.Clear(); _All.Clear(); _Scenes.Clear();
 			_Destroys.Clear(); _Invokes.Clear(); _PendingStart.Clear(); _Started.Clear(); _PendingLoads.Clear();
 			ExecutionOrder.Clear(); Errors.Clear(); BeforeFrame = null; _Building = null;
@@ -87,7 +90,7 @@ namespace StandIn
 			go._ActiveNotified = go.activeInHierarchy;
 		}
 
-		internal static IEnumerable<GameObject> AllLive() => _All.Where(g => !g._Destroyed && InLoadedScene(g)).ToArray();
+		internal static IEnumerable<GameObject> AllLive() => _All.Where(g => !g._Destroyed && !g._Dying && InLoadedScene(g)).ToArray();
 		static bool InLoadedScene(GameObject g) { var s = g.transform.root.gameObject._Scene; return s != null && s.IsLoaded; }
 		public static IEnumerable<SceneData> LoadedScenes => _Scenes.Where(s => s.IsLoaded);
 
@@ -290,7 +293,7 @@ namespace StandIn
 			_Destroys.RemoveAll(d => d.time <= Time.time + 1e-6f);
 			foreach (var d in due) if (d.obj) DestroyNow(d.obj);
 		}
-		internal static void DestroyNow(Object o)
+		internal static void DestroyNow(Object o, bool lastFirst = false)
 		{
 			switch (o)
 			{
@@ -298,8 +301,9 @@ namespace StandIn
 					var gos = go.SelfAndDescendants(true).ToList();
 					foreach (var g in gos)
 						foreach (var c in g._Components.OfType<Behaviour>().Where(b => b._EnableNotified).ToList()) Disable(c);
+					foreach (var g in gos) g._Dying = true;
 					foreach (var g in gos)
-						foreach (var c in g._Components.ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
+						foreach (var c in lastFirst ? g._Components.AsEnumerable().Reverse().ToList() : g._Components.ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
 					foreach (var g in gos) g._Destroyed = true;
 					go.transform._Parent?._Children.Remove(go.transform);
 					_All.RemoveAll(g => g._Destroyed);

@@ -57,6 +57,7 @@ namespace UnityEngine
 		[NonSerialized] internal readonly List<Component> _Components = new List<Component>();
 		[NonSerialized] internal Engine.SceneData _Scene;     // set on roots only
 		[NonSerialized] internal bool _ActiveNotified;        // the last activeInHierarchy the components were told of
+		[NonSerialized] internal bool _Dying;                 // being destroyed: no longer found (as in Unity's OnDestroy)
 		[NonSerialized] internal int _Order = Engine.NextOrder();
 		bool _ActiveSelf = true;
 		public string tag = "Untagged";

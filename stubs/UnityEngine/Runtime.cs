@@ -194,6 +194,7 @@ namespace UnityEngine
 	{
 		sealed class Logger : ILogger { public bool logEnabled { get; set; } = true; }
 		public static ILogger unityLogger { get; } = new Logger();
+		static Debug() => Engine.ResetStatics += () => unityLogger.logEnabled = true;
 		public static bool isDebugBuild => true;
 		static void Write(LogType type, object message)
 		{
