@@ -43,7 +43,10 @@ namespace StandIn
 
 		internal static int NextOrder() => ++_Order;
 
-		/// <summary>Forgets every scene, object and setting: a new run of the player.</summary>
+		/// <summary>Forgets every scene, object and setting: a new run of the player. The old objects are destroyed with
+		/// each one's components last added first, so what a script ties to its object's end (UniRx's AddTo) is let go
+		/// before its update trigger completes (else the player's Drag2D, whose Repeat resubscribes to that completed
+		/// stream, recurses without end).</summary>
 		public static void Reset()
 		{
 			foreach (var g in _All.Where(g => !g._Destroyed && g.transform.parent == null).ToList()) DestroyNow(g);
