@@ -62,10 +62,11 @@ namespace Start
 			Release();
 		}
 
-		/// <summary>The EventSystem's hit on the active UI object named so: pointer down, up and click.</summary>
+		/// <summary>The EventSystem's hit on the active UI object (or 3D collider) named so: pointer down, up and click.</summary>
 		public void Click(string name)
 		{
-			var target = GameObject.FindObjectsOfType<RectTransform>().Select(r => r.gameObject).LastOrDefault(g => g.name == name && g.activeInHierarchy);
+			var target = GameObject.FindObjectsOfType<Transform>().Where(t => t is RectTransform || t.GetComponent<Collider>() != null).Select(r => r.gameObject)
+				.LastOrDefault(g => g.name == name && g.activeInHierarchy);
 			if (target == null) { _Out.WriteLine("no active UI object named " + name); return; }
 			var data = new PointerEventData(EventSystem.current) { position = _Pos, button = PointerEventData.InputButton.Left };
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);

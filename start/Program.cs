@@ -39,6 +39,7 @@ namespace Start
 		public static Device Boot(string dataPath, SystemLanguage language, int width, int height, TextWriter output)
 		{
 			Engine.Reset();
+			UnityGame.App.Tutorial.TutorialManager.IsTutorial = false;
 			Application.PersistentDataPath = dataPath;
 			Application.systemLanguage = language;
 			UnityEngine.Screen.width = width;

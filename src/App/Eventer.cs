@@ -79,7 +79,7 @@ namespace UnityGame.App
       if( save.Game.PlayCount == 0 ){
         SceneManager.LoadScene ("Tutorial", LoadSceneMode.Additive);
       }
-      streamEvent.Where(_=> TutorialManager.IsTutorial).Where(x=> x==GameEvent.TutorialFinished).Subscribe(_=>{
+      streamEvent.Where(x=> x==GameEvent.TutorialFinished).Subscribe(_=>{
         SceneManager.UnloadSceneAsync("Tutorial");
       });
     }

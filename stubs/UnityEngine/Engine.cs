@@ -46,7 +46,14 @@ namespace StandIn
 		/// <summary>Forgets every scene, object and setting: a new run of the player.</summary>
 		public static void Reset()
 		{
-			foreach (var g in _All.Where(g => !g._Destroyed && g.transform.parent == null).ToList()) DestroyNow(g);
+			// The last run's objects go with their components last-added first, so a subscription's AddTo disposes it before
+			// the update trigger it watches completes (a Repeat() would resubscribe to that forever).
+			// No scene is loaded any more, so a script's OnDestroy finds none of the run's objects (as Unity does not find
+			// the objects it is destroying).
+			var last = _All.Where(g => !g._Destroyed && g.transform.parent == null).ToList();
+			foreach (var s in _Scenes) s.IsLoaded = false;
+			if (DontDestroyScene != null) DontDestroyScene.IsLoaded = false;
+			foreach (var g in last) DestroyNow(g, true);
 			_Registered.Clear(); _Resources.Clear(); _LoadedResources.Clear(); _All.Clear(); _Scenes.Clear();
 			_Destroys.Clear(); _Invokes.Clear(); _PendingStart.Clear(); _Started.Clear(); _PendingLoads.Clear();
 			ExecutionOrder.Clear(); Errors.Clear(); BeforeFrame = null; _Building = null;
@@ -290,7 +297,7 @@ namespace StandIn
 			_Destroys.RemoveAll(d => d.time <= Time.time + 1e-6f);
 			foreach (var d in due) if (d.obj) DestroyNow(d.obj);
 		}
-		internal static void DestroyNow(Object o)
+		internal static void DestroyNow(Object o, bool lastAddedFirst = false)
 		{
 			switch (o)
 			{
@@ -299,7 +306,7 @@ namespace StandIn
 					foreach (var g in gos)
 						foreach (var c in g._Components.OfType<Behaviour>().Where(b => b._EnableNotified).ToList()) Disable(c);
 					foreach (var g in gos)
-						foreach (var c in g._Components.ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
+						foreach (var c in (lastAddedFirst ? g._Components.AsEnumerable().Reverse() : g._Components).ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
 					foreach (var g in gos) g._Destroyed = true;
 					go.transform._Parent?._Children.Remove(go.transform);
 					_All.RemoveAll(g => g._Destroyed);

@@ -609,8 +609,8 @@ namespace UnityGame.App.Tutorial
         {
             // テキストデータ
             var texts = TextData.GetTutorial(textNo);
-            var anim = _Canvas.GetComponentInChildren<TypefaceAnimator>();
-            var text = _Canvas.GetComponentInChildren<Text>();
+            var anim = _Canvas.GetComponentInChildren<TypefaceAnimator>(true);
+            var text = _Canvas.GetComponentInChildren<Text>(true);
             var group = _Canvas.GetComponent<CanvasGroup>();
 
             bool isComplete = false;
