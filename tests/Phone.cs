@@ -38,6 +38,19 @@ namespace Tests
 			Do("wait 0.1");
 		}
 
+		/// <summary>A phone relaunched on a save past the first-play tutorial, edited as the test needs.</summary>
+		public static Phone Played(Action<SaveManager.GameData> edit = null)
+		{
+			var phone = new Phone();
+			var save = SaveManager.Instance;
+			save.IsIgnoreSave = false;
+			save.Game.PlayCount = 1;
+			edit?.Invoke(save.Game);
+			save.Save();
+			phone.Boot();
+			return phone;
+		}
+
 		/// <summary>Taps through the stage's text and the start prompt until the round plays.</summary>
 		public void StartRound()
 		{

@@ -15,7 +15,7 @@ namespace Tests
 		[Fact]
 		public void ARoundOpensWithTheStageTextThenWaitsForATap()
 		{
-			using var phone = new Phone();
+			using var phone = Phone.Played();
 			var screen = phone.Screen();
 			Assert.Contains("CanvasHud/Score: 0", screen);
 			Assert.Contains("CanvasHud/StageName: STAGE 1 Outpost", screen);
@@ -35,7 +35,7 @@ namespace Tests
 		[Fact]
 		public void TheShipFollowsTheDragInsideTheScreenAndItsShotsKillEnemiesForScore()
 		{
-			using var phone = new Phone();
+			using var phone = Phone.Played();
 			phone.StartRound();
 			bool sound = false, effect = false;
 			Engine.BeforeFrame += () =>
@@ -62,7 +62,7 @@ namespace Tests
 		[Fact]
 		public void TouchingAnEnemyBlinksTheShipAndTakesThePenaltyOffTheCountdown()
 		{
-			using var phone = new Phone();
+			using var phone = Phone.Played();
 			phone.StartRound();
 			phone.Do("wait 2");
 			var enemy = Object.FindObjectsOfType<UnitEnemyBase>().OrderBy(e => e.transform.position.y).First(e => e.transform.position.y > -3);
@@ -81,7 +81,7 @@ namespace Tests
 		[Fact]
 		public void TheCountdownEndsTheRoundAndTheScoreBecomesSavedCoins()
 		{
-			using var phone = new Phone();
+			using var phone = Phone.Played();
 			phone.StartRound();
 			phone.Do("wait 31");
 			Assert.Equal(GameStatus.GameOver, phone.Statuses.Last());
@@ -103,7 +103,7 @@ namespace Tests
 		[Fact]
 		public void TheSaveKeepsCoinsAndWeaponsAcrossLaunchesAndATamperedSaveStartsAnew()
 		{
-			using var phone = new Phone();
+			using var phone = Phone.Played();
 			phone.StartRound();
 			phone.Do("wait 31");
 			var coins = SaveManager.Instance.Game.Coin;
@@ -111,7 +111,7 @@ namespace Tests
 			Assert.DoesNotContain("\"Coin\"", File.ReadAllText(Path.Combine(phone.DataPath, "game.bin")));
 			phone.Boot();
 			Assert.Equal(coins, SaveManager.Instance.Game.Coin);
-			Assert.Equal(1, SaveManager.Instance.Game.PlayCount);
+			Assert.Equal(2, SaveManager.Instance.Game.PlayCount);
 			Assert.Contains("CanvasHud/TotalCoin: " + coins.ToUnit(), phone.Screen());
 			var file = Path.Combine(phone.DataPath, "game.bin");
 			var bytes = File.ReadAllBytes(file);

@@ -39,7 +39,7 @@ namespace Tests
 		[Fact]
 		public void ARoundWithoutScoreStillEarnsOneCoin()
 		{
-			using var phone = new Phone();
+			using var phone = Phone.Played();
 			Start.Program.Data.Game.ScoreToCoinRate = 0;
 			phone.StartRound();
 			phone.Do("wait 31");
@@ -49,7 +49,7 @@ namespace Tests
 		[Fact]
 		public void BelowThePhaseSkipScoreEachAddCatchesUpByATenth()
 		{
-			using var phone = new Phone();
+			using var phone = Phone.Played();
 			CustomInteger score = null;
 			phone.Game.StreamScore.Subscribe(s => score = s);
 			phone.Game.PhaseSkip = new DataLevelDesign.PhaseSkipData { Score = 1000 };
@@ -64,7 +64,7 @@ namespace Tests
 		[Fact]
 		public void WeaponDamageAndCostGrowWithTheSquareOfTheLevel()
 		{
-			using var phone = new Phone();
+			using var phone = Phone.Played();
 			// Weapon 98: ratio 2, sub 1, base 10; cost ratio 2, base 20.
 			var lv1 = WeaponManager.GetWeaponData(98, 1);
 			var lv3 = WeaponManager.GetWeaponData(98, 3);
