@@ -228,7 +228,8 @@ namespace Start
 			a.AdInterstitialInterval = 3;
 		});
 
-		/// <summary>No reader in src: Probability is one draw weight per Rarity index; the costs are the coin price factors.</summary>
+		/// <summary>The coin gacha (Gacha): Probability is one draw weight per Rarity index; a draw costs the next-level cost
+		/// of the highest owned Lv times CostA. The other costs and the purchase list have no reader in src.</summary>
 		public static DataGacha Gacha() => Asset<DataGacha>("Gacha", a =>
 		{
 			a.Probability = new[] { 60, 30, 9, 1 };

@@ -38,6 +38,7 @@ namespace Start
 				case "hold": Press(new Vector2(F(a[1]), F(a[2]))); Engine.Run(F(a[3])); Release(); return true;
 				case "drag": Drag(new Vector2(F(a[1]), F(a[2])), new Vector2(F(a[3]), F(a[4])), F(a[5])); return true;
 				case "click": Click(string.Join(" ", a.Skip(1))); return true;
+				case "press": Click(string.Join(" ", a.Skip(1).Take(a.Length - 2)), F(a[a.Length - 1])); return true;
 				case "pause": Engine.Broadcast("OnApplicationPause", true); Engine.Step(); return true;
 				case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Step(); return true;
 				case "screen": _Out.Write(Screen()); return true;
@@ -62,18 +63,25 @@ namespace Start
 			Release();
 		}
 
-		/// <summary>The EventSystem's hit on the active UI object named so: pointer down, up and click.</summary>
-		public void Click(string name)
+		/// <summary>
+		/// The EventSystem's hit on the active UI object named so: pointer down, held for `hold` seconds (one frame when
+		/// 0), up and click. A name may be a path tail ("WeaponList/2"), where a number is the child at that sibling index.
+		/// </summary>
+		public void Click(string name, float hold = 0)
 		{
-			var target = GameObject.FindObjectsOfType<RectTransform>().Select(r => r.gameObject).LastOrDefault(g => g.name == name && g.activeInHierarchy);
+			var path = name.Split('/');
+			var target = GameObject.FindObjectsOfType<RectTransform>().Select(r => r.gameObject).LastOrDefault(g => g.activeInHierarchy && Matches(g.transform, path, path.Length - 1));
 			if (target == null) { _Out.WriteLine("no active UI object named " + name); return; }
 			var data = new PointerEventData(EventSystem.current) { position = _Pos, button = PointerEventData.InputButton.Left };
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
-			Engine.Step();
+			if (hold > 0) Engine.Run(hold); else Engine.Step();
 			ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
 			ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
 			Engine.Step();
 		}
+
+		static bool Matches(Transform t, string[] path, int i) =>
+			i < 0 || t != null && (t.name == path[i] || i > 0 && int.TryParse(path[i], out var n) && t.GetSiblingIndex() == n) && Matches(t.parent, path, i - 1);
 
 		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 

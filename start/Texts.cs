@@ -40,6 +40,22 @@ namespace Start
 			{ "Text_Gacha_Introduction_Comment", "チケット1枚で武器を1つ入手できます。", "One ticket gets you one weapon." },
 			{ "Text_Gacha_NboSCTL_Title", "特定商取引法に基づく表記", "Legal notice" },
 			{ "Text_Gacha_NboSCTL_Comment", "販売者：サンプル\\n連絡先：support@example.com", "Seller: Sample\\nContact: support@example.com" },
+			// Labels of the screens between rounds (TextSetter._VariableName).
+			{ "Text_Strongest", "おまかせ装備", "BEST 3" },
+			{ "Text_Balloon", "長押しで連続強化！", "Hold to power up in a row!" },
+			{ "Text_Sort_Get", "入手順", "NEWEST" },
+			{ "Text_Sort_Atk", "攻撃力順", "ATK" },
+			{ "Text_Sort_Rarity", "レア度順", "RARITY" },
+			{ "Text_Lv", "Lv", "LV" },
+			{ "Text_Atk", "攻撃力", "ATK" },
+			{ "Text_Acquired", "入手済み", "ALREADY OWNED" },
+			{ "Text_Equip_Do", "装備する", "EQUIP" },
+			{ "Text_Video_Max", "動画でLv最大", "MAX LV (VIDEO)" },
+			{ "Text_Gacha_Draw", "ガチャを回す", "DRAW" },
+			{ "Text_RankUp", "ランクアップ！", "RANK UP!" },
+			{ "Text_Yes", "はい", "YES" },
+			{ "Text_No", "いいえ", "NO" },
+			{ "Text_Close", "閉じる", "CLOSE" },
 			// Keys named by serialized fields (StartText._VariableName needs a space; LocalNotificationController._MessageId;
 			// TextSetter._VariableName labels).
 			{ "Text_TapToStart", "タップで スタート", "TAP TO START" },

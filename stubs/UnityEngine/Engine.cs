@@ -87,7 +87,9 @@ namespace StandIn
 			go._ActiveNotified = go.activeInHierarchy;
 		}
 
-		internal static IEnumerable<GameObject> AllLive() => _All.Where(g => !g._Destroyed && InLoadedScene(g)).ToArray();
+		/// <summary>Objects being destroyed: their OnDisable/OnDestroy still run, but finds no longer see them, as in Unity.</summary>
+		static readonly HashSet<GameObject> _Dying = new HashSet<GameObject>();
+		internal static IEnumerable<GameObject> AllLive() => _All.Where(g => !g._Destroyed && !_Dying.Contains(g) && InLoadedScene(g)).ToArray();
 		static bool InLoadedScene(GameObject g) { var s = g.transform.root.gameObject._Scene; return s != null && s.IsLoaded; }
 		public static IEnumerable<SceneData> LoadedScenes => _Scenes.Where(s => s.IsLoaded);
 
@@ -296,11 +298,14 @@ namespace StandIn
 			{
 				case GameObject go:
 					var gos = go.SelfAndDescendants(true).ToList();
+					_Dying.UnionWith(gos);
 					foreach (var g in gos)
 						foreach (var c in g._Components.OfType<Behaviour>().Where(b => b._EnableNotified).ToList()) Disable(c);
+					// Components go in reverse order of adding, as Unity's (those that need others go first; a destroy
+					// trigger ends its subscriptions before an update trigger completes).
 					foreach (var g in gos)
-						foreach (var c in g._Components.ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
-					foreach (var g in gos) g._Destroyed = true;
+						foreach (var c in g._Components.AsEnumerable().Reverse().ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
+					foreach (var g in gos) { g._Destroyed = true; _Dying.Remove(g); }
 					go.transform._Parent?._Children.Remove(go.transform);
 					_All.RemoveAll(g => g._Destroyed);
 					break;
