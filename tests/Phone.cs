@@ -39,13 +39,13 @@ namespace Tests
 		}
 
 		/// <summary>A phone relaunched on a save past the first-play tutorial, edited as the test needs.</summary>
-		public static Phone Played(Action<SaveManager.GameData> edit = null)
+		public static Phone Played(Action<SaveManager> edit = null)
 		{
 			var phone = new Phone();
 			var save = SaveManager.Instance;
 			save.IsIgnoreSave = false;
 			save.Game.PlayCount = 1;
-			edit?.Invoke(save.Game);
+			edit?.Invoke(save);
 			save.Save();
 			phone.Boot();
 			return phone;

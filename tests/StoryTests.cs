@@ -40,12 +40,12 @@ namespace Tests
 		[Fact]
 		public void StageTextsPlayOnceEachAndTheRetryTextsAfterAResult()
 		{
-			using var phone = Phone.Played(g => g.ProgressPhaseIndex = 4);
+			using var phone = Phone.Played(g => g.Game.ProgressPhaseIndex = 4);
 			Until(phone, "ScenarioText: The outpost is under attack!");
 			TapUntil(phone, "StartText/TextLeft: TAP");
 			phone.Do("tap 540 900", "wait 35", "click ButtonDecide");
 			Until(phone, "ScenarioText: Beat the large craft to go on.");
-			TapUntil(phone, "open: Result\n");
+			TapUntil(phone, "open: Result");
 			phone.Do("click ButtonRetry");
 			Until(phone, "ScenarioText: More enemies are coming.");
 			TapUntil(phone, "ScenarioText: A large craft approaches!");
@@ -61,7 +61,7 @@ namespace Tests
 		[Fact]
 		public void TheScenarioOfTheNextStagePlaysItsPanelsThenItsStartText()
 		{
-			using var phone = Phone.Played(g => { g.ProgressStageIndex = 1; g.ScenarioFlag.StageNo = 2; g.ScenarioFlag.EventNo = 2; });
+			using var phone = Phone.Played(s => { var g = s.Game; g.ProgressStageIndex = 1; g.ScenarioFlag.StageNo = 2; g.ScenarioFlag.EventNo = 2; });
 			Until(phone, "TextScenario: The enemy came from an orbital fort.");
 			Assert.True(Loaded("ScenarioEvent"));
 			Assert.Equal((int)SoundManager.Bgm.BGM7_1, SoundManager.Instance.PlayingBgm);
@@ -78,8 +78,9 @@ namespace Tests
 		[Fact]
 		public void ClearingAStageWithAnEndingPlaysTheClearTextThenTheEnding()
 		{
-			using var phone = Phone.Played(g =>
+			using var phone = Phone.Played(s =>
 			{
+				var g = s.Game;
 				g.ProgressStageIndex = 1; g.ProgressPhaseIndex = 7; g.ScenarioFlag.StageNo = 2; g.ScenarioFlag.PhaseNo = 8; g.WeaponList[0].Lv = 5000;
 			});
 			phone.Do("wait 0.5", "tap 540 900");

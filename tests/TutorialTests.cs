@@ -72,7 +72,7 @@ namespace Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		[Fact(Skip = "Needs the screens between rounds (start/Menus.cs: Custom, Enhancement, Equipment, WeaponDetails, Gacha); unskip after the merge")]
+		[Fact]
 		public void TheWholeLessonRunsOnTypedCommandsAndEndsByUnloadingTheTutorial()
 		{
 			using var phone = new Phone();
