@@ -44,7 +44,8 @@ namespace Start
 		}
 
 		/// <summary>
-		/// Rates of a round. BonusEnemy (read nowhere yet): first after 3 plays, then every 5, between 5 s and 20 s of a round.
+		/// Rates of a round. BonusEnemy: on the 3rd play, then every 5th after an encounter, between 3 s and 10 s of the round
+		/// (later if the phase then has no bonus enemy).
 		/// </summary>
 		public static DataGame Game(Func<string, GameObject> prefab) => Asset<DataGame>("Game", a =>
 		{
@@ -56,7 +57,7 @@ namespace Start
 			a.PhaseSkipScoreCorrectionNum = 10;
 			a.BonusEnemy = new DataGame.BonusEnemyData
 			{
-				FirstCount = 3, Interval = 5, AppearStartSec = 5f, AppearEndSec = 20f,
+				FirstCount = 3, Interval = 5, AppearStartSec = 3f, AppearEndSec = 10f,
 				Generatores = new List<GameObject> { prefab("Phase/BonusEnemy") },
 			};
 			a.RoundVitalRadix = 10;

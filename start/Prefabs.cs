@@ -90,6 +90,8 @@ namespace Start
 			if (type.EndsWith("Laser"))
 			{
 				// The beam grows from the weapon: a sprite whose size the laser action sets, with a collider that follows it.
+				// Its own body keeps the beam's touches off the player's (a child collider belongs to the nearest Rigidbody2D up).
+				go.AddComponent<Rigidbody2D>().isKinematic = true;
 				var beam = Child(go, "Beam");
 				beam.layer = LayerPlayerShell;
 				Sprite(beam, "LaserBeam", 0.4f, 1f);

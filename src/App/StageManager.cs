@@ -154,6 +154,14 @@ namespace UnityGame.App
                     }
                 });
 
+            // ボーナスエネミー: every play is counted; the FirstCount-th play (then every Interval-th
+            // after an encounter) arms one spawn between AppearStartSec and AppearEndSec of the round.
+            stream.Where(s => s == GameStatus.Play).Subscribe(_ =>
+            {
+                isValidBonusEnemy = ++save.Game.BonusEnemyInterval >= (save.Game.BonusEnemyEncount ? _DataGame.BonusEnemy.Interval : _DataGame.BonusEnemy.FirstCount);
+                bonusEnemySec = UnityEngine.Random.Range(_DataGame.BonusEnemy.AppearStartSec, _DataGame.BonusEnemy.AppearEndSec);
+            });
+
             // isTransition is set on every Play before the skip filter, so phase transitions run
             // whether or not a skip applies.
             stream.Where(s => s == GameStatus.Play)
@@ -268,6 +276,7 @@ namespace UnityGame.App
                             // index can be picked. An empty list would leave no valid index.
                             var no = UnityEngine.Random.Range(0, _DataGame.BonusEnemy.Generatores.Count);
                             bonusEnemy = GameObject.Instantiate(_DataGame.BonusEnemy.Generatores[no]);
+                            ActivateUnits(bonusEnemy);
                             // The saved interval is reset and the encounter is flagged once per
                             // spawn.
                             save.Game.BonusEnemyInterval = 0;

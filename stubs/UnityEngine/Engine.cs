@@ -46,7 +46,7 @@ namespace StandIn
 		/// <summary>Forgets every scene, object and setting: a new run of the player.</summary>
 		public static void Reset()
 		{
-			foreach (var g in _All.Where(g => !g._Destroyed && g.transform.parent == null).ToList()) DestroyNow(g);
+			foreach (var g in _All.Where(g => !g._Destroyed && g.transform.parent == null).ToList()) DestroyNow(g, true);
 			_Registered.Clear(); _Resources.Clear(); _LoadedResources.Clear(); _All.Clear(); _Scenes.Clear();
 			_Destroys.Clear(); _Invokes.Clear(); _PendingStart.Clear(); _Started.Clear(); _PendingLoads.Clear();
 			ExecutionOrder.Clear(); Errors.Clear(); BeforeFrame = null; _Building = null;
@@ -87,7 +87,9 @@ namespace StandIn
 			go._ActiveNotified = go.activeInHierarchy;
 		}
 
-		internal static IEnumerable<GameObject> AllLive() => _All.Where(g => !g._Destroyed && InLoadedScene(g)).ToArray();
+		internal static IEnumerable<GameObject> AllLive() => _All.Where(g => !g._Destroyed && !_Dying.Contains(g) && InLoadedScene(g)).ToArray();
+		/// <summary>Objects whose OnDestroy runs now: the Find functions no longer see them, as in Unity.</summary>
+		static readonly HashSet<GameObject> _Dying = new HashSet<GameObject>();
 		static bool InLoadedScene(GameObject g) { var s = g.transform.root.gameObject._Scene; return s != null && s.IsLoaded; }
 		public static IEnumerable<SceneData> LoadedScenes => _Scenes.Where(s => s.IsLoaded);
 
@@ -290,17 +292,20 @@ namespace StandIn
 			_Destroys.RemoveAll(d => d.time <= Time.time + 1e-6f);
 			foreach (var d in due) if (d.obj) DestroyNow(d.obj);
 		}
-		internal static void DestroyNow(Object o)
+		/// <param name="lastFirst">The old run quitting: each object's components are destroyed last-added first, so the
+		/// subscriptions AddTo ties to an object are disposed before the triggers they watch complete.</param>
+		internal static void DestroyNow(Object o, bool lastFirst = false)
 		{
 			switch (o)
 			{
 				case GameObject go:
 					var gos = go.SelfAndDescendants(true).ToList();
+					_Dying.UnionWith(gos);
 					foreach (var g in gos)
 						foreach (var c in g._Components.OfType<Behaviour>().Where(b => b._EnableNotified).ToList()) Disable(c);
 					foreach (var g in gos)
-						foreach (var c in g._Components.ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
-					foreach (var g in gos) g._Destroyed = true;
+						foreach (var c in (lastFirst ? g._Components.AsEnumerable().Reverse() : g._Components).ToList()) { if (_Awoken.Contains(c)) Call(c, "OnDestroy", null, optional: true); Kill(c); }
+					foreach (var g in gos) { g._Destroyed = true; _Dying.Remove(g); }
 					go.transform._Parent?._Children.Remove(go.transform);
 					_All.RemoveAll(g => g._Destroyed);
 					break;
