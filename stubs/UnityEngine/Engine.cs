@@ -91,8 +91,7 @@ namespace StandIn
 		}
 
 		/// <summary>Objects being destroyed: their OnDisable/OnDestroy still run, but finds no longer see them, as in Unity.</summary>
-		static readonly HashSet<GameObject> _Dying = new HashSet<GameObject>();
-		internal static IEnumerable<GameObject> AllLive() => _All.Where(g => !g._Destroyed && !_Dying.Contains(g) && InLoadedScene(g)).ToArray();
+		internal static IEnumerable<GameObject> AllLive() => _All.Where(g => !g._Destroyed && InLoadedScene(g)).ToArray();
 		static bool InLoadedScene(GameObject g) { var s = g.transform.root.gameObject._Scene; return s != null && s.IsLoaded; }
 		public static IEnumerable<SceneData> LoadedScenes => _Scenes.Where(s => s.IsLoaded);
 
