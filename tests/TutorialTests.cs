@@ -98,7 +98,7 @@ namespace Tests
 			Hole(phone, "CircleMask");                                          // the special-attack button
 			Assert.Equal(1, Time.timeScale);
 			StoryTests.Until(phone, "open: GameOver", 10);
-			phone.Do("click ButtonDecide");
+			phone.Do("wait 3", "click ButtonDecide");
 			Read(phone, "Spend coins");
 			Hole(phone, "CircleMask");                                          // Result/Gacha
 			Hole(phone, "CircleMask");                                          // Gacha/Gacha: the draw gives weapon 100
@@ -116,8 +116,8 @@ namespace Tests
 			Hole(phone, "BoxMask");                                             // the weapon-100 item of Equipment/WeaponList
 			phone.Do("wait 0.4");
 			Hole(phone, "BoxMask");                                             // WeaponDetail/Equipment
-			Assert.Contains(100, SaveManager.Instance.Game.EquipWeaponNo);
 			foreach (var back in new[] { "Equipment/Back", "Enhancement/Back" }) { phone.Do("wait 0.4"); Hole(phone, "BoxMask"); }
+			Assert.Contains(100, SaveManager.Instance.Game.EquipWeaponNo);
 			phone.Do("wait 0.4");
 			Hole(phone, "CircleMask");                                          // Result/Retry
 			Read(phone, "Up to three weapons");

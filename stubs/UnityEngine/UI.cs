@@ -124,7 +124,9 @@ namespace UnityEngine.UI
 	{
 		public enum Transition { None, ColorTint, SpriteSwap, Animation }
 		public bool interactable = true;
-		public Graphic targetGraphic;
+		Graphic _TargetGraphic;
+		/// <summary>As the editor sets it when a selectable is added: the graphic on the same object, unless another is given.</summary>
+		public Graphic targetGraphic { get => _TargetGraphic != null ? _TargetGraphic : GetComponent<Graphic>(); set => _TargetGraphic = value; }
 		public Transition transition = Transition.ColorTint;
 		public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
 		public virtual bool IsInteractable()
