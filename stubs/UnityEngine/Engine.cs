@@ -90,7 +90,7 @@ namespace StandIn
 			go._ActiveNotified = go.activeInHierarchy;
 		}
 
-		/// <summary>Objects being destroyed: their OnDisable/OnDestroy still run, but finds no longer see them, as in Unity.</summary>
+		/// <summary>The objects of the loaded scenes (those being destroyed are inactive to finds: see DestroyNow).</summary>
 		internal static IEnumerable<GameObject> AllLive() => _All.Where(g => !g._Destroyed && InLoadedScene(g)).ToArray();
 		static bool InLoadedScene(GameObject g) { var s = g.transform.root.gameObject._Scene; return s != null && s.IsLoaded; }
 		public static IEnumerable<SceneData> LoadedScenes => _Scenes.Where(s => s.IsLoaded);
