@@ -148,12 +148,13 @@ namespace Start
 		static ActionLineData Line(float angle, float speed) => new ActionLineData { Angle = angle, Speed = new ActionSpeedData { Speed = speed } };
 
 		/// <summary>An enemy's shooter: a fan of enemy shells aimed down, every interval.</summary>
-		static void Shooter(GameObject enemy, int num, float range, float interval, bool ex = false)
+		static GameObject Shooter(GameObject enemy, int num, float range, float interval, bool ex = false)
 		{
 			var s = Child(enemy, "Shooter");
 			s.AddComponent<Shooter>().Set("_PrefabShell", Get("ShellEm/Straight")).Set("_LoopCount", 0).Set("_Interval", interval)
 				.Set("_ListAtk", new List<RadialData> { new RadialData { Angle = 270, Range = range, OneShotNum = num, Speed = 4, StartDelay = 0.5f } });
 			s.AddComponent<ShooterInvoker>().Set("_IsUseExParameter", ex);
+			return s;
 		}
 
 		/// <summary>Enemies by data No: the unit, its body and collider, and its movement.</summary>
@@ -177,6 +178,10 @@ namespace Start
 					// A formation: three members wait at its Set slots and fly apart when it is hit.
 					for (var i = 0; i < 3; i++) Child(body, "Set" + i).transform.localPosition = new Vector3(i - 1, 0.8f);
 					unit.Set("_PrefabEnemy", Get("Enemy/11")).Set("_DivisionDataNo", 11);
+					// The middle member gets the slot's shooter, whose director ends its action when the member dies.
+					var shooter = Shooter(body.transform.Find("Set1").gameObject, 2, 30, 2f);
+					Generator(shooter, ActionType.Idol, null);
+					shooter.AddComponent<ActionDirector>();
 					Generator(go, ActionType.Line, Line(270, 2));
 					Generator(Child(go, "Division"), ActionType.Line, Line(270, 3), ActionConditionData.StartType.Division);
 					break;

@@ -70,6 +70,8 @@ namespace Tests
 				phases.Where(p => p.index > 0).GroupBy(p => p.index).Select(g => g.Last().bgm.ToString()));
 			Assert.True(allKillEnemies >= 3);
 			Assert.Equal(0, GameController.Instance.PhaseEnemyNum);
+			// The formations' members died with their shooters (whose director's death action ran).
+			Assert.NotEmpty(GameObject.FindWithTag("Pooler/Enemy").GetComponentsInChildren<UnityGame.App.Action.Shooter>(true));
 			phone.Do("wait 0.5");
 			Assert.Equal(1f, Hud<Slider>("PhaseGauge").value, 2);
 			Assert.Contains("Unit/Enemy: 1", phone.Screen());

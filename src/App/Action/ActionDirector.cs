@@ -6,7 +6,7 @@ using UniRx;
 
 namespace UnityGame.App.Action
 {
-    public class ActionDirector : UnityGame.Utility.ActionBase, IActionEnemy
+    public class ActionDirector : UnityGame.Utility.ActionBase, IActionEnemy, IActionDirector
     {
         /// <summary>
         /// Tracks one IAction through Idol, Running, then Done; the status still advances when
@@ -151,6 +151,14 @@ namespace UnityGame.App.Action
             {
                 DestroyImmediate(comp as Component);
             });
+        }
+
+        /// <summary>
+        /// The death action of a group member's shooter (UnitEnemyGroup): its actions end as in FinishAction.
+        /// </summary>
+        public void DeadAction()
+        {
+            FinishAction();
         }
         #endregion
     }
