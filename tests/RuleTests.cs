@@ -78,5 +78,20 @@ namespace Tests
 			WeaponManager.GetCostSum(1, ref add, 100);
 			Assert.Equal(1UL, add);
 		}
+
+		[Fact]
+		public void AnEnemyShotPooledAgainTakesTheHitIdsOfItsEarlierLife()
+		{
+			using var phone = Phone.Played();
+			phone.StartRound();
+			phone.Do("wait 10");
+			var shot = UnityEngine.Object.FindObjectsOfType<UnitShellEmBase>().First();
+			var hit = new DamageParameter { HitID = 7, Damage = 1 };
+			Assert.Equal(new CustomInteger(0), shot.OnDamage(hit));
+			Assert.Equal(hit.Damage, shot.OnDamage(hit));
+			shot.Invalidation();
+			shot.Activation(() => { });
+			Assert.Equal(new CustomInteger(0), shot.OnDamage(hit));
+		}
 	}
 }

@@ -44,6 +44,7 @@ namespace UnityGame.App
 				protected override void Activated ()
 				{
 						base.Activated ();
+						_HitIDs.Clear ();
 						_Speed = _ShellParam.Speed;
 						_Dir = _ShellParam.Direction;
 						_Life = 0.0f;
