@@ -32,23 +32,6 @@ namespace Start
 
 		static Data.Assets D => Program.Data;
 
-		/// <summary>A private [Serializable] class of a component, made and filled as the inspector would.</summary>
-		static object Item(Type owner, string name, params (string field, object value)[] values)
-		{
-			var t = owner.GetNestedType(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
-			var o = Activator.CreateInstance(t, true);
-			foreach (var (f, v) in values) o.Set(f, v);
-			return o;
-		}
-
-		static Array Items(Type owner, string name, IEnumerable<object> items)
-		{
-			var list = items.ToList();
-			var a = Array.CreateInstance(owner.GetNestedType(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public), list.Count);
-			for (var i = 0; i < list.Count; i++) a.SetValue(list[i], i);
-			return a;
-		}
-
 		static AudioClip Clip(string name, float length = 60) => new AudioClip { name = name, length = length };
 
 		public static void Build()
@@ -68,13 +51,12 @@ namespace Start
 			gc.AddComponent<GameController>().Set("_Asset", D.Game).Set("_AssetLevelDesign", D.LevelDesign);
 			Start.Build.Object("WeaponManager", null).AddComponent<WeaponManager>().Set("_DataWeapon", D.Weapon).Set("_DataWeaponBasic", D.WeaponBasic)
 				.Set("_DataWeaponOrbit", D.WeaponOrbit).Set("_DataWeaponSpecial", D.WeaponSpecial).Set("_ShellData", D.Shell);
-			var bgm = Enum.GetNames(typeof(SoundManager.Bgm)).Select(n => Item(typeof(SoundSystem), "SoundPool", ("Clip", Clip("Bgm" + n)), ("Num", 1)));
-			var se = Enum.GetNames(typeof(SoundManager.Se)).Select(n => Item(typeof(SoundSystem), "SoundPool", ("Clip", Clip("Se" + n, 0.5f)), ("Num", 2)));
+			var bgm = Enum.GetNames(typeof(SoundManager.Bgm)).Select(n => Start.Build.Item(typeof(SoundSystem), "SoundPool", ("Clip", Clip("Bgm" + n)), ("Num", 1)));
+			var se = Enum.GetNames(typeof(SoundManager.Se)).Select(n => Start.Build.Item(typeof(SoundSystem), "SoundPool", ("Clip", Clip("Se" + n, 0.5f)), ("Num", 2)));
 			Start.Build.Object("SoundManager", null).AddComponent<SoundManager>().Set("_BgmCurve", AnimationCurve.Linear(0, 0, 1, 1))
-				.Set("_PoolBgm", Items(typeof(SoundSystem), "SoundPool", bgm)).Set("_PoolSe", Items(typeof(SoundSystem), "SoundPool", se));
+				.Set("_PoolBgm", Start.Build.Items(typeof(SoundSystem), "SoundPool", false, bgm)).Set("_PoolSe", Start.Build.Items(typeof(SoundSystem), "SoundPool", false, se));
 			var effects = typeof(UnityGame.Core.Effect.EffectSystem);
-			var pool = Activator.CreateInstance(typeof(List<>).MakeGenericType(effects.GetNestedType("PoolData", System.Reflection.BindingFlags.NonPublic)));
-			foreach (var e in Enum.GetNames(typeof(EffectType))) ((IList)pool).Add(Item(effects, "PoolData", ("Prefab", Prefabs.Get("Effect/" + e)), ("Num", 20)));
+			var pool = Start.Build.Items(effects, "PoolData", true, Enum.GetNames(typeof(EffectType)).Select(e => Start.Build.Item(effects, "PoolData", ("Prefab", Prefabs.Get("Effect/" + e)), ("Num", 20))));
 			Start.Build.Object("EffectManager", null).AddComponent<EffectManager>().Set("_Prefabs", pool);
 			Start.Build.Object("StageManager", null).AddComponent<StageManager>().Set("_AssetLevelDesign", D.LevelDesign).Set("_DataGame", D.Game);
 			Start.Build.Object("Eventer", null, typeof(Eventer));
@@ -163,20 +145,6 @@ namespace Start
 			phase.AddComponent<PhaseGauge>().Set("_GaugeAll", all).Set("_ImageBoss1", boss1);
 		}
 
-		static T Screen<T>(string name, Transform canvas, out Transform ui) where T : UIBase
-		{
-			var go = UI(name, canvas);
-			ui = UI("UI", go.transform).transform;
-			return (T)go.AddComponent<T>().Set("_UI", ui.gameObject);
-		}
-
-		static Button Button(string name, Transform parent, UnityEngine.Object target, string method)
-		{
-			var b = UI(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
-			b.onClick.AddPersistentListener(target, method);
-			return b;
-		}
-
 		static void Screens(Camera camera)
 		{
 			var canvas = UI("CanvasUI", null, typeof(Canvas), typeof(CanvasScaler));
@@ -187,16 +155,16 @@ namespace Start
 			foreach (var f in sprites) manager.Set(f, Enumerable.Range(0, 8).Select(i => Start.Build.Sprite(f.Substring(7) + i)).ToArray());
 			var c = canvas.transform;
 
-			var over = Screen<GameOver>("GameOver", c, out var ui);
+			var over = Start.Build.Screen<GameOver>("GameOver", c, out var ui);
 			var bonus = UI("BonusEnemy", ui);
 			over.Set("_TextScore", Text("TextScore", ui)).Set("_TextBonusEnemy", Text("TextBonusEnemy", bonus.transform)).Set("_TextCoin", Text("TextCoin", ui))
-				.Set("_BtnDecide", Button("ButtonDecide", ui, over, "OnDecide"));
+				.Set("_BtnDecide", Start.Build.Button("ButtonDecide", ui, over, "OnDecide"));
 
-			var result = Screen<Result>("Result", c, out ui);
+			var result = Start.Build.Screen<Result>("Result", c, out ui);
 			var coin = UI("CoinGroup", ui, typeof(CanvasGroup));
 			result.Set("_CanvasGroupCoin", coin.GetComponent<CanvasGroup>()).Set("_CoinMoveTarget", UI("CoinTarget", ui).transform)
 				.Set("_TextAddCoin", Text("TextAddCoin", coin.transform)).Set("_TextTotalCoin", Text("TextTotalCoin", ui));
-			Button("ButtonRetry", ui, result, "OnDecide").tag = "Tutorial/Result/Retry";
+			Start.Build.Button("ButtonRetry", ui, result, "OnDecide").tag = "Tutorial/Result/Retry";
 			Menus.Build(c, ui, camera);
 		}
 

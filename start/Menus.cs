@@ -56,33 +56,12 @@ namespace Start
 
 		static T Tag<T>(T c, string tag) where T : Component { c.gameObject.tag = tag; return c; }
 
-		static T Screen<T>(string name, Transform canvas, out Transform ui) where T : UIBase
-		{
-			var go = UI(name, canvas);
-			ui = UI("UI", go.transform).transform;
-			return (T)go.AddComponent<T>().Set("_UI", ui.gameObject);
-		}
-
-		/// <summary>A [Serializable] private class of a component filled as the inspector would, in a typed list.</summary>
-		static IList List(Type owner, string name, params (string field, object value)[][] items)
-		{
-			var t = owner.GetNestedType(name, System.Reflection.BindingFlags.NonPublic);
-			var list = (IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(t));
-			foreach (var values in items)
-			{
-				var o = Activator.CreateInstance(t, true);
-				foreach (var (f, v) in values) o.Set(f, v);
-				list.Add(o);
-			}
-			return list;
-		}
-
 		static Sprite[] Sprites(string name, int n) => Enumerable.Range(0, n).Select(i => Start.Build.Sprite(name + i)).ToArray();
 
 		public static void Build(Transform canvas, Transform result, Camera camera)
 		{
 			Header(canvas);
-			var custom = Screen<Custom>("Custom", canvas, out _);
+			var custom = Start.Build.Screen<Custom>("Custom", canvas, out _);
 			var equipment = Equipment(canvas);
 			var enhancement = Enhancement(canvas, custom, equipment);
 			var gacha = Gacha(canvas);
@@ -116,7 +95,7 @@ namespace Start
 
 		static void Header(Transform canvas)
 		{
-			var header = Screen<Header>("Header", canvas, out var ui);
+			var header = Start.Build.Screen<Header>("Header", canvas, out var ui);
 			var coin = UI("CoinGroup", ui, typeof(CanvasGroup));
 			UI("TextTotalCoin", coin.transform, typeof(Text), typeof(TotalCoin));
 			var ticket = UI("TicketGroup", ui, typeof(CanvasGroup));
@@ -129,7 +108,7 @@ namespace Start
 		/// <summary>Three weapon slots (a tap levels up, a hold levels up in batches), the hint balloon, the best-three button.</summary>
 		static Enhancement Enhancement(Transform canvas, Custom custom, Equipment equipment)
 		{
-			var enhancement = Screen<Enhancement>("Enhancement", canvas, out var ui);
+			var enhancement = Start.Build.Screen<Enhancement>("Enhancement", canvas, out var ui);
 			Tag(Button("ButtonBackEnhancement", ui, "Text_CmnBack", (enhancement, "OnClose"), (custom, "OnClose")), "Tutorial/Enhancement/Back");
 			Tag(Button("ButtonEquipment", ui, "Text_Equipment", (equipment, "OnOpen")), "Tutorial/Enhancement/Equipment");
 			var balloon = UI("Balloon", ui, typeof(CanvasGroup), typeof(Balloon));
@@ -163,7 +142,7 @@ namespace Start
 			item.Set("_TextName", Text("TextName", t)).Set("_ImageRarity", Image("ImageRarity", t)).Set("_TextAtk", Text("TextAtk", t))
 				.Set("_ImageOrbit", Enumerable.Range(0, 5).Select(i => Image("Barrel" + i, unit)).ToArray())
 				.Set("_ImageShellType", Image("ImageShellType", t))
-				.Set("_SpriteShell", List(typeof(WeaponSelectItem), "SpriteShell", Enumerable.Range(1, 6).Select(n => new[] { ("No", (object)n), ("Sprite", (object)Start.Build.Sprite("Barrel" + n)) }).ToArray()));
+				.Set("_SpriteShell", Start.Build.Items(typeof(WeaponSelectItem), "SpriteShell", true, Enumerable.Range(1, 6).Select(n => Start.Build.Item(typeof(WeaponSelectItem), "SpriteShell", ("No", n), ("Sprite", Start.Build.Sprite("Barrel" + n))))));
 			var bg = Image("EnhancementBg", t);
 			bg.gameObject.SetActive(false);
 			var header = Image("EnhancementHeader", t);
@@ -174,7 +153,7 @@ namespace Start
 		/// <summary>The weapon grid, the three slots and the sort buttons.</summary>
 		static Equipment Equipment(Transform canvas)
 		{
-			var equipment = Screen<Equipment>("Equipment", canvas, out var ui);
+			var equipment = Start.Build.Screen<Equipment>("Equipment", canvas, out var ui);
 			Tag(Button("ButtonBackEquipment", ui, "Text_CmnBack", (equipment, "OnClose")), "Tutorial/Equipment/Back");
 			var slots = new WeaponSelectItemEquip[3];
 			for (var i = 0; i < 3; i++)
@@ -224,7 +203,7 @@ namespace Start
 
 		static Gacha Gacha(Transform canvas)
 		{
-			var gacha = Screen<Gacha>("Gacha", canvas, out var ui);
+			var gacha = Start.Build.Screen<Gacha>("Gacha", canvas, out var ui);
 			var draw = Tag(Button("ButtonDraw", ui, "Text_Gacha_Draw"), "Tutorial/Gacha/Gacha");
 			gacha.Set("_DataGacha", D.Gacha).Set("_BtnGacha", draw).Set("_TextCost", Text("TextCost", draw.transform));
 			Tag(Button("ButtonBackGacha", ui, "Text_CmnBack", (gacha, "OnClose")), "Tutorial/Gacha/Back");
@@ -234,7 +213,7 @@ namespace Start
 		/// <summary>A weapon's details; the cost shows on its background only for a weapon the gacha gave again.</summary>
 		static WeaponDetails WeaponDetails(Transform canvas)
 		{
-			var details = Screen<WeaponDetails>("WeaponDetails", canvas, out var ui);
+			var details = Start.Build.Screen<WeaponDetails>("WeaponDetails", canvas, out var ui);
 			var lv = Image("ImageLv", ui);
 			Label("Text", lv.transform, "Text_Lv");
 			var atk = Image("ImageAtk", ui);
@@ -252,7 +231,7 @@ namespace Start
 
 		static Ranking Ranking(Transform canvas)
 		{
-			var ranking = Screen<Ranking>("Ranking", canvas, out var ui);
+			var ranking = Start.Build.Screen<Ranking>("Ranking", canvas, out var ui);
 			var list = UI("RankingList", ui, typeof(VerticalLayoutGroup));
 			list.GetComponent<VerticalLayoutGroup>().spacing = 4;
 			var item = Engine.BuildPrefab(() =>
@@ -272,7 +251,7 @@ namespace Start
 
 		static Purchase Purchase(Transform canvas)
 		{
-			var purchase = Screen<Purchase>("Purchase", canvas, out var ui);
+			var purchase = Start.Build.Screen<Purchase>("Purchase", canvas, out var ui);
 			purchase.Set("_ButtonIntroduction", Button("ButtonIntroduction", ui, "Text_Gacha_Introduction_Title"))
 				.Set("_ButtonNboSCTL", Button("ButtonNboSCTL", ui, "Text_Gacha_NboSCTL_Title"));
 			Button("ButtonBackPurchase", ui, "Text_CmnBack", (purchase, "OnClose"));
@@ -282,7 +261,7 @@ namespace Start
 		/// <summary>CommonPopup (buttons in BtnType order: Decide, Cancel, Close), MessagePopup, and PopupAd, which nothing opens.</summary>
 		static void Popups(Transform canvas)
 		{
-			var common = Screen<CommonPopup>("CommonPopup", canvas, out var ui);
+			var common = Start.Build.Screen<CommonPopup>("CommonPopup", canvas, out var ui);
 			common.Set("_Text", Text("TextPopup", ui)).Set("_Btn", new System.Collections.Generic.List<GameObject>
 			{
 				Button("ButtonYes", ui, "Text_Yes", (common, "OnDecide")).gameObject,
@@ -290,14 +269,14 @@ namespace Start
 				Button("ButtonPopupClose", ui, "Text_Close", (common, "OnClose")).gameObject,
 			});
 
-			var message = Screen<MessagePopup>("MessagePopup", canvas, out ui);
+			var message = Start.Build.Screen<MessagePopup>("MessagePopup", canvas, out ui);
 			var comment = Text("TextComment", ui);
 			comment.GetComponent<RectTransform>().sizeDelta = new Vector2(800, 0);
 			comment.fontSize = 40;
 			message.Set("_TextTitle", Text("TextTitle", ui)).Set("_TextComment", comment);
 			Button("ButtonMessageClose", ui, "Text_Close", (message, "OnClose"));
 
-			var ad = Screen<PopupAd>("PopupAd", canvas, out ui);
+			var ad = Start.Build.Screen<PopupAd>("PopupAd", canvas, out ui);
 			var bg = Image("Bg", ui);
 			bg.gameObject.SetActive(false);
 			ad.Set("_DataSystem", D.System).Set("_Bg", bg.gameObject);

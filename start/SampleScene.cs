@@ -34,21 +34,21 @@ namespace Start
 			Button("ButtonShare", sample.transform, ui, "OnClickTestShare");
 			Button("ButtonPooler", sample.transform, ui, "OnClickTestPooler");
 
-			var popup1 = Screen<SamplePopup1>(c, out var root);
+			var popup1 = Start.Build.Screen<SamplePopup1>("SamplePopup1", c, out var root);
 			popup1.Set("_SampleUI", sample);
 			Start.Build.Text("TextScore", root);
 			Button("ButtonClose", root, popup1, "OnClose");
 
-			var popup2 = Screen<SamplePopup2>(c, out root);
+			var popup2 = Start.Build.Screen<SamplePopup2>("SamplePopup2", c, out root);
 			Button("ButtonDecide", root, popup2, "OnDecide");
 			Button("ButtonCancel", root, popup2, "OnCancel");
 			Button("ButtonClose", root, popup2, "OnClose");
 
-			var ad = Screen<SamplePopupAd>(c, out root);
+			var ad = Start.Build.Screen<SamplePopupAd>("SamplePopupAd", c, out root);
 			Button("ButtonClose", root, ad, "OnClose");
 			Button("ButtonPopupAd", sample.transform, ad, "OnOpen");
 
-			var fill2 = Screen<SampleFill2>(c, out root);
+			var fill2 = Start.Build.Screen<SampleFill2>("SampleFill2", c, out root);
 			Start.Build.Text("TextDpi", root);
 			Start.Build.Text("TextScreen", root);
 			Start.Build.UI("ButtonAlert", root, typeof(Image), typeof(Button));
@@ -56,7 +56,7 @@ namespace Start
 			Button("ButtonClose", root, fill2, "OnClose");
 			Button("ButtonFill2", sample.transform, fill2, "OnOpen");
 
-			var fill3 = Screen<SampleFill3>(c, out root);
+			var fill3 = Start.Build.Screen<SampleFill3>("SampleFill3", c, out root);
 			Button("ButtonClose", root, fill3, "OnClose");
 			Button("ButtonFill3", sample.transform, fill3, "OnOpen");
 
@@ -64,15 +64,6 @@ namespace Start
 			swipe.GetComponent<SpriteRenderer>().sprite = Start.Build.Sprite("SampleSwipe");
 		}
 
-		/// <summary>A screen named after its class, its visuals under the child "UI".</summary>
-		static T Screen<T>(Transform canvas, out Transform ui) where T : UIBase
-		{
-			var go = Start.Build.UI(typeof(T).Name, canvas);
-			ui = Start.Build.UI("UI", go.transform).transform;
-			return (T)go.AddComponent<T>().Set("_UI", ui.gameObject);
-		}
-
-		static void Button(string name, Transform parent, Object target, string method) =>
-			Start.Build.UI(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddPersistentListener(target, method);
+		static void Button(string name, Transform parent, Object target, string method) => Start.Build.Button(name, parent, target, method);
 	}
 }
