@@ -106,7 +106,7 @@ namespace Start
 		{
 			var sb = new StringBuilder();
 			sb.AppendLine($"== screen (t={Time.time:F2}s, scene {UnityEngine.SceneManagement.SceneManager.GetActiveScene().name})");
-			var open = GameObject.FindObjectsOfType<MonoBehaviour>().Where(IsOpenScreen).Select(m => m.name).ToList();
+			var open = GameObject.FindObjectsOfType<UnityGame.Core.UI.UIBase>().Where(u => u.IsShow).Select(u => u.name).ToList();
 			if (open.Count > 0) sb.AppendLine("open: " + string.Join(", ", open));
 			foreach (var t in GameObject.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text) && Visible(t)))
 				sb.AppendLine(Path(t.transform) + ": " + t.text.Replace("\n", "\\n"));
@@ -131,12 +131,5 @@ namespace Start
 
 		/// <summary>The fade's overlay is drawn in OnGUI, which draws nothing here: read what it would draw.</summary>
 		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
-
-		static bool IsOpenScreen(MonoBehaviour m)
-		{
-			for (var t = m.GetType(); t != null; t = t.BaseType)
-				if (t.Name == "UIBase") return t.GetProperty("IsShow")?.GetValue(m) is true;
-			return false;
-		}
 	}
 }
