@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
