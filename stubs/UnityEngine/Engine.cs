@@ -64,7 +64,6 @@ namespace StandIn
 		public static void RegisterScene(string name, Action build) => _Registered.Add((name, build));
 		public static void RegisterResource(string path, Func<Object> build) => _Resources[path] = build;
 		public static int SceneCount => _Registered.Count;
-		public static string SceneName(int index) => _Registered[index].name;
 		public static int SceneIndex(string name) => _Registered.FindIndex(s => s.name == name);
 
 		internal static Object LoadResource(string path)
@@ -155,7 +154,6 @@ namespace StandIn
 			if (b.enabled && !b._EnableNotified) Enable(b);
 			else if (!b.enabled && b._EnableNotified) Disable(b);
 		}
-		internal static bool WasAwoken(Component c) => _Awoken.Contains(c);
 
 		// ---------------------------------------------------------------- messages
 		static readonly Dictionary<(Type, string), MethodInfo> _Methods = new Dictionary<(Type, string), MethodInfo>();
