@@ -53,6 +53,8 @@ namespace Tests
 			Assert.True(phone.Game.CrashedEnemyCount > 0);
 			Assert.DoesNotContain("CanvasHud/Score: 0\n", screen.Replace("\r", ""));
 			Assert.True(sound && effect);
+			// The enemies fade in from alpha 0 as they appear.
+			Assert.Contains(Object.FindObjectsOfType<UnitEnemyBase>(), e => e.transform.Find("Body").GetComponent<SpriteRenderer>().color.a == 1);
 			// The shooters of the second phase fire fans of enemy shells.
 			phone.Do("wait 8");
 			Assert.Matches("Unit/EnemyShell: [1-9]", phone.Screen());
@@ -132,6 +134,13 @@ namespace Tests
 			phone.Boot(SystemLanguage.French);
 			Assert.Contains("CanvasHud/StageName: STAGE 1 Outpost", phone.Screen());
 			Assert.Equal("Font_en", GameObject.Find("StageName").GetComponent<UnityEngine.UI.Text>().font.name);
+			foreach (var (language, name, font) in new[] { (SystemLanguage.Korean, "스테이지1 전선 기지", "Font_ko"), (SystemLanguage.Chinese, "第1关 前线基地", "Font_zh") })
+			{
+				phone.Boot(language);
+				Assert.Contains("CanvasHud/StageName: " + name, phone.Screen());
+				Assert.Equal(font, GameObject.Find("StageName").GetComponent<UnityEngine.UI.Text>().font.name);
+				Assert.Empty(Engine.Errors);
+			}
 		}
 	}
 }

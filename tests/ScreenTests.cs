@@ -59,6 +59,7 @@ namespace Tests
 			phone.Boot();
 			phone.Do("wait 2");
 			Assert.Equal(2ul, Lv(98));
+			Assert.Equal(coins - 22, Coins);
 		}
 
 		[Fact]

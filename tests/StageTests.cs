@@ -182,6 +182,11 @@ namespace Tests
 			phone.Do("wait 2");
 			Assert.Equal((0, true), (SaveManager.Instance.Game.BonusEnemyInterval, SaveManager.Instance.Game.BonusEnemyEncount));
 			Assert.Empty(Engine.Errors);
+			// Armed on the stage boss, the last phase, it waits past the end of the phase list without a fault.
+			using var last = Saved(g => { Progress(g, 0, 7); g.BonusEnemyInterval = 2; });
+			last.Do("tap 540 600", "wait 11");
+			Assert.Null(GameObject.Find("Enemy30"));
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Theory]

@@ -706,6 +706,8 @@ namespace UnityGame.App
             {
                 save.EquipWeaponNo.Add(x.WeaponParameter.Weapon.No);
             });
+            // The coins spent on level-ups are kept with the levels.
+            save.Coin = _StreamTotalCoin.Value;
 
             SaveManager.Instance.Save();
         }

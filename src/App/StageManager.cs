@@ -258,6 +258,7 @@ namespace UnityGame.App
             // ボーナスエネミー
             this.UpdateAsObservable()
                 .Where(_ => isTransition)
+                .Where(_ => _IndexPhase < _AssetLevelDesign.LevelDesign[_StageIndex].Level.Count)
                 .Where(_ => isValidBonusEnemy)
                 .Subscribe(_ =>
                 {
