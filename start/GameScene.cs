@@ -78,9 +78,39 @@ namespace Start
 			camera.orthographicSize = 8;
 			go.AddComponent<CameraZoom>();
 			go.AddComponent<OuterScreenSetter>();
-			var bg = Start.Build.Object("Background", null, typeof(BgAction));
-			Start.Build.Object("BgLower", bg.transform).AddComponent<SpriteRenderer>().sprite = Start.Build.Sprite("BgLower");
+			Background();
 			return camera;
+		}
+
+		static SpriteRenderer BgSprite(string name, Transform parent, Sprite sprite, float x = 0)
+		{
+			var r = Start.Build.Object(name, parent).AddComponent<SpriteRenderer>();
+			r.sprite = sprite;
+			r.transform.localPosition = new Vector3(x, 0, 0);
+			return r;
+		}
+
+		/// <summary>
+		/// The background: the lower sprite, a UV-scrolled layer, the upper sprites (centre, left, right; each a BgScroller
+		/// that takes its alpha from BgSetter) and a particle system, with one BgSetter setting per stage of the level
+		/// design (stage 2: its sprites, twice the particles). The scene shows stage 1's, alpha included, which BgSetter
+		/// leaves until another stage has been shown.
+		/// </summary>
+		static void Background()
+		{
+			var bg = Start.Build.Object("Background", null, typeof(BgAction));
+			var t = bg.transform;
+			var stages = D.LevelDesign.LevelDesign.Select((_, i) => (lower: Start.Build.Sprite("BgLower" + (i + 1)), upper: Start.Build.Sprite("BgUpper" + (i + 1)))).ToList();
+			var lower = BgSprite("BgLower", t, stages[0].lower);
+			Start.Build.Object("BgScroll", t, typeof(MeshRenderer)).AddComponent<ScrollUV>().Set("_Speed", new Vector2(0, 0.05f));
+			var upper = new List<SpriteRenderer> { BgSprite("BgUpperCenter", t, stages[0].upper), BgSprite("BgUpperLeft", t, stages[0].upper, -4.5f), BgSprite("BgUpperRight", t, stages[0].upper, 4.5f) };
+			foreach (var u in upper) u.gameObject.AddComponent<BgScroller>().Set("_Scroll", new Vector2(0, 0.1f)).Set("_ScrollSlow", new Vector2(0, 0.02f)).Set("_Alpha", 0.8f);
+			var particle = Start.Build.Object("BgParticle", t).AddComponent<ParticleSystem>();
+			var main = particle.main;
+			main.loop = true;
+			var settings = stages.Select((s, i) => Start.Build.Item(typeof(BgSetter), "StageSetting", ("BgLower", s.lower), ("BgUpper", s.upper), ("ParticleRatio", 1f + i)));
+			bg.AddComponent<BgSetter>().Set("_StageSettings", Start.Build.Items(typeof(BgSetter), "StageSetting", false, settings))
+				.Set("_SpriteBgLower", lower).Set("_SpriteBgUpper", upper).Set("_Particle", particle);
 		}
 
 		static void Player()

@@ -132,8 +132,11 @@ namespace Tests
 			screen = phone.Screen();
 			Assert.Contains("open: GameOver", screen);
 			phone.Do("click ButtonDecide", "wait 1", "click ButtonRetry", "wait 0.5");
-			// The next round is on stage 2, whose story plays first.
+			// The next round is on stage 2, whose story plays first, on stage 2's background: its sprites, double the particles.
 			Assert.Contains("StageName: STAGE 2 Orbital Fort", phone.Screen());
+			var bg = GameObject.Find("Background");
+			Assert.Equal(("BgLower2", "BgUpper2", 20f), (bg.transform.Find("BgLower").GetComponent<SpriteRenderer>().sprite.name,
+				bg.transform.Find("BgUpperCenter").GetComponent<SpriteRenderer>().sprite.name, bg.GetComponentInChildren<ParticleSystem>().emission.rateOverTimeMultiplier));
 			Assert.Contains(Engine.Scenes, s => s.Name == "ScenarioEvent" && s.IsLoaded);
 			Assert.Empty(Engine.Errors);
 		}
