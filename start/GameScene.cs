@@ -116,18 +116,25 @@ namespace Start
 
 		static void Hud()
 		{
-			var canvas = UI("CanvasHud", null, typeof(Canvas), typeof(CanvasScaler), typeof(CanvasGroup), typeof(CanvasHud), typeof(DamageShake)).transform;
+			var canvas = UI("CanvasHud", null, typeof(Canvas), typeof(CanvasScaler), typeof(CanvasAspectSetter), typeof(CanvasGroup), typeof(CanvasHud), typeof(DamageShake)).transform;
+			// The canvases match the screen's height; CanvasAspectSetter makes them match its width on a tall screen.
+			canvas.GetComponent<CanvasScaler>().matchWidthOrHeight = 1;
 			canvas.GetComponent<DamageShake>().Set("_Amout", new Vector2(20, 0)).Set("_Sec", 0.05f).Set("_Loop", 3);
+			// The top and bottom groups, which SafeAreaSetter moves off the ends of a tall screen.
+			var top = UI("Top", canvas, typeof(SafeAreaSetter)).GetComponent<RectTransform>();
+			top.anchoredPosition = new Vector2(0, 860);
+			var bottom = UI("Bottom", canvas, typeof(SafeAreaSetter)).GetComponent<RectTransform>();
+			bottom.anchoredPosition = new Vector2(0, -860);
 			UI("Score", canvas, typeof(Text), typeof(Score));
 			UI("TotalCoin", canvas, typeof(Text), typeof(TotalCoin));
 			UI("Coin", canvas, typeof(Text), typeof(Coin));
 			UI("StageName", canvas, typeof(Text), typeof(StageName));
 			var time = UI("CountDown", canvas, typeof(Text), typeof(UnityGame.App.CountDown), typeof(CountDownView));
 			time.tag = "CountDown";
-			var gauge = UI("WeaponGauge", canvas, typeof(Image), typeof(WeaponGauge));
+			var gauge = UI("WeaponGauge", bottom, typeof(Image), typeof(WeaponGauge));
 			gauge.tag = "Tutorial/Hud/WeaponGaugeFull";
 			gauge.GetComponent<Image>().type = Image.Type.Filled;
-			UI("WeaponButton", canvas, typeof(Image), typeof(Button), typeof(WeaponButton)).tag = "Tutorial/Hud/WeaponGauge";
+			UI("WeaponButton", bottom, typeof(Image), typeof(Button), typeof(WeaponButton)).tag = "Tutorial/Hud/WeaponGauge";
 			var damage = UI("DamageScreen", canvas, typeof(Image), typeof(Animator), typeof(DamageScreen));
 			damage.GetComponent<Image>().color = new Color(1, 0, 0, 0);
 			damage.GetComponent<Animator>().runtimeAnimatorController = Controller("Idle", "IsPlay", "Play", 0.3f, true);
@@ -135,9 +142,9 @@ namespace Start
 			start.GetComponent<Animator>().runtimeAnimatorController = Controller("Wait", "IsEnd", "Play", 0.2f, false);
 			start.AddComponent<StartText>().Set("_VariableName", "Text_TapToStart")
 				.Set("_TextLeft", Text("TextLeft", start.transform)).Set("_TextRight", Text("TextRight", start.transform));
-			var boss = UI("BossGauge", canvas, typeof(CanvasGroup));
+			var boss = UI("BossGauge", top, typeof(CanvasGroup));
 			boss.AddComponent<BossGauge>().Set("_CanvasGroup", boss.GetComponent<CanvasGroup>()).Set("_Slider", UI("Slider", boss.transform, typeof(Slider)).GetComponent<Slider>());
-			var phase = UI("PhaseGauge", canvas, typeof(Slider));
+			var phase = UI("PhaseGauge", top, typeof(Slider));
 			var all = UI("GaugeAll", phase.transform).GetComponent<RectTransform>();
 			all.sizeDelta = new Vector2(800, 20);
 			var boss1 = UI("ImageBoss1", phase.transform, typeof(Image)).GetComponent<RectTransform>();
@@ -147,9 +154,10 @@ namespace Start
 
 		static void Screens(Camera camera)
 		{
-			var canvas = UI("CanvasUI", null, typeof(Canvas), typeof(CanvasScaler));
+			var canvas = UI("CanvasUI", null, typeof(Canvas), typeof(CanvasScaler), typeof(CanvasAspectSetter));
 			canvas.tag = "CanvasUI";
 			canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1920);
+			canvas.GetComponent<CanvasScaler>().matchWidthOrHeight = 1;
 			var manager = canvas.AddComponent<UIManager>();
 			var sprites = new[] { "_SpriteRarity", "_SpriteSpecial", "_SpriteSpecialBig", "_SpriteShellType", "_SpriteShellTypeBig" };
 			foreach (var f in sprites) manager.Set(f, Enumerable.Range(0, 8).Select(i => Start.Build.Sprite(f.Substring(7) + i)).ToArray());
@@ -164,7 +172,10 @@ namespace Start
 			var coin = UI("CoinGroup", ui, typeof(CanvasGroup));
 			result.Set("_CanvasGroupCoin", coin.GetComponent<CanvasGroup>()).Set("_CoinMoveTarget", UI("CoinTarget", ui).transform)
 				.Set("_TextAddCoin", Text("TextAddCoin", coin.transform)).Set("_TextTotalCoin", Text("TextTotalCoin", ui));
-			Start.Build.Button("ButtonRetry", ui, result, "OnDecide").tag = "Tutorial/Result/Retry";
+			var retry = Start.Build.Button("ButtonRetry", ui, result, "OnDecide").gameObject;
+			retry.tag = "Tutorial/Result/Retry";
+			// The footer, OffsetY (250) up from the bottom; AnchorFooter raises it on a tall screen.
+			retry.AddComponent<AnchorFooter>().GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 250);
 			Menus.Build(c, ui, camera);
 		}
 

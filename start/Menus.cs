@@ -154,6 +154,9 @@ namespace Start
 		static Equipment Equipment(Transform canvas)
 		{
 			var equipment = Start.Build.Screen<Equipment>("Equipment", canvas, out var ui);
+			// The body fills the canvas; SafeAreaSetter shortens it to clear a tall screen's ends.
+			ui.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1920);
+			ui.gameObject.AddComponent<SafeAreaSetter>().Set("_IsScaling", true);
 			Tag(Button("ButtonBackEquipment", ui, "Text_CmnBack", (equipment, "OnClose")), "Tutorial/Equipment/Back");
 			var slots = new WeaponSelectItemEquip[3];
 			for (var i = 0; i < 3; i++)

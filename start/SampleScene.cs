@@ -37,7 +37,9 @@ namespace Start
 			var popup1 = Start.Build.Screen<SamplePopup1>("SamplePopup1", c, out var root);
 			popup1.Set("_SampleUI", sample);
 			Start.Build.Text("TextScore", root);
-			Button("ButtonClose", root, popup1, "OnClose");
+			// Its close button sits at the top, which SafeAreaSetterEx keeps clear of a tall screen's top.
+			popup1.gameObject.AddComponent<UnityGame.App.View.SafeAreaSetterEx>();
+			Start.Build.Button("ButtonClose", root, popup1, "OnClose").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 400);
 
 			var popup2 = Start.Build.Screen<SamplePopup2>("SamplePopup2", c, out root);
 			Button("ButtonDecide", root, popup2, "OnDecide");
