@@ -22,12 +22,12 @@ namespace Start
 	{
 		/// <summary>Script execution order (the project setting): data and save first; GameController's Start after
 		/// every Start that subscribes to its streams; the HUD labels' Awake after GameController's; the Preview's Start
-		/// after its body's Weapon has subscribed (it hides the body).</summary>
+		/// after its body's Weapon has subscribed (it hides the body); InnerAdjuster's Update after the moves it corrects.</summary>
 		public static readonly Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>
 		{
 			["TextData"] = -100, ["SaveManager"] = -90, ["AdVideoIronSource"] = -80,
 			["Preview"] = 5, ["GameController"] = 10,
-			["Score"] = 20, ["TotalCoin"] = 20, ["Coin"] = 20, ["CanvasHud"] = 20,
+			["Score"] = 20, ["TotalCoin"] = 20, ["Coin"] = 20, ["CanvasHud"] = 20, ["InnerAdjuster"] = 30,
 		};
 
 		static Data.Assets D => Program.Data;

@@ -70,12 +70,13 @@ namespace Start
 			var purchase = Purchase(canvas);
 			Popups(canvas);
 
-			// The Result screen: its menu buttons, the ranking's rank-up mark and the present offer.
-			Tag(Button("ButtonCustom", result, "Text_Custom", (custom, "OnOpen"), (enhancement, "OnOpen")), "Tutorial/Result/Custom");
-			Tag(Button("ButtonGacha", result, "Text_Gacha", (gacha, "OnOpen")), "Tutorial/Result/Gacha");
-			var rank = Button("ButtonRanking", result, "Text_Ranking", (ranking, "OnOpen"));
+			// The Result screen: its menu buttons (side content, sliding in as it opens), the ranking's rank-up mark and the present offer.
+			var side = UI("SideButtons", result, typeof(SideContent)).transform;
+			Tag(Button("ButtonCustom", side, "Text_Custom", (custom, "OnOpen"), (enhancement, "OnOpen")), "Tutorial/Result/Custom");
+			Tag(Button("ButtonGacha", side, "Text_Gacha", (gacha, "OnOpen")), "Tutorial/Result/Gacha");
+			var rank = Button("ButtonRanking", side, "Text_Ranking", (ranking, "OnOpen"));
 			ranking.Set("_BtnAnim", Label("RankUp", rank.transform, "Text_RankUp").gameObject);
-			Button("ButtonPurchase", result, "Text_Purchase", (purchase, "OnOpen"));
+			Button("ButtonPurchase", side, "Text_Purchase", (purchase, "OnOpen"));
 			foreach (var b in result.GetComponentsInChildren<Button>(true))
 			{
 				b.gameObject.AddComponent<ResultButton>().Set("_Sec", 0.3f);
@@ -97,7 +98,7 @@ namespace Start
 		{
 			var header = Start.Build.Screen<Header>("Header", canvas, out var ui);
 			var coin = UI("CoinGroup", ui, typeof(CanvasGroup));
-			UI("TextTotalCoin", coin.transform, typeof(Text), typeof(TotalCoin));
+			UI("TextTotalCoin", coin.transform, typeof(Text), typeof(TotalCoin), typeof(UnityGame.Utility.TextAdjuster));
 			var ticket = UI("TicketGroup", ui, typeof(CanvasGroup));
 			ticket.GetComponent<CanvasGroup>().alpha = 0;
 			UI("TextTicket", ticket.transform, typeof(Text), typeof(GachaTicket));

@@ -187,6 +187,7 @@ namespace Start
 					break;
 				case 30:
 					Generator(go, ActionType.PingPong, new ActionLinePingPongData { Angle = 0, Speed = 3, MoveSec = 1.5f, StartPos = 0.5f });
+					go.AddComponent<UnityGame.Utility.InnerAdjuster>();
 					break;
 				default:
 					if (boss)

@@ -18,12 +18,13 @@ namespace Start
 			return go;
 		}
 
-		/// <summary>A canvas of typed text (a Text with its TypefaceAnimator) under a CanvasGroup.</summary>
+		/// <summary>A canvas of typed text (a Text with its TypefaceAnimator and line spacing) under a CanvasGroup.</summary>
 		static (CanvasGroup group, Text text) TypedText(string canvas, string text)
 		{
 			var go = Build.UI(canvas, null, typeof(Canvas), typeof(CanvasScaler), typeof(CanvasGroup));
 			var t = Build.Text(text, go.transform);
 			t.gameObject.AddComponent<TypefaceAnimator>();
+			t.gameObject.AddComponent<UnityGame.App.TextLineSpacingSetter>().Set("_en", 1.2f);
 			return (go.GetComponent<CanvasGroup>(), t);
 		}
 
