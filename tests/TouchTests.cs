@@ -58,6 +58,24 @@ namespace Tests
 			Assert.Empty(Engine.Errors);
 		}
 
+		[Fact]
+		public void Drag2DNoColliderReportsADragAnywhereFromItsStartToItsEnd()
+		{
+			var (device, drag) = Scene<Drag2DNoCollider>();
+			var start = Record(drag.OnDragStart());
+			var moves = Record(drag.OnDrag());
+			var end = Record(drag.OnDragEnd());
+			device.Run("drag 100 100 300 400 0.2");
+			device.Run("drag 100 100 300 400 0.2");
+			var from = Camera.main.ScreenToWorldPoint(new Vector3(100, 100));
+			var to = Camera.main.ScreenToWorldPoint(new Vector3(300, 400));
+			Assert.Equal(new[] { from, from }, start);
+			Assert.Equal(new[] { to, to }, end);
+			Assert.InRange(moves.Count, 10, 30);
+			Assert.Equal(to, moves[moves.Count - 1]);
+			Assert.Empty(Engine.Errors);
+		}
+
 		// TimeInterval measures on UniRx's scheduler clock (wall time), so these wait really: the gap before a pair must
 		// exceed 0.3 s, the pair's own gap stays under it (frames here take microseconds).
 		[Fact]
