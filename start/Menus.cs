@@ -70,12 +70,13 @@ namespace Start
 			var purchase = Purchase(canvas);
 			Popups(canvas);
 
-			// The Result screen: its menu buttons, the ranking's rank-up mark and the present offer.
-			Tag(Button("ButtonCustom", result, "Text_Custom", (custom, "OnOpen"), (enhancement, "OnOpen")), "Tutorial/Result/Custom");
-			Tag(Button("ButtonGacha", result, "Text_Gacha", (gacha, "OnOpen")), "Tutorial/Result/Gacha");
-			var rank = Button("ButtonRanking", result, "Text_Ranking", (ranking, "OnOpen"));
+			// The Result screen: its menu buttons (side content, sliding in as it opens), the ranking's rank-up mark and the present offer.
+			var side = UI("SideButtons", result, typeof(SideContent)).transform;
+			Tag(Button("ButtonCustom", side, "Text_Custom", (custom, "OnOpen"), (enhancement, "OnOpen")), "Tutorial/Result/Custom");
+			Tag(Button("ButtonGacha", side, "Text_Gacha", (gacha, "OnOpen")), "Tutorial/Result/Gacha");
+			var rank = Button("ButtonRanking", side, "Text_Ranking", (ranking, "OnOpen"));
 			ranking.Set("_BtnAnim", Label("RankUp", rank.transform, "Text_RankUp").gameObject);
-			Button("ButtonPurchase", result, "Text_Purchase", (purchase, "OnOpen"));
+			Button("ButtonPurchase", side, "Text_Purchase", (purchase, "OnOpen"));
 			foreach (var b in result.GetComponentsInChildren<Button>(true))
 			{
 				b.gameObject.AddComponent<ResultButton>().Set("_Sec", 0.3f);
@@ -97,7 +98,7 @@ namespace Start
 		{
 			var header = Start.Build.Screen<Header>("Header", canvas, out var ui);
 			var coin = UI("CoinGroup", ui, typeof(CanvasGroup));
-			UI("TextTotalCoin", coin.transform, typeof(Text), typeof(TotalCoin));
+			UI("TextTotalCoin", coin.transform, typeof(Text), typeof(TotalCoin), typeof(UnityGame.Utility.TextAdjuster));
 			var ticket = UI("TicketGroup", ui, typeof(CanvasGroup));
 			ticket.GetComponent<CanvasGroup>().alpha = 0;
 			UI("TextTicket", ticket.transform, typeof(Text), typeof(GachaTicket));
@@ -154,6 +155,9 @@ namespace Start
 		static Equipment Equipment(Transform canvas)
 		{
 			var equipment = Start.Build.Screen<Equipment>("Equipment", canvas, out var ui);
+			// The body fills the canvas; SafeAreaSetter shortens it to clear a tall screen's ends.
+			ui.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1920);
+			ui.gameObject.AddComponent<SafeAreaSetter>().Set("_IsScaling", true);
 			Tag(Button("ButtonBackEquipment", ui, "Text_CmnBack", (equipment, "OnClose")), "Tutorial/Equipment/Back");
 			var slots = new WeaponSelectItemEquip[3];
 			for (var i = 0; i < 3; i++)
