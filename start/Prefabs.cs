@@ -145,6 +145,10 @@ namespace Start
 			return g;
 		}
 
+		/// <summary>A part's reaction once the enemy's vitality rate falls to <paramref name="rate"/>.</summary>
+		static T AtRate<T>(GameObject part, float rate) where T : ActionEventBase =>
+			part.AddComponent<T>().Set("_ActionEventType", ActionEventBase.ActionEventType.VitalityRate).Set("_VitalityRate", rate);
+
 		static ActionLineData Line(float angle, float speed) => new ActionLineData { Angle = angle, Speed = new ActionSpeedData { Speed = speed } };
 
 		/// <summary>An enemy's shooter: a fan of enemy shells aimed down, every interval.</summary>
@@ -193,10 +197,31 @@ namespace Start
 					{
 						Generator(go, ActionType.Line, Line(270, 2));
 						go.AddComponent(no % 2 == 0 ? typeof(ActionBoss) : typeof(ActionStageBoss));
-						Shooter(go, 8, 120, 2f, true);
+						go.AddComponent<ActionScaleHeartbeats>();
+						// Its parts: the gun recoils at each volley; at half vitality the body's hit circle shrinks and the
+						// armour fades out of play; at 30 % the wing slides out in front, paler, and the option trails it.
+						Shooter(go, 8, 120, 2f, true).AddComponent<ActionEventMoveFrom>().Set("_Offset", new Vector2(0, 0.5f));
+						AtRate<ActionEventColliderCircle>(body, 0.5f).Set("_IsRadius", true).Set("_Radius", 1f);
+						var armor = Child(go, "Armor");
+						armor.transform.localPosition = new Vector3(0, -1.5f);
+						Sprite(armor, "Enemy" + no + "Armor", 2, 1);
+						armor.AddComponent<CircleCollider2D>().Set("isTrigger", true).radius = 0.8f;
+						AtRate<ActionEventDisappear>(armor, 0.5f);
+						var wing = Child(go, "Wing");
+						wing.transform.localPosition = new Vector3(1.5f, 0);
+						Sprite(wing, "Enemy" + no + "Wing");
+						AtRate<ActionEventMoveTo>(wing, 0.3f).Set("_Offset", new Vector2(1, 0));
+						AtRate<ActionEventSpriteOrder>(wing, 0.3f).Set("_OrderInLayer", 1);
+						AtRate<ActionEventAlpha>(wing, 0.3f).Set("_Alpha", 0.5f);
+						var option = Child(go, "Option");
+						option.transform.localPosition = new Vector3(1.5f, -1);
+						Sprite(option, "Enemy" + no + "Option", 0.5f, 0.5f);
+						option.AddComponent<ActionFollow>().Set("_Parent", wing.transform);
 					}
 					else Generator(go, ActionType.Line, Line(270, no == 3 ? 1.5f : 2.5f));
+					if (no == 1) go.AddComponent<ActionScalePingPong>();
 					if (no == 2) Shooter(go, 3, 40, 2.5f);
+					if (no == 3) go.AddComponent<ActionRotation>().Set("_Speed", 90f);
 					break;
 			}
 			go.AddComponent<ActionDirector>();

@@ -94,9 +94,13 @@ namespace Tests
 			Assert.Equal(330f, GameObject.Find("Background").transform.eulerAngles.z, 1);
 			Assert.Equal(1f, Hud<CanvasGroup>("BossGauge").alpha);
 			var slider = Hud<Slider>("BossGauge");
-			Until(phone, () => { health.Add(slider.value); return seen.Contains("StageClear"); }, 15);
-			// The gauge followed the health down; the kill burst, cleared the stage and the boss left.
+			var hit = GameObject.Find("Enemy23").transform.Find("Body").GetComponent<CircleCollider2D>();
+			var shrunkAt = -1f;
+			Until(phone, () => { health.Add(slider.value); if (shrunkAt < 0 && hit.radius < 1.5f) shrunkAt = slider.value; return seen.Contains("StageClear"); }, 15);
+			// The gauge followed the health down; the boss's hit circle shrank at half health; the kill burst, cleared the
+			// stage and the boss left.
 			Assert.True(health.Count(v => v > 0.1f && v < 0.9f) > 3);
+			Assert.InRange(shrunkAt, 0.4f, 0.5f);
 			Assert.True(health.Zip(health.Skip(1), (a, b) => b <= a).All(x => x));
 			Assert.True(effects >= 10);
 			Assert.Equal(new[] { "StageClear", "BossDissapear" }, seen.Skip(3).Take(2));
