@@ -61,7 +61,7 @@ namespace Start
 					case "Phase": Phase(go, what); break;
 					case "Enemy": Enemy(go, int.Parse(what)); break;
 					case "ShellEm": EnemyShell(go, what); break;
-					case "Effect": Effect(go); break;
+					case "Effect": Effect(go, what); break;
 					case "Font": go.AddComponent<FontAsset>().Set("_Font", new Font(what) { name = "Font_" + what }); break;
 					default: throw new ArgumentException("no prefab " + name);
 				}
@@ -265,10 +265,14 @@ namespace Start
 		}
 
 		// ------------------------------------------------------------------ effects
-		static void Effect(GameObject go)
+		/// <summary>Effects by EffectType: the kill is a burst whose first ball shows only in the countdown's last seconds.</summary>
+		static void Effect(GameObject go, string type)
 		{
-			go.AddComponent<EffectParticle>();
 			Child(go, "Particle").AddComponent<ParticleSystem>()._Duration = 0.5f;
+			if (type != nameof(EffectType.Kill)) { go.AddComponent<EffectParticle>(); return; }
+			var ball = Child(go, "Ball1");
+			ball.AddComponent<ParticleSystem>()._Duration = 0.5f;
+			go.AddComponent<EffectBurst2>().Set("_Ball1", ball);
 		}
 	}
 }

@@ -85,7 +85,7 @@ namespace Tests
 			using var phone = Saved(g => { Progress(g, 1, 7); Equip(g, 98, 20); }, seen);
 			var camera = Camera.main;
 			var effects = 0;
-			GameController.Instance.StreamEvent.Where(e => e == GameEvent.StageClear).Subscribe(_ => effects = UnityEngine.Object.FindObjectsOfType<EffectParticle>().Length);
+			GameController.Instance.StreamEvent.Where(e => e == GameEvent.StageClear).Subscribe(_ => effects = UnityEngine.Object.FindObjectsOfType<EffectBurst2>().Length);
 			var health = new List<float>();
 			phone.Do("tap 540 600", "wait 0.7");
 			// The stage boss (Immediately) comes in: the camera zooms out, the background tilts, the gauge slides in.
