@@ -11,8 +11,8 @@ namespace Start
 	/// orthographic camera of half-height 9.6 (19.2 x 10.8 units, 100 px a unit). Enum members the code never names
 	/// (Rarity, SpecialType, DamageRatioType, PurchaseItemType) are written as their index: the code uses them as indexes.
 	/// Prefabs are asked for by name from <c>prefab</c>:
-	/// "Phase/Wave" small and large enemies (No 1, 3) streaming in; "Phase/WaveShooter" shooters (No 2) with enemy shells;
-	/// "Phase/Group" a fixed set of group formations (No 10, children No 11), the AllKillInPhase phase;
+	/// "Phase/Wave" small and large enemies (No 1, 3, one 80) streaming in; "Phase/WaveShooter" shooters (No 2) with enemy
+	/// shells; "Phase/Group" a fixed set of group formations (No 10, children No 11), the AllKillInPhase phase;
 	/// "Phase/MiddleBoss", "Phase/MiddleBoss2" a director with ActionBoss (No 20, 22); "Phase/StageBoss", "Phase/StageBoss2"
 	/// a director with ActionStageBoss (No 21, 23); "Phase/BonusEnemy" a generator of the diamond enemy (No 30);
 	/// "Shell/{Normal|Laser|Refraction|Reflection|Through|BothSideLaser}" the UnitShell of that type;
@@ -121,8 +121,9 @@ namespace Start
 		/// <summary>
 		/// Enemies by No (the units' _DataNo): 1 small, 2 shooter, 3 large, 10 group formation, 11 its children
 		/// (_DivisionDataNo), 20/21 middle and stage boss of stage 1, 22/23 of stage 2, 30 the diamond bonus enemy
-		/// (Vitality = hits, Score = bonus coins). Enemy shells take Vitality × ShellVitalityRate and Score ×
-		/// ShellScoreRate of their shooter (× the Ex rates for a ShooterInvoker with _IsUseExParameter).
+		/// (Vitality = hits, Score = bonus coins), 80 a small one whose sprite hides from round 2 on (Enemy0080). Enemy shells
+		/// take Vitality × ShellVitalityRate and Score × ShellScoreRate of their shooter (× the Ex rates for a ShooterInvoker
+		/// with _IsUseExParameter).
 		/// </summary>
 		public static DataEnemy Enemy() => Asset<DataEnemy>("Enemy", a => a.EnemyList = new List<EnemyData>
 		{
@@ -136,6 +137,7 @@ namespace Start
 			Enemy(22, 6000, 1500, 0.01f, true, 2f),
 			Enemy(23, 12000, 5000, 0.01f, true, 2f),
 			Enemy(30, 20, 50, 0f),
+			Enemy(80, 30, 10),
 		});
 
 		/// <summary>

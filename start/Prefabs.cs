@@ -222,6 +222,7 @@ namespace Start
 					if (no == 1) go.AddComponent<ActionScalePingPong>();
 					if (no == 2) Shooter(go, 3, 40, 2.5f);
 					if (no == 3) go.AddComponent<ActionRotation>().Set("_Speed", 90f);
+					if (no == 80) body.AddComponent<UnityGame.App.Enemy.Enemy0080>();
 					break;
 			}
 			go.AddComponent<ActionDirector>();
@@ -248,6 +249,7 @@ namespace Start
 				case "Wave":
 					for (var row = 0; row < 6; row++)
 						for (var i = 0; i < 5; i++) Put(row % 3 == 2 ? 3 : 1, -3 + i * 1.5f, 9 + row * 2.5f);
+					Put(80, 0, 7.5f);
 					break;
 				case "WaveShooter":
 					for (var row = 0; row < 5; row++)
