@@ -176,7 +176,7 @@ namespace Start
 			Sprite(body, "Enemy" + no, boss ? 3 : 1, boss ? 3 : 1);
 			body.AddComponent<CircleCollider2D>().Set("isTrigger", true).radius = boss ? 1.5f : no == 30 ? 0.6f : 0.5f;
 			go.AddComponent<ActionGeneratorInvoker>();
-			// The appear action: the unit starts it with its other enemy actions, fading the body in from alpha 0.
+			// The appear action: the unit starts it with its other enemy actions, fading its sprites in from alpha 0.
 			go.AddComponent<ActionAppearAlpha>();
 			switch (no)
 			{
