@@ -221,7 +221,8 @@ namespace Start
 						Sprite(option, "Enemy" + no + "Option", 0.5f, 0.5f);
 						option.AddComponent<ActionFollow>().Set("_Parent", wing.transform);
 					}
-					else Generator(go, ActionType.Line, Line(270, no == 3 ? 1.5f : 2.5f));
+					// A formation's member (11) waits at its slot until the division's line moves it.
+					else if (no != 11) Generator(go, ActionType.Line, Line(270, no == 3 ? 1.5f : 2.5f));
 					if (no == 1) go.AddComponent<ActionScalePingPong>();
 					if (no == 2) Shooter(go, 3, 40, 2.5f);
 					if (no == 3) go.AddComponent<ActionRotation>().Set("_Speed", 90f);

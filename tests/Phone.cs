@@ -24,10 +24,14 @@ namespace Tests
 		public readonly List<GameEvent> Events = new List<GameEvent>();
 		public GameController Game => GameController.Instance;
 
-		/// <summary>Starts the program again on the same data folder (as quitting and launching does), up to scene 1.</summary>
-		public void Boot(SystemLanguage language = SystemLanguage.English)
+		/// <summary>
+		/// Starts the program again on the same data folder (as quitting and launching does), up to scene 1, with the data
+		/// assets as <paramref name="data"/> changed them.
+		/// </summary>
+		public void Boot(SystemLanguage language = SystemLanguage.English, Action<Data.Assets> data = null)
 		{
 			Device = Program.Boot(DataPath, language, 1080, 1920, Output);
+			data?.Invoke(Program.Data);
 			Statuses.Clear(); Events.Clear();
 			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
 			{
@@ -39,7 +43,7 @@ namespace Tests
 		}
 
 		/// <summary>A phone relaunched on a save past the first-play tutorial, edited as the test needs.</summary>
-		public static Phone Played(Action<SaveManager> edit = null)
+		public static Phone Played(Action<SaveManager> edit = null, Action<Data.Assets> data = null)
 		{
 			var phone = new Phone();
 			var save = SaveManager.Instance;
@@ -47,7 +51,7 @@ namespace Tests
 			save.Game.PlayCount = 1;
 			edit?.Invoke(save);
 			save.Save();
-			phone.Boot();
+			phone.Boot(data: data);
 			return phone;
 		}
 

@@ -1,7 +1,9 @@
 using System.Linq;
 using StandIn;
 using UniRx;
+using UnityEngine;
 using UnityGame.App;
+using UnityGame.App.Action;
 using Xunit;
 
 namespace Tests
@@ -77,6 +79,37 @@ namespace Tests
 			add = 100;
 			WeaponManager.GetCostSum(1, ref add, 100);
 			Assert.Equal(1UL, add);
+		}
+
+		[Theory]
+		[InlineData(typeof(ActionLine))]
+		[InlineData(typeof(ActionCurve))]
+		public void AMoveThatSlowsEasesFromFullSpeedWhenItsSlowingBegins(System.Type type)
+		{
+			using var phone = Phone.Played();
+			var speed = new ActionSpeedData { Speed = 6, IsDeceleration = true, UntilDecelerationSec = 1, DecelerationSpeedSec = 1 };
+			var mover = (IAction)new GameObject("Mover").AddComponent(type);
+			mover.SetData(type == typeof(ActionLine) ? new ActionLineData { Angle = 90, Speed = speed } : new ActionCurveData { Angle = 90, Rate = 0, Speed = speed });
+			mover.StartAction();
+			var body = ((Component)mover).transform;
+			float Speed() { var y = body.position.y; phone.Do("wait 0.1"); return (body.position.y - y) / 0.1f; }
+			phone.Do("wait 0.9");
+			Assert.InRange(Speed(), 5.9f, 6f);
+			// Just into the slowing second it is still near full speed, and it comes to rest at its end.
+			Assert.InRange(Speed(), 5f, 6f);
+			phone.Do("wait 1");
+			Assert.InRange(Speed(), 0f, 0.01f);
+		}
+
+		[Fact]
+		public void AFinishedSpinStopsUnrotated()
+		{
+			using var phone = Phone.Played();
+			phone.StartRound();
+			var spin = Object.FindObjectsOfType<ActionRotation>().First();
+			spin.FinishAction();
+			phone.Do("wait 0.2");
+			Assert.Equal(0f, spin.transform.Find("Body").eulerAngles.z);
 		}
 
 		[Fact]

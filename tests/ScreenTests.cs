@@ -219,6 +219,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TwoFetchesBeforeTheAnswerListTheRankingOnceAndAFailedLookupTellsThePost()
+		{
+			using var phone = Played();
+			foreach (var (score, id) in new[] { (90, "a"), (10, "b") })
+			{
+				var row = new NCMBObject("Ranking");
+				row["Score"] = score; row["UserId"] = id; row["Invalid"] = false;
+				row.SaveAsync(null);
+			}
+			var ranking = new UnityGame.App.Ranking();
+			ranking.FetchRanking(null);
+			ranking.FetchRanking(null);
+			phone.Do("wait 0.1");
+			Assert.Equal(new[] { "a", "b" }, ranking.RankingList.Select(r => r.Guid));
+			NCMBObject.ServerDown = true;
+			var failed = false;
+			ranking.PostRanking(50, null, () => failed = true);
+			Assert.True(failed);
+		}
+
+		[Fact]
 		public void PurchaseInfoButtonsOpenTheMessagePopupWithTheirTexts()
 		{
 			using var phone = Played();

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityGame.App;
+using UnityGame.App.Action;
 using UnityGame.App.Tutorial;
 using UnityGame.Core;
 using UnityGame.Core.Effect;
@@ -70,12 +71,64 @@ namespace Tests
 				phases.Where(p => p.index > 0).GroupBy(p => p.index).Select(g => g.Last().bgm.ToString()));
 			Assert.True(allKillEnemies >= 3);
 			Assert.Equal(0, GameController.Instance.PhaseEnemyNum);
-			// The formations' members died with their shooters (whose director's death action ran).
-			Assert.NotEmpty(GameObject.FindWithTag("Pooler/Enemy").GetComponentsInChildren<UnityGame.App.Action.Shooter>(true));
+			// The formations' members went back to the pool without their slots' shooters, which went back to their slots.
+			Assert.Empty(GameObject.FindWithTag("Pooler/Enemy").GetComponentsInChildren<UnityGame.App.Action.Shooter>(true));
 			phone.Do("wait 0.5");
 			Assert.Equal(1f, Hud<Slider>("PhaseGauge").value, 2);
 			Assert.Contains("Unit/Enemy: 1", phone.Screen());
 			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void AGameOverInTheTwoFramesOfAnImmediatelyPhaseSpawnsNoNextPhase()
+		{
+			using var phone = Saved(g => { });
+			Start.Program.Data.LevelDesign.LevelDesign[0].Level[0].Transition = DataLevelDesign.TransitionType.Immediately;
+			var game = GameController.Instance;
+			var phases = new List<int>();
+			game.StreamPhaseGauge.Subscribe(p => phases.Add(p.CurrentPhaseIndex));
+			game.StreamStatus.Where(s => s == GameStatus.Play).Subscribe(_ => game.SendStatus(GameStatus.GameOver));
+			phone.Do("tap 540 600", "wait 0.5");
+			Assert.Equal(new[] { 0 }, phases);
+			Assert.DoesNotContain("Unit/Enemy", phone.Screen());
+		}
+
+		[Fact]
+		public void TheMiddleBossesOptionKeepsToItsWingAndAnActionWithoutAConditionLeavesItsSwitchAlone()
+		{
+			using var phone = Saved(g => { Progress(g, 0, 4); Equip(g, 99, 30); });
+			// An idle action put on the boss by hand has no data, so no start condition.
+			Start.Program.Data.LevelDesign.LevelDesign[0].Level[4].PrefabPhase.GetComponentInChildren<ActionDirector>(true).gameObject.AddComponent<ActionIdol>();
+			var vitality = 1f;
+			GameController.Instance.StreamBossVitality.Subscribe(v => vitality = v);
+			phone.Do("tap 540 600", "wait 1");
+			var boss = GameObject.Find("Enemy20").transform;
+			Transform wing = boss.Find("Wing"), option = boss.Find("Option");
+			// The boss comes down; the option, a step behind, stands on its place below the wing each frame.
+			for (var i = 0; i < 30; i++)
+			{
+				phone.Do("wait 0.016");
+				Assert.True((option.position - wing.position - new Vector3(0, -1)).magnitude < 0.01f, "off by " + (option.position - wing.position));
+			}
+			Until(phone, () => vitality < 0.9f, 10);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void AFormationsMembersFlyOnTheDivisionActionBesideAnActionTheyAlreadyHold()
+		{
+			using var phone = Saved(g => { });
+			var levels = Start.Program.Data.LevelDesign.LevelDesign[0].Level;
+			levels[0].PrefabPhase = levels[2].PrefabPhase;
+			Start.Prefabs.Get("Enemy/11").AddComponent<ActionIdol>();
+			phone.Do("tap 540 600");
+			Transform Member() => UnityEngine.Object.FindObjectsOfType<UnitEnemyBase>().FirstOrDefault(u => u.name.StartsWith("Enemy11") && !u.transform.parent.name.StartsWith("Set"))?.transform;
+			Until(phone, () => Member() != null, 10);
+			var member = Member();
+			var at = member.position;
+			phone.Do("wait 0.2");
+			// The division's line, 3 units a second.
+			Assert.InRange((member.position - at).magnitude, 0.45f, 0.65f);
 		}
 
 		[Fact]

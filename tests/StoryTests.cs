@@ -59,6 +59,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AStageWithOneBossPhaseTellsItsTextsWithoutTheBossTextsAndShowsItsResult()
+		{
+			// Stage 1 without its stage boss: the phase gauge holds one boss phase.
+			using var phone = Phone.Played(s => { s.Game.ProgressPhaseIndex = 4; s.Game.ScenarioFlag.PhaseNo = 2; },
+				data => data.LevelDesign.LevelDesign[0].Level[7].Transition = DataLevelDesign.TransitionType.Score);
+			Until(phone, "ScenarioText: More enemies are coming.");
+			TapUntil(phone, "StartText/TextLeft: TAP");
+			phone.Do("tap 540 900", "wait 35", "click ButtonDecide");
+			TapUntil(phone, "open: Result");
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
 		public void TheScenarioOfTheNextStagePlaysItsPanelsThenItsStartText()
 		{
 			using var phone = Phone.Played(s => { var g = s.Game; g.ProgressStageIndex = 1; g.ScenarioFlag.StageNo = 2; g.ScenarioFlag.EventNo = 2; });

@@ -221,18 +221,19 @@ namespace UnityGame.App
         yield return WaitEventText(param);
       }
       // BossPhaseIndex is zero-based, so adding 1 makes it comparable with phase numbers. The kill
-      // text is tied to the phase after the encounter phase (BossNo1st+1).
-      var BossNo1st = _PhaseInfo.BossPhaseIndex[0]+1;
-      if( _PhaseInfo.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st && BossNo1st<=nextPhaseNo ){
+      // text is tied to the phase after the encounter phase (BossNo1st+1). Without the phase info
+      // of a stage with two boss phases, no boss text plays.
+      var BossNo1st = _PhaseInfo?.BossPhaseIndex[0]+1;
+      if( _PhaseInfo?.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st && BossNo1st<=nextPhaseNo ){
         var param = TextData.GetScenario(stageNo, round, "Boss1_Encounter_Start" );
         yield return WaitEventText(param);
       }
-      if( _PhaseInfo.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st+1 && BossNo1st+1<=nextPhaseNo ){
+      if( _PhaseInfo?.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st+1 && BossNo1st+1<=nextPhaseNo ){
         var param = TextData.GetScenario(stageNo, round, EventType.Boss1_Kill_Start.ToString() );
         yield return WaitEventText(param);
       }
-      var BossNo2nd = _PhaseInfo.BossPhaseIndex[1]+1;
-      if( _PhaseInfo.BossPhaseIndex.Count>=2 && phaseNo < BossNo2nd && BossNo2nd<=nextPhaseNo ){
+      var BossNo2nd = _PhaseInfo?.BossPhaseIndex[1]+1;
+      if( _PhaseInfo?.BossPhaseIndex.Count>=2 && phaseNo < BossNo2nd && BossNo2nd<=nextPhaseNo ){
         var param = TextData.GetScenario(stageNo, round, EventType.Boss2_Encounter_Start.ToString());
         yield return WaitEventText(param);
       }
@@ -253,17 +254,17 @@ namespace UnityGame.App
         var param = TextData.GetScenario(stageNo, round, key );
         yield return WaitEventText(param);
       }
-      var BossNo1st = _PhaseInfo.BossPhaseIndex[0]+1;
-      if( _PhaseInfo.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st && BossNo1st<=nextPhaseNo ){
+      var BossNo1st = _PhaseInfo?.BossPhaseIndex[0]+1;
+      if( _PhaseInfo?.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st && BossNo1st<=nextPhaseNo ){
         var param = TextData.GetScenario(stageNo, round, EventType.Boss1_Encounter_Retry.ToString() );
         yield return WaitEventText(param);
       }
-      if( _PhaseInfo.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st+1 && BossNo1st+1<=nextPhaseNo ){
+      if( _PhaseInfo?.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st+1 && BossNo1st+1<=nextPhaseNo ){
         var param = TextData.GetScenario(stageNo, round, EventType.Boss1_Kill_Retry.ToString() );
         yield return WaitEventText(param);
       }
-      var BossNo2nd = _PhaseInfo.BossPhaseIndex[1]+1;
-      if( _PhaseInfo.BossPhaseIndex.Count>=2 && phaseNo < BossNo2nd && BossNo2nd<=nextPhaseNo ){
+      var BossNo2nd = _PhaseInfo?.BossPhaseIndex[1]+1;
+      if( _PhaseInfo?.BossPhaseIndex.Count>=2 && phaseNo < BossNo2nd && BossNo2nd<=nextPhaseNo ){
         var param = TextData.GetScenario(stageNo, round, EventType.Boss2_Encounter_Retry.ToString());
         yield return WaitEventText(param);
       }

@@ -600,11 +600,11 @@ namespace UnityGame.App
         public void AddScore(CustomInteger score)
         {
             // While the running score is below the phase-skip score, the added amount is replaced
-            // by a value capped at one PhaseSkipScoreCorrectionNum-th of the skip score. That
-            // setting must be non-zero.
+            // by the gap to the skip score, capped at one PhaseSkipScoreCorrectionNum-th of the skip
+            // score. That setting must be non-zero.
             if ((_StreamScore.Value + score) < _PhaseSkipScore)
             {
-                score = CustomInteger.Min(_PhaseSkipScore - score, _PhaseSkipScore / _Asset.PhaseSkipScoreCorrectionNum);
+                score = CustomInteger.Min(_PhaseSkipScore - _StreamScore.Value, _PhaseSkipScore / _Asset.PhaseSkipScoreCorrectionNum);
             }
 
             _StreamScore.Value += score;

@@ -87,12 +87,13 @@ namespace UnityGame.App
 
             query.FindAsync((List<NCMBObject> objList, NCMBException e) =>
             {
-                // Cleared on error too, but then the list stays empty and completed is never
-                // called.
+                // Cleared on error too; the list then stays empty and completed still runs. Each
+                // answer replaces the list, so an earlier request's answer is not kept beside it.
                 this._IsFetching = false;
                 
                 if (e == null)
                 {
+                    this._RankingList.Clear();
                     foreach (NCMBObject obj in objList)
                     {
                         RankingData data = new RankingData();
@@ -102,9 +103,9 @@ namespace UnityGame.App
                         data.Guid = obj["UserId"].ToString();
                         this._RankingList.Add(data);
                     }
-
-                    completed?.Invoke();
                 }
+
+                completed?.Invoke();
             });
         }
         
@@ -181,8 +182,12 @@ namespace UnityGame.App
                     // With no match the object stays null and SaveAsync creates a new row; if
                     // several match, only the first is updated.
                     this._NCMBObject = objs.Count > 0 ? objs[0] : null;
-                    // On a query error nothing is saved and neither success nor failure is called.
                     SaveAsync();
+                }
+                else
+                {
+                    // On a query error nothing is saved.
+                    failure?.Invoke();
                 }
             });
         }

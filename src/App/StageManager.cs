@@ -205,7 +205,7 @@ namespace UnityGame.App
                 _Phase = null;
                 Destroy(bonusEnemy);
                 bonusEnemy = null;
-                StopCoroutine(ImmediatelyPhase());
+                StopAllCoroutines();
             });
 
             stream.Where(s => s == GameStatus.GameOver)

@@ -98,10 +98,11 @@ namespace UnityGame.App
 				shooter?.transform.SetParent( go.transform );
 				shooter?.GetComponent<IDeliveryShellEmParameter>().SetDelivaryShellParameter( shellParam );
 
-				// On release, the shooter's death action runs first, then the enemy goes back to
-				// the pool.
+				// On release, the shooter's death action runs first and it goes back to its slot for
+				// the next activation, then the enemy goes back to the pool.
 				go?.GetComponent<IPooler>()?.Activation( ()=> {
 					shooter?.GetComponent<IActionDirector>()?.DeadAction();
+					shooter?.transform.SetParent( act.transform, false );
 					pooler.Free( go );
 				} );
 
@@ -171,7 +172,7 @@ namespace UnityGame.App
 					// Reparent with world position kept, so each child stays where it was when the
 					// group is removed.
 					go.transform.SetParent( base.transform.parent, true );
-					go.GetComponent<IAction>().StartAction();
+					act.StartAction();
 				
 					// Children were spawned with physics off inside the formation; turning
 					// simulation on here lets them collide on their own.

@@ -29,7 +29,7 @@ namespace UnityGame.App
 				}else{
 					_Equips[i] = data;
 				}
-			});
+			}).AddTo(this);
 
 		}
 

@@ -1,6 +1,7 @@
 // Stand-in for the NIFCLOUD mobile backend SDK (NCMB: NCMBObject, NCMBQuery<T>, NCMBException and the callbacks), the
 // members Ranking calls. The server is in memory for the run: saved objects are kept by class, queries answer their
 // where/order/limit/count from them. Find answers at once; the Async calls answer on the next frame, as a reply would.
+// While ServerDown (set by a test's own call), Find answers with an error, as with the network down.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +13,7 @@ namespace NCMB
 	public delegate void NCMBQueryCallback<T>(List<T> objects, NCMBException error);
 	public delegate void NCMBCountCallback(int count, NCMBException error);
 
-	/// <summary>A server error; the stand-in's server never fails.</summary>
+	/// <summary>A server error; the stand-in's server fails only while ServerDown.</summary>
 	public class NCMBException : Exception { }
 
 	/// <summary>A row of a class: named fields. A saved object keeps its id, so saving it again updates its row.</summary>
@@ -20,7 +21,10 @@ namespace NCMB
 	{
 		static readonly Dictionary<string, List<NCMBObject>> _Server = new Dictionary<string, List<NCMBObject>>();
 		static int _NextId;
-		static NCMBObject() { Engine.ResetStatics += () => _Server.Clear(); }
+		static NCMBObject() { Engine.ResetStatics += () => { _Server.Clear(); ServerDown = false; }; }
+
+		/// <summary>The network is down: Find answers with an error.</summary>
+		public static bool ServerDown;
 
 		readonly string _ClassName;
 		readonly Dictionary<string, object> _Fields = new Dictionary<string, object>();
@@ -90,7 +94,7 @@ namespace NCMB
 		public void Find(NCMBQueryCallback<T> callback)
 		{
 			Sdk.Record("NCMB.Find " + _ClassName);
-			callback(Answer(), null);
+			if (NCMBObject.ServerDown) callback(null, new NCMBException()); else callback(Answer(), null);
 		}
 		public void FindAsync(NCMBQueryCallback<T> callback)
 		{

@@ -141,7 +141,7 @@ namespace UnityGame.App.Action
 					// circle then starts.
 					timerSpeed = Mathf.Min(timerSpeed, secDeceleration);
 					speed = Mathf.Lerp(circleData.Speed.Speed, circleData.Speed.MinimumSpeed,
-						timerSpeed / secDeceleration);
+						(timerSpeed - circleData.Speed.UntilDecelerationSec) / circleData.Speed.DecelerationSpeedSec);
 				}
 
 				// 方向転換

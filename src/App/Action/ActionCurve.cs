@@ -30,7 +30,7 @@ namespace UnityGame.App.Action
                 if (data.Speed.IsDeceleration  && timer >= data.Speed.UntilDecelerationSec && timer <= secDeceleration)
                 {
                     timer = Mathf.Min(timer, secDeceleration);
-                    speed = Mathf.Lerp(data.Speed.Speed, data.Speed.MinimumSpeed, timer / secDeceleration);
+                    speed = Mathf.Lerp(data.Speed.Speed, data.Speed.MinimumSpeed, (timer - data.Speed.UntilDecelerationSec) / data.Speed.DecelerationSpeedSec);
                 }
             };
         }

@@ -96,7 +96,7 @@ namespace UnityGame.App.Action
                                            Data = data,
                                            Condition = data.Action.GetConditionData()
                                        })
-                                       .Where(data => data.Condition.Type == ActionConditionData.StartType.VitalityRate)
+                                       .Where(data => data.Condition?.Type == ActionConditionData.StartType.VitalityRate)
                                        .Where(data => rate <= data.Condition.Value)
                                        .Select(data => data.Data)
                                        .FirstOrDefault();
@@ -137,9 +137,11 @@ namespace UnityGame.App.Action
                 DestroyImmediate(act.Action as Component);
             });
             _Actiones.Clear();
-            // Disposing here stops any switch from firing after the actions are destroyed.
+            // Disposing here, and dropping a pending switch, stops any switch from firing after the
+            // actions are destroyed.
             _DisposableStreamBossVitality?.Dispose();
             _DisposableStreamBossVitality = null;
+            SetNothing();
             // Only objects without UnitEnemyBase return to the position and rotation captured in
             // Awake.
             if (GetComponent<UnitEnemyBase>() == null)

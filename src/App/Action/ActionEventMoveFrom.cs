@@ -11,7 +11,7 @@ namespace UnityGame.App.Action
         [SerializeField]
         private float _AppearDelay = 1.0f;
 
-        private Vector2 _DefaultPos;
+        private Vector3 _DefaultPos;
 
         void Awake()
         {

@@ -30,11 +30,9 @@ namespace UnityGame.App.Action
             _Update = () =>
                 {
                     var targetPosition = _Parent.position + offset;
-                    var wk = targetPosition - transform.position;
-                    // Moves a fixed step toward the target each frame. For example, 10 × 0.016 s
-                    // gives 0.16 units. At zero distance, normalized is zero, so the object stays
-                    // put.
-                    transform.position += wk.normalized * _Speed * Time.deltaTime;
+                    // Moves a fixed step toward the target each frame, for example 10 × 0.016 s
+                    // gives 0.16 units, and stops on the target when it is nearer than a step.
+                    transform.position = Vector3.MoveTowards(transform.position, targetPosition, _Speed * Time.deltaTime);
                 };
         }
 

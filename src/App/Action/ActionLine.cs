@@ -38,10 +38,8 @@ namespace UnityGame.App.Action
                 if (speedSetting.IsDeceleration && timer >= speedSetting.UntilDecelerationSec && timer <= secDeceleration)
                 {
                     timer = Mathf.Min(timer, secDeceleration);
-                    // The fraction is timer over the whole window, not over the slowing part, so
-                    // speed jumps to part of the way at the window's start (2/3 with the numbers
-                    // above).
-                    speed = Mathf.Lerp(speedSetting.Speed, speedSetting.MinimumSpeed, timer / secDeceleration);
+                    // The fraction runs over the slowing part, so speed eases from full to minimum.
+                    speed = Mathf.Lerp(speedSetting.Speed, speedSetting.MinimumSpeed, (timer - speedSetting.UntilDecelerationSec) / speedSetting.DecelerationSpeedSec);
                 }
             };
         }

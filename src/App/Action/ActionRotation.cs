@@ -27,7 +27,8 @@ namespace UnityGame.App.Action
         public void FinishAction()
         {
             var body = gameObject.FindObject("Body");
-            // Finishing restores the unrotated pose.
+            // Finishing stops the spin and restores the unrotated pose.
+            SetNothing();
             body.transform.rotation = Quaternion.identity;
         }
     }

@@ -45,13 +45,13 @@ namespace UnityGame.App.View
                     isReview = true;
                 });
             // Fires when this run crossed the point two phases past the first boss phase, e.g.
-            // boss index 3 gives 5: a start at phase 4 ending at 5 or more qualifies. phase must
-            // already be set by the gauge stream.
+            // boss index 3 gives 5: a start at phase 4 ending at 5 or more qualifies. Without gauge
+            // data of two boss phases, phase is unset and this never fires.
             UnityGame.Core.Singleton<GameController>.Instance.StreamStatus
                 .Where(x => x == GameStatus.GameOver)
                 .Where(_ => _DataSystem.ReviewMiddleBoss.Any(xx => xx == stageNo))
                 .Where(_ => round == 0)
-                .Where(_ => phase.BossPhaseIndex.Count >= 1)
+                .Where(_ => phase?.BossPhaseIndex.Count >= 1)
                 .Select(_ => phase.BossPhaseIndex[0] + 2)
                 .Do(boss1next => UnityEngine.Debug.Log($"{boss1next}, {prevPhaseNo}, {save.ProgressPhaseNo}"))
                 .Where(boss1next => prevPhaseNo < boss1next && save.ProgressPhaseNo >= boss1next)
