@@ -113,6 +113,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AMusicStoppedWithAFadeAndPlayedAgainPlaysOnAtFullVolume()
+		{
+			using var phone = Phone.Played();
+			phone.Do("wait 2");
+			var sound = SoundManager.Instance;
+			sound.PlayBgm(SoundManager.Bgm.Menu, 0);
+			sound.StopBgm(SoundManager.Bgm.None, 1);
+			phone.Do("wait 0.5");
+			sound.PlayBgm(SoundManager.Bgm.Menu, 1);
+			phone.Do("wait 2");
+			var playing = sound.GetComponentsInChildren<AudioSource>().Where(s => s.isPlaying).ToList();
+			Assert.Single(playing);
+			Assert.Equal(1f, playing[0].volume);
+		}
+
+		[Fact]
 		public void AnEnemyShotPooledAgainTakesTheHitIdsOfItsEarlierLife()
 		{
 			using var phone = Phone.Played();

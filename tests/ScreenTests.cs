@@ -131,6 +131,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EquipmentSortsWeaponsOfEqualAttackByLevel()
+		{
+			// Normal Blaster at Lv 1 and Cross Beam at Lv 2 both reach 220.
+			using var phone = Played(s => Own(s, (104, 2), (98, 1), (99, 1)));
+			Round(phone);
+			phone.Do("click ButtonCustom", "wait 0.5", "click ButtonEquipment", "wait 0.5", "click SortAtk", "wait 0.2");
+			Assert.Equal("Cross,Normal,Needle", Grid());
+		}
+
+		[Fact]
 		public void WeaponDetailsRaisesAWeaponToTheHighestOwnedLevelThroughARewardedVideo()
 		{
 			using var phone = Played(s => Own(s, (98, 1), (99, 30)));

@@ -66,6 +66,8 @@ namespace Tests
 			var moves = Record(drag.OnDrag());
 			var end = Record(drag.OnDragEnd());
 			device.Run("drag 100 100 300 400 0.2");
+			// A moment later: the watch is set again after the first drag's end, through UniRx's dispatcher (made on first use).
+			device.Run("wait 0.1");
 			device.Run("drag 100 100 300 400 0.2");
 			var from = Camera.main.ScreenToWorldPoint(new Vector3(100, 100));
 			var to = Camera.main.ScreenToWorldPoint(new Vector3(300, 400));

@@ -17,8 +17,17 @@ namespace UnityGame.Ad
 
         private static UnityAction _CompleteCallback = null;
 
+        private static AdVideoIronSource _Instance = null;
+
         private void Awake()
         {
+            // One copy sets up the SDK and its events; a second one (its scene loaded again) goes.
+            if (null != _Instance)
+            {
+                Destroy(this);
+                return;
+            }
+            _Instance = this;
             IronSource.Agent.init("YOUR_IRONSOURCE_APP_KEY", IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL, IronSourceAdUnits.BANNER);
             IronSource.Agent.validateIntegration();
         }

@@ -187,6 +187,12 @@ namespace UnityGame.Core
 				var curData = _BgmData[_CurrentBgmIndex];
 				// Only the first source of a BGM pool is ever used.
 				curData.Source = _Bgm[bgm][0];
+				// The other slot lets go of this source if it still holds it (the same BGM stopped or
+				// fading out), so its fade can neither turn down nor stop the track started here.
+				foreach (var i in _BgmData)
+				{
+					if (i != curData && i.Source == curData.Source) i.Source = null;
+				}
 				curData.Source.Play();
 				// Zero or negative time starts at full volume with no fade.
 				if (time > 0f)
@@ -223,7 +229,7 @@ namespace UnityGame.Core
 				curData.FadeTimer = 0f;
 				curData.FadeTimerMax = time;
 			}
-			else curData.Source.Stop();
+			else curData.Source?.Stop();
 		}
 
 		/// <summary>

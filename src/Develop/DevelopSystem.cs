@@ -19,7 +19,8 @@ namespace UnityGame.Develop
         /// </summary>
         private float _OldTime;
 
-        private Canvas _Canvas;
+        [SerializeField]
+        private Canvas _Canvas = null;
 
         [SerializeField]
         private GameObject _UI = null;

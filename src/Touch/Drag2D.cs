@@ -39,14 +39,14 @@ namespace UnityGame.Touch
                 .Do(_ => { on = false; })
                 .Select(_ => true);
 
-            // Emits every held frame between push and up; Repeat resubscribes after each up so
-            // later drags are seen. The held frame of the press itself may be skipped depending on
-            // subscription order.
+            // Emits every held frame between push and up; the repeat resubscribes after each up so
+            // later drags are seen, until the object is destroyed. The held frame of the press
+            // itself may be skipped depending on subscription order.
             this.UpdateAsObservable()
                 .Where(_ => Input.GetMouseButton(0))
                 .SkipUntil(push)
                 .TakeUntil(up)
-                .Repeat()
+                .RepeatUntilDestroy(this)
                 .Select(d => (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition))
                 .Do(pos => _StreamDrag.OnNext(pos))
                 .Subscribe()

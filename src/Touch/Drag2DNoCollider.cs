@@ -37,7 +37,7 @@ namespace UnityGame.Touch
                 .Where(_ => IsTouchEvent(TouchPhase.Moved))
                 .SkipUntil(push)
                 .TakeUntil(up)
-                .Repeat()
+                .RepeatUntilDestroy(this)
                 .Do(pos => _StreamDrag.OnNext(Camera.main.ScreenToWorldPoint(GetTouchPosition())))
                 .Subscribe()
                 .AddTo(this.gameObject);

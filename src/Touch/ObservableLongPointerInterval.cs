@@ -114,8 +114,10 @@ namespace UnityGame.Touch
 
 		protected override void RaiseOnCompletedOnDestroy()
 		{
-			// Only the tap stream is completed on destroy; the others stay open.
 			if (_OnTap != null) _OnTap.OnCompleted();
+			if (_OnTapShort != null) _OnTapShort.OnCompleted();
+			if (_OnTapLong != null) _OnTapLong.OnCompleted();
+			if (_OnPointerUp != null) _OnPointerUp.OnCompleted();
 		}
 
         // Pause対応

@@ -27,6 +27,12 @@ namespace UnityGame.Utility
 		{
 		}
 
+		/// <summary>The material instance made in Awake goes with this object.</summary>
+		private void OnDestroy()
+		{
+			Destroy(_Mat);
+		}
+
 		/// <summary>更新時処理</summary>
 		void Update()
 		{

@@ -25,7 +25,8 @@ namespace UnityGame.Utility
 			// フォントサイズ
 			int fontSize = text.fontSize;
 
-			string tmpText = text.text;
+			// Empty, so a text already there at start is limited on the first frame too.
+			string tmpText = string.Empty;
 
 			// テキストの横幅 = コンポーネントの幅
 			gameObject.LateUpdateAsObservable()
@@ -45,9 +46,9 @@ namespace UnityGame.Utility
 				.Where(x => !tmpText.Equals(text.text))
 				.Subscribe(_ =>
 				{
-					// This runs only when the text changes. The size restarts from the original
-					// font size, then shrinks one step at a time until the width is under the
-					// limit or the size reaches 0.
+					// This runs when the text differs from the last one seen. The size restarts
+					// from the original font size, then shrinks one step at a time until the width
+					// is under the limit or the size reaches 0.
 					tmpText = text.text;
 
 					// フォントサイズは戻す

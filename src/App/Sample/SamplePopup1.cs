@@ -136,7 +136,7 @@ namespace UnityGame.App.Sample
 				.Subscribe(d =>
 				{
 					score.text = string.Format("{0}", d);
-				});
+				}).AddTo(this);
 		}
 
 		/// <summary>

@@ -142,7 +142,7 @@ namespace UnityGame.App.Sample
 				.Subscribe(_ =>
 				{
 					_SubjectScore.OnNext(score++);
-				});
+				}).AddTo(this);
 
 		}
 		#endregion

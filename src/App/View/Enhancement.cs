@@ -75,7 +75,9 @@ namespace UnityGame.App.View {
 				weaponList = list;
 				// Auto-equip is enabled only with at least three weapons, since Strongest indexes
 				// one weapon per slot.
-				_BtnStrongest.interactable = weaponList.Count >= 3;
+				if (_BtnStrongest != null) {
+					_BtnStrongest.interactable = weaponList.Count >= 3;
+				}
 				slots.ForEach (x => _UpdateEnhancement (x));
 			});
 
@@ -135,7 +137,7 @@ namespace UnityGame.App.View {
 			// Descending order.
 			listIndex.Sort ((a, b) => { //降順
 				return weaponList[b].Dps != weaponList[a].Dps ? weaponList[b].Dps - weaponList[a].Dps > 0 ? 1 : -1 :
-					weaponList[b].Lv > weaponList[a].Lv ? 1 : -1;
+					weaponList[b].Lv.CompareTo(weaponList[a].Lv);
 			});
 
 			// Assumes weaponList has at least as many entries as there are slots.

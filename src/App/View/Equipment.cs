@@ -174,9 +174,8 @@ namespace UnityGame.App.View
                     List<int> atkindexes = indexes.ToList();
                     atkindexes.Sort((int a, int b) =>
                     {
-                        // Sorts descending by Dps, then by Lv; equal Lv returns -1 rather than 0,
-                        // so equal weapons have no fixed order between sorts.
-                        return (_WeaponList[b].Dps != _WeaponList[a].Dps) ? (_WeaponList[b].Dps - _WeaponList[a].Dps) > 0 ? 1 : -1 : (_WeaponList[b].Lv - _WeaponList[a].Lv) > 0 ? 1 : -1;
+                        // Sorts descending by Dps, then by Lv; equal Dps and Lv compare as 0.
+                        return (_WeaponList[b].Dps != _WeaponList[a].Dps) ? (_WeaponList[b].Dps - _WeaponList[a].Dps) > 0 ? 1 : -1 : _WeaponList[b].Lv.CompareTo(_WeaponList[a].Lv);
                     });
                     indexes = atkindexes.ToArray();
 

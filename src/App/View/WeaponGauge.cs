@@ -10,7 +10,7 @@ namespace UnityGame.App.View
             var img = gameObject.GetImage();
             var game = UnityGame.Core.Singleton<GameController>.Instance;
             // The gauge value goes straight to fillAmount, which Unity clamps to 0..1.
-            game.StreamWeaponGauge.Subscribe(v => img.fillAmount = v);
+            game.StreamWeaponGauge.Subscribe(v => img.fillAmount = v).AddTo(this);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace UnityGame.Core.UI
 					// The leading space and the unit text come after the ticket count on every
 					// update.
 					text.text = string.Format(" {0}{1}", x, TextData.Get("Text_Gacha_Ticket_Unit"));
-				});
+				}).AddTo(this);
 		}
 	}
 }
