@@ -26,6 +26,17 @@ namespace Tests
 		static void Round(Phone phone) =>
 			phone.Do("tap 500 500", "tap 500 500", "tap 500 500", "wait 0.5", "tap 540 600", "wait 35", "click ButtonDecide", "wait 3");
 
+		/// <summary>Ranking rows of other players on the server.</summary>
+		static void Rows(params (int score, string id)[] rows)
+		{
+			foreach (var (score, id) in rows)
+			{
+				var row = new NCMBObject("Ranking");
+				row["Score"] = score; row["UserId"] = id; row["Invalid"] = false; row["PlayCount"] = 9;
+				row.SaveAsync(null);
+			}
+		}
+
 		static CustomInteger Coins => GameController.Instance.TotalCoin;
 		static ulong Lv(int no) => SaveManager.Instance.GetWeaponData(no).Lv;
 
@@ -204,12 +215,7 @@ namespace Tests
 		public void RankingPostsTheFirstGameOverAndListsTheTopWithThePlayersRank()
 		{
 			using var phone = Played();
-			foreach (var (score, id) in new[] { (90000, "a"), (10, "b") })
-			{
-				var row = new NCMBObject("Ranking");
-				row["Score"] = score; row["UserId"] = id; row["Invalid"] = false; row["PlayCount"] = 9;
-				row.SaveAsync(null);
-			}
+			Rows((90000, "a"), (10, "b"));
 			Round(phone);
 			Assert.Single(Sdk.Sent.Where(s => s.StartsWith("NCMB.SaveAsync Ranking")).Skip(2));
 			phone.Do("click ButtonRanking", "wait 0.5");
@@ -232,12 +238,7 @@ namespace Tests
 		public void TwoFetchesBeforeTheAnswerListTheRankingOnceAndAFailedLookupTellsThePost()
 		{
 			using var phone = Played();
-			foreach (var (score, id) in new[] { (90, "a"), (10, "b") })
-			{
-				var row = new NCMBObject("Ranking");
-				row["Score"] = score; row["UserId"] = id; row["Invalid"] = false;
-				row.SaveAsync(null);
-			}
+			Rows((90, "a"), (10, "b"));
 			var ranking = new UnityGame.App.Ranking();
 			ranking.FetchRanking(null);
 			ranking.FetchRanking(null);
