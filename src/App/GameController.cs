@@ -328,7 +328,7 @@ namespace UnityGame.App
                     // Boss vitality is reset to a full 1 until bosses report their rates through
                     // SetBossVitalityRate.
                     _StreamBossVitality.Value = 1;
-                    BonusEnemyCoin = (CustomInteger)0;   //  撃破したエネミーボーナス
+                    BonusEnemyCoin = 0;   //  撃破したエネミーボーナス
                     _PhaseSkipScore = 0;
                     isClear = false;
                 });
