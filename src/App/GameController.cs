@@ -688,8 +688,7 @@ namespace UnityGame.App
 
             if (_BossId.Count > 0)
             {
-                float value = _BossId.Sum(x => x.Param1);
-                _StreamBossVitality.Value = value;
+                _StreamBossVitality.Value = _BossId.Sum(x => x.Param1);
             }
             return _BossId.Count <= 0;
         }
