@@ -225,7 +225,7 @@ namespace UnityGame.App
       // of a stage with two boss phases, no boss text plays.
       var BossNo1st = _PhaseInfo?.BossPhaseIndex[0]+1;
       if( _PhaseInfo?.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st && BossNo1st<=nextPhaseNo ){
-        var param = TextData.GetScenario(stageNo, round, "Boss1_Encounter_Start" );
+        var param = TextData.GetScenario(stageNo, round, EventType.Boss1_Encounter_Start.ToString() );
         yield return WaitEventText(param);
       }
       if( _PhaseInfo?.BossPhaseIndex.Count>=1 && phaseNo < BossNo1st+1 && BossNo1st+1<=nextPhaseNo ){
