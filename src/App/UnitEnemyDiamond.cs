@@ -19,7 +19,6 @@ namespace UnityGame.App
 		}
 		protected override void Activated()
 		{
-			GameController _gameController =GameController.Instance;
 			_Rigid.simulated=true;
 			// Restored on each activation because the pooled object keeps the values from its
 			// previous use.
@@ -31,10 +30,10 @@ namespace UnityGame.App
 			// 出現時は透明に設定する
 			if(_Body!=null)
 			{
-				SpriteRenderer _sprite=_Body.GetComponent<SpriteRenderer>();
-				if(_sprite!=null)
+				SpriteRenderer sprite=_Body.GetComponent<SpriteRenderer>();
+				if(sprite!=null)
 				{
-					_sprite.SetColorA(0);
+					sprite.SetColorA(0);
 				}
 			}
 			
@@ -44,12 +43,12 @@ namespace UnityGame.App
 			// after having been on it; a unit that spawns off screen stays until it first enters.
 			_Update=() =>
 			{
-				bool _isOuter=IsOuterScreen();
-				if (IsDeadZone() || (isInnner && _isOuter))
+				bool isOuter=IsOuterScreen();
+				if (IsDeadZone() || (isInnner && isOuter))
 				{
 					Invalidation();
 				}
-				else if (!isInnner && !_isOuter)
+				else if (!isInnner && !isOuter)
 				{
 					isInnner=true;
 				}
@@ -84,23 +83,23 @@ namespace UnityGame.App
 				GameController.Instance.BonusEnemyCoin =_Score;
 				GameController.Instance.CrashedEnemyCount++;
 				
-				EffectManager _effectManager=EffectManager.Instance;
-				if(_effectManager!=null)
+				EffectManager effectManager=EffectManager.Instance;
+				if(effectManager!=null)
 				{
-					_effectManager.Activate(EffectType.Kill,(bool)_Body?_Body.transform.position:transform.position,null);
+					effectManager.Activate(EffectType.Kill,_Body?_Body.transform.position:transform.position,null);
 				}
-				SoundManager _soundManager=SoundManager.Instance;
-				if(_soundManager!=null)
+				SoundManager soundManager=SoundManager.Instance;
+				if(soundManager!=null)
 				{
-					_soundManager.PlaySe(SoundManager.Se.EnemyDie);
+					soundManager.PlaySe(SoundManager.Se.EnemyDie);
 				}
 			}
 			else
 			{
-				EffectManager _effectManager=EffectManager.Instance;
-				if(_effectManager!=null)
+				EffectManager effectManager=EffectManager.Instance;
+				if(effectManager!=null)
 				{
-					_effectManager.Activate(EffectType.HitMark,param.HitPos,null);
+					effectManager.Activate(EffectType.HitMark,param.HitPos,null);
 				}
 			}
 			// Zero means the damage was consumed; the early returns give the full damage back.

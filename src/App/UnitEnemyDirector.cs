@@ -30,12 +30,12 @@ namespace UnityGame.App {
                 {
                     return;
                 }
-                bool _isOuter = IsOuterScreen();
-                if (IsDeadZone() || (isInnner && _isOuter))
+                bool isOuter = IsOuterScreen();
+                if (IsDeadZone() || (isInnner && isOuter))
                 {
                     Invalidation();
                 }
-                else if (!isInnner && !_isOuter)
+                else if (!isInnner && !isOuter)
                 {
                     isInnner=true;
                 }
