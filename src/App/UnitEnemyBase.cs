@@ -86,7 +86,7 @@ namespace UnityGame.App
         {
             base.Activated();
             // Division-type enemies start with physics off.
-            _Rigid.simulated = IsDivisionType ? false : true;
+            _Rigid.simulated = !IsDivisionType;
             SetFixedParameter();
             _HitIDs.Clear();
             // Counted as a live enemy of an all-kill phase until it is invalidated.
@@ -123,14 +123,14 @@ namespace UnityGame.App
 
         private void SetFixedParameter()
         {
-            var param = GameController.Instance;
+            var game = GameController.Instance;
             // The values are fixed once and reset in PreInvalidation. SetDataEnemy called after
             // this changes _Data but not vitality or score until the next activation.
             if (!_IsSetupValue)
             {
                 // For example, rate 2 × data Vitality 50 gives 100 for both current and max.
-                _VitalityMax = _Vitality = param.EnemyVitilityRate * _Data.Vitality;
-                _Score = param.EnemyScoreRate * _Data.Score;
+                _VitalityMax = _Vitality = game.EnemyVitilityRate * _Data.Vitality;
+                _Score = game.EnemyScoreRate * _Data.Score;
                 _IsSetupValue = true;
             }
         }
@@ -218,7 +218,6 @@ namespace UnityGame.App
 
         public EnemyParameter GetEnemyParameter(bool isUseExParameter = false)
         {
-            var param = GameController.Instance;
             // The Ex rates apply only when asked for; otherwise the rate is 1.
             var rateVit = isUseExParameter ? _Data.ShellVitalityRateEx : 1.0f;
             var rateSco = isUseExParameter ? _Data.ShellScoreRateEx : 1.0f;
