@@ -68,11 +68,11 @@ namespace UnityGame.App
 			// Each child transform whose name starts with "Set" gets one pooled enemy, placed at
 			// its origin.
 			List<Transform> list = _Body.GetComponentsInChildren<Transform>().Where( comp => comp.name.StartsWith( "Set" ) ).ToList();
-			list.ForEach( act => {
+			list.ForEach( slot => {
 
 				// 敵生成.
 				GameObject go = pooler.Get( false );
-				go.transform.SetParent( act.transform, false );
+				go.transform.SetParent( slot.transform, false );
 				go.transform.localPosition = Vector3.zero;
 				go.transform.localRotation = Quaternion.identity;
 
@@ -92,7 +92,7 @@ namespace UnityGame.App
 				};
 								
 				// アクション初期化.
-				Shooter shooter = act.GetComponentInChildren<Shooter>( true );
+				Shooter shooter = slot.GetComponentInChildren<Shooter>( true );
 				// The shooter under the slot is moved onto the enemy so it follows the enemy after
 				// division.
 				shooter?.transform.SetParent( go.transform );
@@ -102,7 +102,7 @@ namespace UnityGame.App
 				// the next activation, then the enemy goes back to the pool.
 				go?.GetComponent<IPooler>()?.Activation( ()=> {
 					shooter?.GetComponent<IActionDirector>()?.DeadAction();
-					shooter?.transform.SetParent( act.transform, false );
+					shooter?.transform.SetParent( slot.transform, false );
 					pooler.Free( go );
 				} );
 
