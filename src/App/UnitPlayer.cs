@@ -80,8 +80,8 @@ namespace UnityGame.App
 			};
 			
 			// ドラッグ開始検知.
-			var ds = GetComponent<IObservableDragStart>();
-			ds?.OnDragStart()
+			var dragStart = GetComponent<IObservableDragStart>();
+			dragStart?.OnDragStart()
 			   .Where( _ => (isAction || isReqTap) )
 			   .Subscribe( pos => {
 				   
@@ -90,22 +90,22 @@ namespace UnityGame.App
 				});
 						
 			// ドラッグ中検知.
-			var d = GetComponent<IObservableDrag>();
-			d.OnDrag()
+			var drag = GetComponent<IObservableDrag>();
+			drag.OnDrag()
 			 .Where( _ => isAction )
 			 .Where( _ => Time.timeScale > 0.0f )
 			 .Subscribe( pos => {
 							
-					Vector3 _pos = pos - offset;
-					_pos.x = Math.Max( _pos.x, minPos.x ); 
-					_pos.x = Math.Min( _pos.x, maxPos.x ); 
-					_pos.y = Math.Max( _pos.y, minPos.y ); 
-					_pos.y = Math.Min( _pos.y, maxPos.y ); 
-					_pos.z = 0.0f ; 
-					transform.position = _pos; 
+					Vector3 clampedPos = pos - offset;
+					clampedPos.x = Math.Max( clampedPos.x, minPos.x ); 
+					clampedPos.x = Math.Min( clampedPos.x, maxPos.x ); 
+					clampedPos.y = Math.Max( clampedPos.y, minPos.y ); 
+					clampedPos.y = Math.Min( clampedPos.y, maxPos.y ); 
+					clampedPos.z = 0.0f ; 
+					transform.position = clampedPos; 
 					// Offset is recomputed after clamping, so dragging back in from past an edge
 					// moves the ship at once instead of waiting for the finger to return.
-					offset = pos - _pos;
+					offset = pos - clampedPos;
 
 			} );
 			
@@ -156,7 +156,7 @@ namespace UnityGame.App
 												 .setOnStart( () => sprites.ForEach( s => s.SetColorA( 1.0f ) ) )
 												 .setOnComplete( () => {
 													rigid.simulated = true;
-													animation.enabled = ( isAction ) ? true : false;
+													animation.enabled = isAction;
 													sprites.ForEach( s => s.SetColorA( ( isAction ) ? 1 : 0 ) );
 												})
 												 .uniqueId;
