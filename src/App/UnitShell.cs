@@ -175,7 +175,7 @@ namespace UnityGame.App
 
 				// 貫通の場合はパラメータを引き継ぐ.
 				if( _ShellParam.Data.Type == ShellType.Through ) {
-					// A piercing shell carries the target's remaining vitality forward as its own
+					// A piercing shell keeps the damage the target did not absorb as its own
 					// damage, so it weakens with each hit.
 					_ShellParam.Damage = VitAfter;
 				}
@@ -193,12 +193,10 @@ namespace UnityGame.App
 		/// <returns> ダメージパラメータ</returns>
 		private DamageParameter CreateDamageParam( CustomInteger damage )
 		{
-			DamageParameter dmgParam = new DamageParameter() {
+			return new DamageParameter() {
 				Damage      = damage,
 				HitID       = this._HitID
 			};
-
-			return dmgParam;
 		}
 
 		protected override void PreInvalidation()
