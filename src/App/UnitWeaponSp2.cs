@@ -42,12 +42,12 @@ namespace UnityGame.App
 								LeanTween.alphaCanvas (_CanvasGroup, 0.0f, 0.1f).setOnComplete (() => {
 										// Total shells to be returned; the special finishes only
 										// when every one of them has come back.
-										int count = ShotDirection.Length * _WeaponParam.Special.ShotNum;
-										int num = _WeaponParam.Special.ShotNum;
+										int shellsLeft = ShotDirection.Length * _WeaponParam.Special.ShotNum;
+										int volleysLeft = _WeaponParam.Special.ShotNum;
 										IntervalAction (_WeaponParam.Special.IntervalShot, () => {
 												// The interval action is cleared on the last volley,
 												// but that volley still fires below.
-												if (--num <= 0) {
+												if (--volleysLeft <= 0) {
 														SetNothing ();
 												}
 												ShotDirection.ToList ().ForEach (dir => {
@@ -65,8 +65,8 @@ namespace UnityGame.App
 														go.transform.SetPositionY (transform.position.y);
 														go.GetComponent<IPooler> ().Activation (() => {
 																_Pooleres.Free (go);
-																count = Mathf.Max (count - 1, 0);
-																if (count <= 0) {
+																shellsLeft = Mathf.Max (shellsLeft - 1, 0);
+																if (shellsLeft <= 0) {
 																		cbFinished?.Invoke ();
 																}
 														});

@@ -40,14 +40,14 @@ namespace UnityGame.App
 						GameController game = Singleton<GameController>.Instance;
 						// Crashed-enemy count at the last finish; the gauge counts only kills made
 						// since then.
-						int em = 0;
+						int lastCrashedCount = 0;
 						float max = GetMaxValue ();
 
 						game.StreamStatus
 								.Where (s => s == GameStatus.GameOver)
 								.Subscribe (_ => {
 										isGameOver = true;
-										em = 0;
+										lastCrashedCount = 0;
 										_SpUseCount = 0;
 								})
 								.AddTo (gameObject);
@@ -70,7 +70,7 @@ namespace UnityGame.App
 												if (!isGameOver) {
 														game.SendEvent (GameEvent.SpecialAttackFinished);
 														game.WeaponGauge = 0.0f;
-														em = game.CrashedEnemyCount;
+														lastCrashedCount = game.CrashedEnemyCount;
 														_SpUseCount++;
 														max = GetMaxValue ();
 														// SetNothing runs only after the gauge drain above
@@ -83,11 +83,11 @@ namespace UnityGame.App
 								.AddTo (gameObject);
 						game.StreamCrashedEnemyCount
 								.Where (_ => !isPlayable)
-								.Select (n => n - em)
+								.Select (n => n - lastCrashedCount)
 								.Subscribe (n => {
 										// Clamped to 0..1, e.g. 15 kills against a max of 20 gives
 										// 0.75.
-										game.WeaponGauge = Mathf.InverseLerp (0.0f, max, (float)n);
+										game.WeaponGauge = Mathf.InverseLerp (0.0f, max, n);
 								})
 								.AddTo (gameObject);
 
