@@ -41,12 +41,12 @@ namespace UnityGame.App
 
 			// 武器のデーターは半角スペースで分割される
 			// 前半と後部に分ける
-			int n = param.Weapon.WeaponName.IndexOf(" ");
+			int spaceIndex = param.Weapon.WeaponName.IndexOf(" ");
 			// Splits at the first space only, so "A B C" gives Name1 "A" and Name2 "B C". With no
 			// space, Name2 stays unset.
-			if (n >= 0){
-				param.Name1 = param.Weapon.WeaponName.Substring(0, n);
-				param.Name2 = param.Weapon.WeaponName.Substring(n+1);
+			if (spaceIndex >= 0){
+				param.Name1 = param.Weapon.WeaponName.Substring(0, spaceIndex);
+				param.Name2 = param.Weapon.WeaponName.Substring(spaceIndex+1);
 
 			}else{
 				param.Name1 = param.Weapon.WeaponName;
@@ -62,10 +62,10 @@ namespace UnityGame.App
 		CustomInteger GetDamage(ulong lv, DamageRatioType ratio)
 		{
 			CustomInteger lvPow2 = CustomInteger.Pow(lv, 2);
-			float n1 = _DataWeaponBasic.DamageRatio[(int)ratio];
-			int n2 = _DataWeaponBasic.Damage;
-			float n3 = _DataWeaponBasic.DamageRatioSub[(int)ratio];
-			return lvPow2 * n1 - (lvPow2 * n3) + n2;
+			float damageRatio = _DataWeaponBasic.DamageRatio[(int)ratio];
+			int baseDamage = _DataWeaponBasic.Damage;
+			float damageRatioSub = _DataWeaponBasic.DamageRatioSub[(int)ratio];
+			return lvPow2 * damageRatio - (lvPow2 * damageRatioSub) + baseDamage;
 		}
 
 		/// <summary>
@@ -73,8 +73,8 @@ namespace UnityGame.App
 		/// </summary>
 		CustomInteger GetNextDamage(WeaponParameter param){
 			
-			CustomInteger n1 = GetDamage(param.Lv + 1 , param.Weapon.DamageRatio);
-			return n1 - GetDamage(param.Lv , param.Weapon.DamageRatio);
+			CustomInteger nextLvDamage = GetDamage(param.Lv + 1 , param.Weapon.DamageRatio);
+			return nextLvDamage - GetDamage(param.Lv , param.Weapon.DamageRatio);
 		}
 
 
