@@ -126,7 +126,7 @@ namespace UnityGame.App
 
 		/// <summary>
 		/// Sums GetNextCost over levels lv..lv+add−1 using the sum-of-squares closed form, as
-		/// func(v1) − func(lv−1). For example, lv 2, add 3, ratio 1 and init 0 give 4 + 9 + 16 =
+		/// costUpTo(v1) − costUpTo(lv−1). For example, lv 2, add 3, ratio 1 and init 0 give 4 + 9 + 16 =
 		/// 29.
 		/// </summary>
 		public static CustomInteger GetCostSum(ulong lv, ref ulong add, CustomInteger limitcoin)
@@ -135,14 +135,14 @@ namespace UnityGame.App
 			CustomInteger v0 = CustomInteger.Max(lv0 - 1, 0);
 			CustomInteger v1 = lv0 + add - 1;
 
-			Func<CustomInteger, CustomInteger> func = (CustomInteger n) => {
-				CustomInteger tmp = n*(n+1)*(2*n+1)/6;
-				tmp = tmp * Singleton<WeaponManager>.Instance._DataWeaponBasic.CostRatio +  n * Singleton<WeaponManager>.Instance._DataWeaponBasic.CostInitValue;
-				return tmp;
+			Func<CustomInteger, CustomInteger> costUpTo = (CustomInteger n) => {
+				CustomInteger cost = n*(n+1)*(2*n+1)/6;
+				cost = cost * Singleton<WeaponManager>.Instance._DataWeaponBasic.CostRatio +  n * Singleton<WeaponManager>.Instance._DataWeaponBasic.CostInitValue;
+				return cost;
 			};
 
-			CustomInteger cost0 = func(v0);
-			CustomInteger cost1 = func(v1);
+			CustomInteger cost0 = costUpTo(v0);
+			CustomInteger cost1 = costUpTo(v1);
 
 			CustomInteger sum = CustomInteger.Max(cost1 - cost0, 0);
 
@@ -155,7 +155,7 @@ namespace UnityGame.App
 				{
 					add = (add / 10);
 					add = (add == 0 ? 1 : add);
-					cost1 = func(lv0 + add - 1);
+					cost1 = costUpTo(lv0 + add - 1);
 					sum = CustomInteger.Max(cost1 - cost0, 0);
 
 					if (sum <= limitcoin)
