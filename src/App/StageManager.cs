@@ -95,7 +95,7 @@ namespace UnityGame.App
                     // no match, phaseskip stays null and play starts at phase 0.
                     if (skips.Count > 0)
                     {
-                        var maxno = skips?.Max(p => p.PhaseNo);
+                        var maxno = skips.Max(p => p.PhaseNo);
                         phaseskip = levels.PhaseSkip
                                           .Where(p => p.PhaseNo == maxno)
                                           .FirstOrDefault();
@@ -311,13 +311,13 @@ namespace UnityGame.App
             var game = GameController.Instance;
 
             // 敵情報設定
-            var ev_vitality = GetRoundVitalRadix();
-            var es_score    = GetRoundScoreRadix();
+            var vitalRadix = GetRoundVitalRadix();
+            var scoreRadix = GetRoundScoreRadix();
             // The rate is round radix × phase rate × stage rate, clamped to at least 1 so enemies
             // never get zero vitality.
-            game.EnemyVitilityRate = CustomInteger.Max(ev_vitality * (level.VitalityRate * _AssetLevelDesign.LevelDesign[_StageIndex].VitalityRate), 1);
+            game.EnemyVitilityRate = CustomInteger.Max(vitalRadix * (level.VitalityRate * _AssetLevelDesign.LevelDesign[_StageIndex].VitalityRate), 1);
             // Score uses the same clamp. For example, radix 1, phase 0.5 and stage 1 still give 1.
-            game.EnemyScoreRate    = CustomInteger.Max(es_score * (level.ScoreRate * _AssetLevelDesign.LevelDesign[_StageIndex].ScoreRate), 1);
+            game.EnemyScoreRate    = CustomInteger.Max(scoreRadix * (level.ScoreRate * _AssetLevelDesign.LevelDesign[_StageIndex].ScoreRate), 1);
 
             // 全滅フェーズか？
             game.IsAllKillPhase = level.Transition == DataLevelDesign.TransitionType.AllKillInPhase;
