@@ -9,11 +9,11 @@ namespace UnityGame.App.Enemy
         // Start is called before the first frame update
         private void Start()
         {
-            var s = SaveManager.Instance;
+            var save = SaveManager.Instance;
 
             // With no SaveManager, ?. yields null, the comparison is false, and the sprite stays
             // visible.
-            if (s?.Game.ProgressRound >= 1)
+            if (save?.Game.ProgressRound >= 1)
             {
                 // Only the renderer is disabled and the object stays active. The check runs once,
                 // at Start.
