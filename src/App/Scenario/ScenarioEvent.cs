@@ -170,7 +170,7 @@ namespace UnityGame.App.Scenario
 					_TargetMap.transform.position = _PositionMap[eventNo - 1].transform.position;
 					// The -720 rotation loops 999 times; it is cancelled in the fade-out callback,
 					// or by cancelAll when the scene ends.
-					var id1 = LeanTween.rotateZ(_TargetMap.transform.GetChild(0).gameObject, -720, _RotateSec).setLoopCount(999).uniqueId;
+					var mapRotateId = LeanTween.rotateZ(_TargetMap.transform.GetChild(0).gameObject, -720, _RotateSec).setLoopCount(999).uniqueId;
 
 					//マップを非表示
 					LeanTween.alpha(_WorldMap, 0, 0);
@@ -213,7 +213,7 @@ namespace UnityGame.App.Scenario
 							_WorldMap.SetActive(false);
 
 							//回転停止
-							LeanTween.cancel(id1);
+							LeanTween.cancel(mapRotateId);
 						});
 				}
 				
@@ -244,12 +244,12 @@ namespace UnityGame.App.Scenario
 					// 1 or more and within the array lengths.
 					_TargetHuman.transform.position = _HumanCenterPos[eventNo - 1];
 					_ImageHuman.transform.position = humanPos;
-					var id1 = LeanTween.rotateZ(_TargetHuman.transform.GetChild(0).gameObject, -720, _RotateSec).setLoopCount(999).uniqueId;
+					var humanRotateId = LeanTween.rotateZ(_TargetHuman.transform.GetChild(0).gameObject, -720, _RotateSec).setLoopCount(999).uniqueId;
 
 					_TargetHumanMini.transform.position = mapPos + (_PositionHuman[eventNo - 1].transform.position * _TargetHumanMini.transform.localScale.x);
 					// The mini marker sits at the same offset from mapPos, scaled by its own
 					// scale.
-					var id2 = LeanTween.rotateZ(_TargetHumanMini.transform.GetChild(0).gameObject, -720, _RotateSec).setLoopCount(999).uniqueId;
+					var miniRotateId = LeanTween.rotateZ(_TargetHumanMini.transform.GetChild(0).gameObject, -720, _RotateSec).setLoopCount(999).uniqueId;
 
 					//切り替えトランジションの最中
 					if(isTransition)
@@ -287,8 +287,8 @@ namespace UnityGame.App.Scenario
 							_Human.SetActive(false);
 
 							//回転停止
-							LeanTween.cancel(id1);
-							LeanTween.cancel(id2);
+							LeanTween.cancel(humanRotateId);
+							LeanTween.cancel(miniRotateId);
 						});
 				}
 				
