@@ -525,8 +525,7 @@ namespace UnityGame.App.Tutorial
             {
                 // The collider's z size is forced to 1 because the Vector2 only gives x and y; the
                 // raycast hit area is x by y.
-                var size = _BoxMask.GetComponent<BoxCollider>().size;
-                size = scale.Value;
+                Vector3 size = scale.Value;
                 size.z = 1;
                 _BoxMask.GetComponent<BoxCollider>().size = size;
             }
