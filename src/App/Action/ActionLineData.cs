@@ -24,9 +24,7 @@ namespace UnityGame.App.Action
         /// </summary>
         public ActionLineData Clone()
         {
-            var returnData = (ActionLineData)MemberwiseClone();
-
-            return returnData;
+            return (ActionLineData)MemberwiseClone();
         }
 
     }

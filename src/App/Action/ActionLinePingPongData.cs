@@ -33,9 +33,7 @@ namespace UnityGame.App.Action
         /// </summary>
         public ActionLinePingPongData Clone()
         {
-            var returnData = (ActionLinePingPongData)MemberwiseClone();
-
-            return returnData;
+            return (ActionLinePingPongData)MemberwiseClone();
         }
     }
 }

@@ -24,9 +24,7 @@ namespace UnityGame.App.Action
         /// </summary>
         public ActionSpiralData Clone()
         {
-            var returnData = (ActionSpiralData)MemberwiseClone();
-
-            return returnData;
+            return (ActionSpiralData)MemberwiseClone();
         }
     }
 }

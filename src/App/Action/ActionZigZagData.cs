@@ -20,9 +20,7 @@ namespace UnityGame.App.Action
         /// </summary>
         public ActionZigZagData Clone()
         {
-            var returnData = (ActionZigZagData)MemberwiseClone();
-
-            return returnData;
+            return (ActionZigZagData)MemberwiseClone();
         }
 
         [Serializable]

@@ -35,9 +35,7 @@ namespace UnityGame.App.Action
         /// </summary>
         public ActionZoneData Clone()
         {
-            var returnData = (ActionZoneData)MemberwiseClone();
-
-            return returnData;
+            return (ActionZoneData)MemberwiseClone();
         }
     }
 }
