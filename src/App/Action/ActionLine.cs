@@ -19,8 +19,7 @@ namespace UnityGame.App.Action
                 : 0f;
             angle += data.Angle;
 
-            const float DegToRad = Mathf.PI / 180f;
-            var deg = angle * DegToRad;
+            var deg = angle * Mathf.Deg2Rad;
             // The heading is measured in the object's rotated frame, not in world axes.
             var dir = transform.rotation * new Vector2(Mathf.Cos(deg), Mathf.Sin(deg));
 

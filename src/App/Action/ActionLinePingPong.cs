@@ -17,8 +17,7 @@ namespace UnityGame.App.Action
                 : 0f;
             angle += data.Angle;
 
-            const float DegToRad = Mathf.PI / 180f;
-            var deg = angle * DegToRad;
+            var deg = angle * Mathf.Deg2Rad;
             var dir = transform.rotation * new Vector2(Mathf.Cos(deg), Mathf.Sin(deg));
 
             // StartPos is a fraction of one leg, so 0.5 starts halfway along the path.

@@ -17,8 +17,7 @@ namespace UnityGame.App.Action
             var loop = data.LoopCount;
             // Needs at least one entry in ZigZagList.
             var zigzag = data.ZigZagList[index];
-            const float DegToRad = Mathf.PI / 180f;
-            var rad = zigzag.Angle * DegToRad;
+            var rad = zigzag.Angle * Mathf.Deg2Rad;
             var dir = transform.rotation * new Vector2(Mathf.Cos(rad), Mathf.Sin(rad));
             var speed = zigzag.Speed;
 
@@ -51,7 +50,7 @@ namespace UnityGame.App.Action
                     if (index < data.ZigZagList.Count)
                     {
                         zigzag = data.ZigZagList[index];
-                        rad = zigzag.Angle * DegToRad;
+                        rad = zigzag.Angle * Mathf.Deg2Rad;
                         // Each leg's heading is taken from the rotation at the moment it begins,
                         // so turning the object mid-path bends later legs.
                         dir = transform.rotation * new Vector2(Mathf.Cos(rad), Mathf.Sin(rad));
