@@ -9,19 +9,19 @@ namespace UnityGame.App.Action
         {
             var data = dataBase as ActionLineData;
 
-            var isRan = data.IsRandom;
+            var isRandom = data.IsRandom;
             var range = data.AngleRange;
 
             // With IsRandom, a random offset in [0, range) is added to Angle, so Angle 90 with
             // range 30 gives a heading of 90 to 120 degrees.
-            var angle = isRan
+            var angle = isRandom
                 ? Random.Range(0, range)
                 : 0f;
             angle += data.Angle;
 
-            var deg = angle * Mathf.Deg2Rad;
+            var rad = angle * Mathf.Deg2Rad;
             // The heading is measured in the object's rotated frame, not in world axes.
-            var dir = transform.rotation * new Vector2(Mathf.Cos(deg), Mathf.Sin(deg));
+            var dir = transform.rotation * new Vector2(Mathf.Cos(rad), Mathf.Sin(rad));
 
             var speedSetting = data.Speed;
             // The end of the slowdown, e.g. 2 s of cruising plus 1 s of slowing ends at 3 s.

@@ -9,16 +9,16 @@ namespace UnityGame.App.Action
         {
             var data = dataBase as ActionLinePingPongData;
 
-            var isRan = data.IsRandom;
+            var isRandom = data.IsRandom;
             var range = data.AngleRange;
 
-            var angle = isRan
+            var angle = isRandom
                 ? Random.Range(0, range)
                 : 0f;
             angle += data.Angle;
 
-            var deg = angle * Mathf.Deg2Rad;
-            var dir = transform.rotation * new Vector2(Mathf.Cos(deg), Mathf.Sin(deg));
+            var rad = angle * Mathf.Deg2Rad;
+            var dir = transform.rotation * new Vector2(Mathf.Cos(rad), Mathf.Sin(rad));
 
             // StartPos is a fraction of one leg, so 0.5 starts halfway along the path.
             var timer = data.StartPos * data.MoveSec;
@@ -39,9 +39,9 @@ namespace UnityGame.App.Action
                 }
 
                 // The 0.01 floor keeps a zero MoveSec from dividing by zero.
-                var a = timer / Mathf.Max(data.MoveSec, 0.01f);
-                a = Mathf.PingPong(a, 1);
-                transform.position = basePos + dir * data.Speed * data.MoveSec * a;
+                var rate = timer / Mathf.Max(data.MoveSec, 0.01f);
+                rate = Mathf.PingPong(rate, 1);
+                transform.position = basePos + dir * data.Speed * data.MoveSec * rate;
             };
         }
     }
