@@ -28,11 +28,10 @@ namespace UnityGame.App.Action
 
         protected override void OnEvent()
         {
-            var defaultPos = _DefaultPos;
             // The offset is rotated by the local rotation, so (2, 0) on an object turned 90
             // degrees starts it 2 units along local y.
-            transform.localPosition += transform.localRotation * (Vector3)_Offset;
-            LeanTween.moveLocal(gameObject, defaultPos, _AppearSec).setDelay(_AppearDelay);
+            transform.localPosition += transform.localRotation * _Offset;
+            LeanTween.moveLocal(gameObject, _DefaultPos, _AppearSec).setDelay(_AppearDelay);
         }
     }
 }
