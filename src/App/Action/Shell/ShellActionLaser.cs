@@ -90,7 +90,7 @@ namespace UnityGame.App.Action.Shell
 					float minimumDistansX = float.MaxValue;
 					float minimumDistansY = float.MaxValue;
 					// 向き
-					var rotDir = laser.Render.transform.rotation * (Vector2)new Vector2(0, 1);
+					var rotDir = laser.Render.transform.rotation * new Vector2(0, 1);
 					// Only the wall on the side the laser points toward counts on each axis. The
 					// nearer of the two hits is where it stops.
 					if (0 <= rotDir.x)
