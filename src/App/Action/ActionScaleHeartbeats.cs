@@ -24,7 +24,7 @@ namespace UnityGame.App.Action
         void Awake()
         {
             // Requires a child named Body.
-            _Body = this.gameObject.FindObject("Body").gameObject;
+            _Body = this.gameObject.FindObject("Body");
             _DefaultScale = _Body.transform.localScale;
         }
 
