@@ -34,14 +34,14 @@ namespace UnityGame.App.Action
                 return Vector3.zero;
             }
             var angle = Quaternion.Euler(0, 0, Angle);
-            var randomRange = Range * Mathf.Deg2Rad;
+            var rangeRad = Range * Mathf.Deg2Rad;
             // StartPos is a fraction of a full turn: 0.25 gives 90°, so with Range 0 and Angle 0
             // the point is (0, Size).
-            var randStart = 360 * StartPos * Mathf.Deg2Rad;
+            var startRad = 360 * StartPos * Mathf.Deg2Rad;
             // Range only shrinks the x part by cos(Range): Range 60 halves x, and Range 90 puts
             // the point on the y axis.
-            var target = new Vector3(Size * Mathf.Cos(randStart) * Mathf.Cos(randomRange)
-                					, Size * Mathf.Sin(randStart)
+            var target = new Vector3(Size * Mathf.Cos(startRad) * Mathf.Cos(rangeRad)
+                					, Size * Mathf.Sin(startRad)
                  					, 0);
             return angle * target;
         }
