@@ -42,10 +42,10 @@ namespace UnityGame.App.Action
 				var atan2 = Mathf.Atan2(transform.position.y - oldpos.y, transform.position.x - oldpos.x);
 
 				//オブジェクトの角度を変更する
-				float off  = IsBack ? -270 : -90;
+				float offset = IsBack ? -270 : -90;
 				// Moving straight up gives atan2 = 90, so 90 - 90 = 0. A frame with no movement
 				// gives atan2(0, 0) = 0, which snaps the angle to the offset.
-				transform.eulerAngles = new Vector3(0f, 0f, atan2 * Mathf.Rad2Deg + off);
+				transform.eulerAngles = new Vector3(0f, 0f, atan2 * Mathf.Rad2Deg + offset);
 
 				// 座標を更新
 				oldpos = transform.position;
