@@ -21,12 +21,12 @@ namespace UnityGame.App.Action
                 // Angular speed is scaled by min(1, 2/distance), so past radius 2 it slows as the
                 // radius grows, keeping the rim speed roughly even.
                 timer += speed * Time.deltaTime * Mathf.Min(1, 1 / distance * 2);
-                var r = timer;
-                r = data.IsReverse ? 1 - r : r;
+                var timeRate = timer;
+                timeRate = data.IsReverse ? 1 - timeRate : timeRate;
                 // StartPos is added after wrapping, shifting the starting angle by that fraction
                 // of a full turn.
-                r = Mathf.Repeat(r, 1f) + data.StartPos;
-                var rad = 360f * r * Mathf.Deg2Rad;
+                timeRate = Mathf.Repeat(timeRate, 1f) + data.StartPos;
+                var rad = 360f * timeRate * Mathf.Deg2Rad;
                 Vector3 pos = new Vector3(
                     distance * Mathf.Cos(rad),
                     distance * Mathf.Sin(rad), 0.0f);
