@@ -16,10 +16,10 @@ namespace UnityGame.App.Action
         public void StartAction()
         {
             // 子を含めたGameObject上にあるActionGeneratorを取得して，スクリプトを生成して関連付けする
-            var generator = GetComponentsInChildren<ActionGenerator>().ToList();
+            var generators = GetComponentsInChildren<ActionGenerator>().ToList();
             // Generators add their components first, so any added component that is an
             // IActionEnemy is found by the search below.
-            generator.ForEach(g =>
+            generators.ForEach(g =>
                     {
                         var data = g.GetActionData();
                         var action = g.AddComponent(g.gameObject);
