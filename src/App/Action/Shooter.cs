@@ -89,8 +89,7 @@ namespace UnityGame.App.Action
 				go.transform.position = transform.position;
 				var param = go.GetComponent<IDeliveryShellEmParameter>();
 				// ダメージ設定をしない弾がある
-				if (param == null) { }
-				else { param.SetDelivaryShellParameter(setParam); }
+				if (param != null) { param.SetDelivaryShellParameter(setParam); }
 
 				// 弾のプールの有効化
 				var pooler = go.GetComponent<Utility.IPooler>();
