@@ -30,7 +30,7 @@ namespace UnityGame.App.View
 				{
 					pos = Resolution.ScreenW / Resolution.DefaultWidth * pos;
 
-					pos += AdUtility.ScalingWidth(102);
+					pos += AdUtility.ScalingWidth((int)AdUtility.SafeAreaMarginFooter);
 				}
 
 				RectTransform rect = gameObject.GetRectTransform();

@@ -66,7 +66,7 @@ namespace UnityGame.App.View
             {
                 RectTransform _rect_t = _UI.GetRectTransform();
                 Vector2 v2 = _rect_t.sizeDelta;
-                v2.y += 132;
+                v2.y += UnityGame.Ad.AdUtility.SafeAreaMarginHeader;
                 _rect_t.sizeDelta = v2;
                 _rect_t.AddAnchoredPositionY(-66);
             }

@@ -31,11 +31,11 @@ namespace UnityGame.App.View
             // exactly zero stays put.
             if (transform.position.y > 0.0f)
             {
-                rt.AddAnchoredPositionY(-132.0f);
+                rt.AddAnchoredPositionY(-UnityGame.Ad.AdUtility.SafeAreaMarginHeader);
             }
             else if (transform.position.y < 0.0f)
             {
-                rt.AddAnchoredPositionY(102.0f);
+                rt.AddAnchoredPositionY(UnityGame.Ad.AdUtility.SafeAreaMarginFooter);
             }
         }
 
