@@ -18,7 +18,7 @@ namespace UnityGame.App.View
 	public class Gacha : UIBase
 	{
 		/// <summary>チュートリアルで出る武器</summary>
-		private const int TutorialWeaponNo = 100;
+		public const int TutorialWeaponNo = 100;
 
 		/// <summary>ガチャ情報</summary>
 		[SerializeField] private DataGacha _DataGacha = null;

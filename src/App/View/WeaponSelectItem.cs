@@ -39,7 +39,7 @@ namespace UnityGame.App.View
 		private Sprite[] _EnhancementHeaderSprite = null;		// ヘッダーの種類用
 
 		// プロパティ
-		public bool IsTutorial { get { return _Parameter.Weapon.No == 100; } }
+		public bool IsTutorial { get { return _Parameter.Weapon.No == Gacha.TutorialWeaponNo; } }
 		protected virtual float OffsetAmount { get { return 15f;} }
 		// フィールド
 		protected WeaponParameter _Parameter;
