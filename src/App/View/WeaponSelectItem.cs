@@ -137,12 +137,12 @@ namespace UnityGame.App.View
 
 			// レア度の大きさを調整する
 			RectTransform _rt=_ImageRarity.gameObject.GetRectTransform();
-			Vector2       _v2=_rt.sizeDelta;
-			Vector3       _v3=_ImageRarity.sprite.bounds.size;
+			Vector2       size=_rt.sizeDelta;
+			Vector3       spriteSize=_ImageRarity.sprite.bounds.size;
 			// Keeps the sprite's aspect ratio at the current height, e.g. a 2x1 sprite at height
 			// 40 gives width 80.
-			_v2.x=_v3.x / _v3.y * _v2.y;
-			_rt.sizeDelta = _v2;
+			size.x=spriteSize.x / spriteSize.y * size.y;
+			_rt.sizeDelta = size;
 
 			if(_ImageShellType!=null)
 			{
@@ -156,21 +156,21 @@ namespace UnityGame.App.View
 			{
 				// IndexOf returns the first equal element, so two equal barrels would both map to
 				// the same image.
-				int _no=_Parameter.Orbit.Barrel.IndexOf(b);
-				_ImageOrbit[_no].gameObject.SetActive(true);
-                _ImageOrbit[_no].transform.SetLocalEulerAngleZ(-b.Angle);
+				int index=_Parameter.Orbit.Barrel.IndexOf(b);
+				_ImageOrbit[index].gameObject.SetActive(true);
+                _ImageOrbit[index].transform.SetLocalEulerAngleZ(-b.Angle);
                 // Barrel offsets are scaled by OffsetAmount, 15 here, which subclasses may
                 // override.
-                _ImageOrbit[_no].transform.localPosition=b.Offset*OffsetAmount;
+                _ImageOrbit[index].transform.localPosition=b.Offset*OffsetAmount;
 
                 // The shell prefab name is read from its sixth character on and must parse as an
                 // integer, or int.Parse throws.
-                int                        name_no=int.Parse(_Parameter.Weapon.PrefabShell.name.Substring(5));
-                SpriteShell _spriteShell = _SpriteShell.Where(s => s.No == name_no).FirstOrDefault();
+                int                        shellNo=int.Parse(_Parameter.Weapon.PrefabShell.name.Substring(5));
+                SpriteShell _spriteShell = _SpriteShell.Where(s => s.No == shellNo).FirstOrDefault();
 
                 if(_spriteShell != null)
                 {
-                    _ImageOrbit[_no].sprite = _spriteShell.Sprite;
+                    _ImageOrbit[index].sprite = _spriteShell.Sprite;
                 }
             });
 		}
