@@ -135,9 +135,9 @@ namespace UnityGame.App.View
             }
 
             // Content表示サイズ設定.
-            int col = Mathf.CeilToInt(_WeaponList.Count / 3.0f);
+            int rows = Mathf.CeilToInt(_WeaponList.Count / 3.0f);
             GridLayoutGroup gridLayoutGroup = _Content.GetComponent<GridLayoutGroup>();
-            float contentHeight = gridLayoutGroup.padding.top + gridLayoutGroup.padding.bottom + ((col * gridLayoutGroup.cellSize.y) + ((col - 1) * gridLayoutGroup.spacing.y));
+            float contentHeight = gridLayoutGroup.padding.top + gridLayoutGroup.padding.bottom + ((rows * gridLayoutGroup.cellSize.y) + ((rows - 1) * gridLayoutGroup.spacing.y));
             _Content.sizeDelta = new Vector2(_Content.sizeDelta.x, contentHeight);
 
             _WeaponList.ForEach(weapon =>
@@ -188,20 +188,20 @@ namespace UnityGame.App.View
                     {
                         // Higher rarity comes first; equal rarity falls back to higher Lv, and a
                         // full tie returns 0.
-                        int tmp = (int)_WeaponList[b].Weapon.Rarity - (int)_WeaponList[a].Weapon.Rarity;
-                        if (tmp == 0)
+                        int result = (int)_WeaponList[b].Weapon.Rarity - (int)_WeaponList[a].Weapon.Rarity;
+                        if (result == 0)
                         {
                             if (_WeaponList[b].Lv > _WeaponList[a].Lv)
                             {
-                                tmp = 1;
+                                result = 1;
                             }
                             else if (_WeaponList[b].Lv < _WeaponList[a].Lv)
                             {
-                                tmp = -1;
+                                result = -1;
                             }
                         }
 
-                        return tmp;
+                        return result;
                     });
                     indexes = rarityIndexes.ToArray();
                     break;
