@@ -15,11 +15,11 @@ namespace UnityGame.App.View
 		{
 			Text text = gameObject.GetText();
 
-			var countBass = base.GetComponent<IObservablePropFloat>();
-			if (countBass == null)
+			var countDown = base.GetComponent<IObservablePropFloat>();
+			if (countDown == null)
 				return;
 
-			countBass.OnStreamPropFloat()
+			countDown.OnStreamPropFloat()
 				.Subscribe(v =>
 				{
 					// Negative values show as 0.00. Two decimals are shown, so 3.456 becomes
