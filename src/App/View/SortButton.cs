@@ -16,17 +16,17 @@ namespace UnityGame.App.View
         private void Awake()
         {
             _DefaultTextColor = _Text.color;
-            var wand = GetComponentInParent<IWeaponSelect>();
+            var weaponSelect = GetComponentInParent<IWeaponSelect>();
             // ThrottleFirst drops clicks within 0.1 seconds of the last accepted one.
-            GetComponent<UnityEngine.UI.Button>()?.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.1f)).Subscribe(_ => wand.OnSort(_SortType));
+            GetComponent<UnityEngine.UI.Button>()?.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.1f)).Subscribe(_ => weaponSelect.OnSort(_SortType));
             // Every button in the same weapon select hears each sort; the chosen one takes sprite
             // 1 and white text, all others revert to sprite 0 and their colour from Awake.
-            wand.StreamSort().Where(type => type == _SortType).Subscribe(_ =>
+            weaponSelect.StreamSort().Where(type => type == _SortType).Subscribe(_ =>
             {
                 _ImageBg.sprite = _SpriteBg[1];
                 _Text.color = UnityEngine.Color.white;
             });
-            wand.StreamSort().Where(type => type != _SortType).Subscribe(_ =>
+            weaponSelect.StreamSort().Where(type => type != _SortType).Subscribe(_ =>
             {
                 _ImageBg.sprite = _SpriteBg[0];
                 _Text.color = _DefaultTextColor;
