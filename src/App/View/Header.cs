@@ -41,10 +41,9 @@ namespace UnityGame.App.View
 
         private void Start()
         {
-            UIManager _instance = UIManager.Instance;
             // A null parameter closes the header; a non-null one updates the title, and only
             // hierarchy 0 shows the result panel and opens the header.
-            _instance.OnHeader().Subscribe(parameter => {
+            UIManager.Instance.OnHeader().Subscribe(parameter => {
 
                 if (parameter != null)
                 {
@@ -64,11 +63,11 @@ namespace UnityGame.App.View
             // bottom edge moves down by the full 132.
             if (UnityGame.Ad.AdUtility.IsVerticallyLong())
             {
-                RectTransform _rect_t = _UI.GetRectTransform();
-                Vector2 v2 = _rect_t.sizeDelta;
-                v2.y += UnityGame.Ad.AdUtility.SafeAreaMarginHeader;
-                _rect_t.sizeDelta = v2;
-                _rect_t.AddAnchoredPositionY(-66);
+                RectTransform rect = _UI.GetRectTransform();
+                Vector2 size = rect.sizeDelta;
+                size.y += UnityGame.Ad.AdUtility.SafeAreaMarginHeader;
+                rect.sizeDelta = size;
+                rect.AddAnchoredPositionY(-66);
             }
 
             //　コイン切り替え
