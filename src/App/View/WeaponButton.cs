@@ -23,8 +23,7 @@ namespace UnityGame.App.View
             // A full gauge, 1 or more, enables the button; anything less disables it.
             game.StreamWeaponGauge.Where(v => v >= 1.0f).Subscribe(_ => btn.interactable = true);
             game.StreamWeaponGauge.Where(v => v < 1.0f).Subscribe(_ => btn.interactable = false);
-            var b = UnityGame.Core.GameObjectExtension.GetButton(gameObject);
-            b?.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.1f)).Where(_ => !isAct).Subscribe(_ =>
+            btn?.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.1f)).Where(_ => !isAct).Subscribe(_ =>
             {
                 isAct = true;
                 game.SendEvent(GameEvent.SpecialAttack);
