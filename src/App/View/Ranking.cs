@@ -23,11 +23,11 @@ namespace UnityGame.App.View
             _TextMyRank.text = TextData.Get("Text_Ranking_Unit").Replace("{n}", "--");
             _TextMyScore.text = "----";
             UnityEngine.Debug.Log(System.Globalization.RegionInfo.CurrentRegion);
-            var t = 0;
-            // On each game over outside the tutorial, t counts down and the post only fires when
+            var countdown = 0;
+            // On each game over outside the tutorial, countdown drops and the post only fires when
             // it reaches zero, then resets to 5, so the rank is posted on the first game over and
             // every fifth after; the one-frame delay lets the save update first.
-            UniRx.Observable.DelayFrame(UniRx.Observable.Do(UniRx.Observable.Where(UniRx.Observable.Do(UniRx.Observable.Where(UniRx.Observable.Where(UnityGame.Core.Singleton<GameController>.Instance.StreamStatus, _ => !UnityGame.App.Tutorial.TutorialManager.IsTutorial), s => s == GameStatus.GameOver), _ => t--), _ => t <= 0), _ => t = 5), 1).Subscribe(_ =>
+            UnityGame.Core.Singleton<GameController>.Instance.StreamStatus.Where(_ => !UnityGame.App.Tutorial.TutorialManager.IsTutorial).Where(s => s == GameStatus.GameOver).Do(_ => countdown--).Where(_ => countdown <= 0).Do(_ => countdown = 5).DelayFrame(1).Subscribe(_ =>
             {
                 int score = SaveManager.Instance.Game.Score.ToRank();
                 _Ranking.PostRanking(score, () => _Ranking.FetchRank(score, rank =>
@@ -76,7 +76,7 @@ namespace UnityGame.App.View
             var unit = TextData.Get("Text_Ranking_Unit");
             _Ranking.RankingList.ForEach(x =>
             {
-                var item = ((UnityEngine.GameObject)UnityEngine.Object.Instantiate(_PrefabItem));
+                var item = UnityEngine.Object.Instantiate(_PrefabItem);
                 _Items.Add(item);
                 item.transform.SetParent(_Content, false);
                 var text = item.FindEx("TextRank").GetText();
