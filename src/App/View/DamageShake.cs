@@ -41,7 +41,7 @@ namespace UnityGame.App.View
 					// Cancels any running shake first so repeated deaths restart from the stored
 					// position instead of stacking tweens.
 					LeanTween.cancel(rect);
-					LeanTween.move(rect, (Vector3)(pos + _Amout), _Sec).setLoopCount(_Loop).setEaseShake();
+					LeanTween.move(rect, pos + _Amout, _Sec).setLoopCount(_Loop).setEaseShake();
 				});
 		}
 	}
