@@ -125,7 +125,7 @@ namespace UnityGame.App.Sample
 		private void Start()
 		{
 			// Looked up once, so the text object must exist under _UI when Start runs.
-			var score = _UI.FindEx("TextScore").GetText();
+			var textScore = _UI.FindEx("TextScore").GetText();
 
 			// Values that arrive while _UI is inactive are dropped, not queued. The text shows the
 			// latest value received while active.
@@ -133,9 +133,9 @@ namespace UnityGame.App.Sample
 				.GetComponent<IObservableScore>()
 				.GetSubject()
 				.Where(_ => _UI.activeSelf)
-				.Subscribe(d =>
+				.Subscribe(score =>
 				{
-					score.text = string.Format("{0}", d);
+					textScore.text = string.Format("{0}", score);
 				}).AddTo(this);
 		}
 
