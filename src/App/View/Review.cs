@@ -28,7 +28,7 @@ namespace UnityGame.App.View
             UnityGame.Core.Singleton<GameController>.Instance.StreamEvent
                 .Where(x => x == GameEvent.StageClear)
                 .Where(_ => round == 0)
-                .Where(_ => _DataSystem.ReviewStageNo.Any(xx => xx == stageNo))
+                .Where(_ => _DataSystem.ReviewStageNo.Any(no => no == stageNo))
                 .Subscribe(x =>
                 {
                     isReview = true;
@@ -39,7 +39,7 @@ namespace UnityGame.App.View
                 .Where(x => x == GameStatus.GameOver)
                 .DelayFrame(1)
                 .Select(_ => save.PlayCount)
-                .Where(x => _DataSystem.ReviewPlayCount.Any(xx => xx == x))
+                .Where(x => _DataSystem.ReviewPlayCount.Any(count => count == x))
                 .Subscribe(_ =>
                 {
                     isReview = true;
@@ -49,7 +49,7 @@ namespace UnityGame.App.View
             // data of two boss phases, phase is unset and this never fires.
             UnityGame.Core.Singleton<GameController>.Instance.StreamStatus
                 .Where(x => x == GameStatus.GameOver)
-                .Where(_ => _DataSystem.ReviewMiddleBoss.Any(xx => xx == stageNo))
+                .Where(_ => _DataSystem.ReviewMiddleBoss.Any(no => no == stageNo))
                 .Where(_ => round == 0)
                 .Where(_ => phase?.BossPhaseIndex.Count >= 1)
                 .Select(_ => phase.BossPhaseIndex[0] + 2)
