@@ -16,7 +16,7 @@ namespace UnityGame.Core
 	public abstract class SaveSystem : Singleton<SaveSystem>
 	{
 		private SaveDataBase
-			_AppData2;
+			appData;
 
 		protected abstract String AesIV { get; }
 		protected abstract String AesKey { get; }
@@ -130,9 +130,9 @@ namespace UnityGame.Core
 		/// </summary>
 		protected virtual SaveDataBase _AppData
 		{
-			get { return _AppData2;  }
+			get { return appData;  }
 
-			set { _AppData2 = value; }
+			set { appData = value; }
 		}
 
 		protected virtual void Awake()
@@ -334,12 +334,12 @@ namespace UnityGame.Core
 
 			// Zero padding never makes the plaintext longer than the ciphertext, so this size is
 			// enough.
-			Byte[] enabrypted = new Byte[org.Length];
+			Byte[] decrypted = new Byte[org.Length];
 			using ( var decrypto = new CryptoStream( new MemoryStream( org ), rm.CreateDecryptor(), CryptoStreamMode.Read ) )
 			{
-				for ( int n = 0, r; n < enabrypted.Length && ( r = decrypto.Read( enabrypted, n, enabrypted.Length - n ) ) > 0; n += r ) {}
+				for ( int n = 0, r; n < decrypted.Length && ( r = decrypto.Read( decrypted, n, decrypted.Length - n ) ) > 0; n += r ) {}
 			}
-			return enabrypted;
+			return decrypted;
 		}
 
 		/// <summary>
