@@ -262,7 +262,7 @@ namespace UnityGame.Core
 			{
 				if (null == i.Source) continue;
 
-				var rt = 0f;
+				var volume = 0f;
 
 				//現在のフェード状態でボリューム値を決める
 				switch (i.VolFade)
@@ -279,7 +279,7 @@ namespace UnityGame.Core
 							i.VolFade = VolumeFade.None;
 						}
 						var evalIn = _BgmCurve.Evaluate(i.FadeTimer / i.FadeTimerMax);
-						rt = evalIn * _DefaultBgmVolume;
+						volume = evalIn * _DefaultBgmVolume;
 						break;
 
 					case VolumeFade.Out:
@@ -294,17 +294,17 @@ namespace UnityGame.Core
 						}
 						// Fade-out reads the same curve backwards, from 1 down to 0.
 						var evalOut = _BgmCurve.Evaluate(1.0f - (i.FadeTimer / i.FadeTimerMax));
-						rt = evalOut * _DefaultBgmVolume;
+						volume = evalOut * _DefaultBgmVolume;
 						break;
 
 					default:
 						//通常
-						if (i.Source.isPlaying) rt = _DefaultBgmVolume;
+						if (i.Source.isPlaying) volume = _DefaultBgmVolume;
 						break;
 				}
 
 				//ボリュームに反映
-				i.Source.volume = rt * _BgmConfigVolume;
+				i.Source.volume = volume * _BgmConfigVolume;
 			}
 		}
 		#endregion
@@ -325,16 +325,16 @@ namespace UnityGame.Core
 			try
 			{
 				var pool = _Se[type];
-				var it = 0;
+				var index = 0;
 				foreach (var i in pool)
 				{
 					if (!i.isPlaying)
 					{
 						//再生可能
 						i.Play();
-						return it;
+						return index;
 					}
-					++it;
+					++index;
 				}
 			}
 			catch { }
