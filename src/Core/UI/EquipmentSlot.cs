@@ -90,7 +90,7 @@ namespace UnityGame.Core.UI
 		{
 			var data = SaveManager.Instance.Game;
 			var sound = SoundManager.Instance;
-			var observableDrag = GetComponent<ObservableLongPointerInterval>();
+			var observablePointer = GetComponent<ObservableLongPointerInterval>();
 			// Null while no press is in progress; the first tap of a press stores its time, and
 			// the pointer-up handler clears it.
 			float? longTapStartTime = null;
@@ -98,7 +98,7 @@ namespace UnityGame.Core.UI
 			// タップ.
 			CustomInteger totalCoin = new CustomInteger(0);
 
-			observableDrag.OnObservableTap()
+			observablePointer.OnObservableTap()
 				.Where(_ => !TutorialManager.IsTutorial)
 				.Where(_ => 0 < _WeaponNo)
 				.Subscribe(_ =>
@@ -114,7 +114,7 @@ namespace UnityGame.Core.UI
 						if (isLongTap)
 						{
 							// 現在のレベルに応じて成長レベルを調整する.
-							lv = (ulong)((float)_EquipData.WeaponParameter.Lv * 0.01f);
+							lv = (ulong)(_EquipData.WeaponParameter.Lv * 0.01f);
 							lv = lv == 0 ? 1 : lv;
 							// Clamps the step so that Lv + lv cannot exceed ulong.MaxValue.
 							lv = _EquipData.WeaponParameter.Lv >= ulong.MaxValue - lv ? ulong.MaxValue - _EquipData.WeaponParameter.Lv : lv;
@@ -131,7 +131,7 @@ namespace UnityGame.Core.UI
 					});
 
 			// チュートリアル中は武器強化を1回で完了できるようにする
-			observableDrag.OnObservableTap()
+			observablePointer.OnObservableTap()
 				.Where(_ => TutorialManager.IsTutorial)
 				.Where(_ => _WeaponNo == 98)
 				.Where(_ => _EquipData.WeaponParameter.Lv < 10)
@@ -142,17 +142,17 @@ namespace UnityGame.Core.UI
 						sound.PlaySe(SoundManager.Se.Decide);
 					});
 
-			observableDrag.OnObservablePointerUp()
+			observablePointer.OnObservablePointerUp()
 				.Subscribe(_ =>
 					{
 						longTapStartTime = null;
 					});
 
 			// A long press resets the count, so the balloon only follows repeated short taps.
-			observableDrag.OnObservableLong()
+			observablePointer.OnObservableLong()
 				.Subscribe(_ => _ShortTapCount = 0);
 
-			observableDrag.OnObservableShort()
+			observablePointer.OnObservableShort()
 				.Subscribe(_ =>
 					{
 						// The counter is static, so short taps on all slots add to one count;
@@ -214,10 +214,10 @@ namespace UnityGame.Core.UI
 			// サイズ調整.
 			var rtRarity = _ImageRarity.gameObject.GetRectTransform();
 			var rtSize = rtRarity.sizeDelta;
-			var ts = _ImageRarity.sprite.bounds.size;
+			var spriteSize = _ImageRarity.sprite.bounds.size;
 			// Keeps the sprite aspect ratio at the current height, e.g. a 4×1 sprite at height 20
 			// gets width 80.
-			rtSize.x = ts.x / ts.y * rtSize.y;
+			rtSize.x = spriteSize.x / spriteSize.y * rtSize.y;
 			rtRarity.sizeDelta = rtSize;
 		}
 
