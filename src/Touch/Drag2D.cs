@@ -18,14 +18,14 @@ namespace UnityGame.Touch
         {
             // True from a press that hit this object until the next release; gates the end event
             // so releases elsewhere after no hit are ignored.
-            var on = false;
+            var isDragging = false;
 
             var push = this.UpdateAsObservable ()
                 .Where (_ => Input.GetMouseButtonDown (0))
                 .Select (_ => Camera.main.ScreenPointToRay (Input.mousePosition))
                 .Select (ray => Physics2D.Raycast (ray.origin, ray.direction))
                 .Where (hit => hit.collider?.gameObject == this.gameObject)
-                .Do (_ => on = true)
+                .Do (_ => isDragging = true)
                 .Do (hit => _StreamDragStart.OnNext (hit.point))
                 ;
 
@@ -33,10 +33,10 @@ namespace UnityGame.Touch
             // even if the pointer left the collider.
             var up = this.UpdateAsObservable()
                 .Where(_ => Input.GetMouseButtonUp(0))
-                .Where (_ => on)
+                .Where (_ => isDragging)
                 .Select(_ => (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition))
                 .Do(pos => _StreamDragEnd.OnNext(pos))
-                .Do(_ => { on = false; })
+                .Do(_ => { isDragging = false; })
                 .Select(_ => true);
 
             // Emits every held frame between push and up; the repeat resubscribes after each up so

@@ -18,19 +18,19 @@ namespace UnityGame.Touch
         {
             // Set on the first touch's Began and cleared on its Ended, so an end is only reported
             // after a start.
-            var on = false;
+            var isDragging = false;
 
             // No collider test: any touch anywhere on screen starts a drag.
             var push = this.UpdateAsObservable()
                 .Where(_ => IsTouchEvent(TouchPhase.Began))
-                .Do(_ => on = true)
-                .Do(hit => _StreamDragStart.OnNext(Camera.main.ScreenToWorldPoint(GetTouchPosition())));
+                .Do(_ => isDragging = true)
+                .Do(_ => _StreamDragStart.OnNext(Camera.main.ScreenToWorldPoint(GetTouchPosition())));
 
             var up = this.UpdateAsObservable()
                 .Where(_ => IsTouchEvent(TouchPhase.Ended))
-                .Where(_ => on)
-                .Do(pos => _StreamDragEnd.OnNext(Camera.main.ScreenToWorldPoint(GetTouchPosition())))
-                .Do(_ => { on = false; })
+                .Where(_ => isDragging)
+                .Do(_ => _StreamDragEnd.OnNext(Camera.main.ScreenToWorldPoint(GetTouchPosition())))
+                .Do(_ => { isDragging = false; })
                 .Select(_ => true);
             // Only Moved frames of the first touch are emitted; stationary frames produce nothing.
             this.UpdateAsObservable()
@@ -38,7 +38,7 @@ namespace UnityGame.Touch
                 .SkipUntil(push)
                 .TakeUntil(up)
                 .RepeatUntilDestroy(this)
-                .Do(pos => _StreamDrag.OnNext(Camera.main.ScreenToWorldPoint(GetTouchPosition())))
+                .Do(_ => _StreamDrag.OnNext(Camera.main.ScreenToWorldPoint(GetTouchPosition())))
                 .Subscribe()
                 .AddTo(this.gameObject);
         }
