@@ -36,7 +36,7 @@ namespace UnityGame.Touch
 		void Update()
 		{
 			//押している最中ならシーケンス終了時に通知可能にする
-			if (_RaiseTime != null && _RaiseTime != null && _RaiseTime <= Time.realtimeSinceStartup)
+			if (_RaiseTime != null && _RaiseTime <= Time.realtimeSinceStartup)
 			{
 				// Marks that at least one long event fired, so the release is not also reported as
 				// a short tap.
