@@ -34,10 +34,10 @@ namespace UnityGame.Utility
 				SetupPos();
 			}
 
-			var cameraShake = GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<IObservablePropFloat>();
+			var cameraZoom = GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<IObservablePropFloat>();
 			// The camera can move, so the bounds are recomputed on every emitted value; the
 			// subscription ends with this object.
-			cameraShake?.OnStreamPropFloat()
+			cameraZoom?.OnStreamPropFloat()
 				.Subscribe(_ => SetupPos())
 				.AddTo(gameObject);
 
