@@ -7,7 +7,7 @@ namespace UnityGame.Utility
 	/// </summary>
 	public class ScrollUV : MonoBehaviour
 	{
-		private const string MaterialName = "_MainTex";
+		private const string TextureName = "_MainTex";
 
 		private Material _Mat;
 		[SerializeField] private Vector2 _Speed = Vector2.zero;
@@ -38,11 +38,11 @@ namespace UnityGame.Utility
 		{
 			if (_IsActive)
 			{
-				Vector2 offset = _Mat.GetTextureOffset(MaterialName);
+				Vector2 offset = _Mat.GetTextureOffset(TextureName);
 				// Repeat wraps the offset into [0,1); for example, 0.95 + 0.1 becomes 0.05.
 				offset.x = Mathf.Repeat(offset.x + Time.deltaTime * _Speed.x, 1);
 				offset.y = Mathf.Repeat(offset.y + Time.deltaTime * _Speed.y, 1);
-				_Mat.SetTextureOffset(MaterialName, offset);
+				_Mat.SetTextureOffset(TextureName, offset);
 			}
 		}
 	}
