@@ -26,7 +26,7 @@ namespace UnityGame.Utility
 			int fontSize = text.fontSize;
 
 			// Empty, so a text already there at start is limited on the first frame too.
-			string tmpText = string.Empty;
+			string lastText = string.Empty;
 
 			// テキストの横幅 = コンポーネントの幅
 			gameObject.LateUpdateAsObservable()
@@ -43,13 +43,13 @@ namespace UnityGame.Utility
 			// 幅制限
 			gameObject.UpdateAsObservable()
 				.Where(_ => _IsLimitWidth)
-				.Where(x => !tmpText.Equals(text.text))
+				.Where(x => !lastText.Equals(text.text))
 				.Subscribe(_ =>
 				{
 					// This runs when the text differs from the last one seen. The size restarts
 					// from the original font size, then shrinks one step at a time until the width
 					// is under the limit or the size reaches 0.
-					tmpText = text.text;
+					lastText = text.text;
 
 					// フォントサイズは戻す
 					text.fontSize = fontSize;
