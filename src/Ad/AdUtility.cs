@@ -46,8 +46,7 @@ namespace UnityGame.Ad
 			// 1080 is the reference width. On a 720-wide screen, ScalingWidth(540) = (int)(0.667 *
 			// 540) = 360. The cast truncates toward zero.
 			var scale = Screen.width / 1080f;
-			var ret = (int)(scale * w);
-			return ret;
+			return (int)(scale * w);
 		}
 
 		/// <summary>
@@ -57,8 +56,7 @@ namespace UnityGame.Ad
 		{
 			// 1920 is the reference height. On a 2436-high screen, ScalingHeight(540) = 685.
 			var scale = Screen.height / 1920f;
-			var ret = (int)(scale * h);
-			return ret;
+			return (int)(scale * h);
 		}
 
 		/// <summary>
@@ -66,8 +64,7 @@ namespace UnityGame.Ad
 		/// </summary>
 		public static int GetNativeWidth()
 		{
-			var ret = (int)(Screen.width / GetDensity());
-			return ret;
+			return (int)(Screen.width / GetDensity());
 		}
 
 		/// <summary>
@@ -75,8 +72,7 @@ namespace UnityGame.Ad
 		/// </summary>
 		public static int GetNativeHeight()
 		{
-			var ret = (int)(Screen.height / GetDensity());
-			return ret;
+			return (int)(Screen.height / GetDensity());
 		}
 
 		/// <summary>
