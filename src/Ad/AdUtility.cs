@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityGame.Core;
+using Resolution = UnityGame.Utility.Resolution;
 
 namespace UnityGame.Ad
 {
@@ -45,7 +46,7 @@ namespace UnityGame.Ad
 		{
 			// 1080 is the reference width. On a 720-wide screen, ScalingWidth(540) = (int)(0.667 *
 			// 540) = 360. The cast truncates toward zero.
-			var scale = Screen.width / 1080f;
+			var scale = Screen.width / Resolution.ScreenW;
 			return (int)(scale * w);
 		}
 
@@ -55,7 +56,7 @@ namespace UnityGame.Ad
 		public static int ScalingHeight(int h)
 		{
 			// 1920 is the reference height. On a 2436-high screen, ScalingHeight(540) = 685.
-			var scale = Screen.height / 1920f;
+			var scale = Screen.height / Resolution.ScreenH;
 			return (int)(scale * h);
 		}
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityGame.Core;
 using UnityEngine.UI;
 using UniRx;
+using Resolution = UnityGame.Utility.Resolution;
 
 namespace UnityGame.Develop
 {
@@ -170,7 +171,7 @@ namespace UnityGame.Develop
 
             // Layout is written for a 1080x1920 screen and scaled to the real one; on 540x960
             // every coordinate halves.
-            GUIUtility.ScaleAroundPivot(new Vector2(Screen.width / 1080f, Screen.height / 1920f), Vector2.zero);
+            GUIUtility.ScaleAroundPivot(new Vector2(Screen.width / Resolution.ScreenW, Screen.height / Resolution.ScreenH), Vector2.zero);
 
             GUIStyleState style = new GUIStyleState();
             GUIStyle styleGUI = new GUIStyle();
