@@ -55,7 +55,6 @@ namespace UnityGame.Ad
 			if (null == _Instance) return;
 			// No new request is made while a video is already loaded.
 			if (_Instance._IsLoaded) return;
-			if (null == _Instance) return;
 
 			_Instance.Load();
 		}
