@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityGame.Core;
+using Resolution = UnityGame.Utility.Resolution;
 
 namespace UnityGame.Ad
 {
@@ -45,9 +46,8 @@ namespace UnityGame.Ad
 		{
 			// 1080 is the reference width. On a 720-wide screen, ScalingWidth(540) = (int)(0.667 *
 			// 540) = 360. The cast truncates toward zero.
-			var scale = Screen.width / 1080f;
-			var ret = (int)(scale * w);
-			return ret;
+			var scale = Screen.width / Resolution.ScreenW;
+			return (int)(scale * w);
 		}
 
 		/// <summary>
@@ -56,9 +56,8 @@ namespace UnityGame.Ad
 		public static int ScalingHeight(int h)
 		{
 			// 1920 is the reference height. On a 2436-high screen, ScalingHeight(540) = 685.
-			var scale = Screen.height / 1920f;
-			var ret = (int)(scale * h);
-			return ret;
+			var scale = Screen.height / Resolution.ScreenH;
+			return (int)(scale * h);
 		}
 
 		/// <summary>
@@ -66,8 +65,7 @@ namespace UnityGame.Ad
 		/// </summary>
 		public static int GetNativeWidth()
 		{
-			var ret = (int)(Screen.width / GetDensity());
-			return ret;
+			return (int)(Screen.width / GetDensity());
 		}
 
 		/// <summary>
@@ -75,8 +73,7 @@ namespace UnityGame.Ad
 		/// </summary>
 		public static int GetNativeHeight()
 		{
-			var ret = (int)(Screen.height / GetDensity());
-			return ret;
+			return (int)(Screen.height / GetDensity());
 		}
 
 		/// <summary>

@@ -41,12 +41,12 @@ namespace UnityGame.App
 
 			// 武器のデーターは半角スペースで分割される
 			// 前半と後部に分ける
-			int n = param.Weapon.WeaponName.IndexOf(" ");
+			int spaceIndex = param.Weapon.WeaponName.IndexOf(" ");
 			// Splits at the first space only, so "A B C" gives Name1 "A" and Name2 "B C". With no
 			// space, Name2 stays unset.
-			if (n >= 0){
-				param.Name1 = param.Weapon.WeaponName.Substring(0, n);
-				param.Name2 = param.Weapon.WeaponName.Substring(n+1);
+			if (spaceIndex >= 0){
+				param.Name1 = param.Weapon.WeaponName.Substring(0, spaceIndex);
+				param.Name2 = param.Weapon.WeaponName.Substring(spaceIndex+1);
 
 			}else{
 				param.Name1 = param.Weapon.WeaponName;
@@ -62,10 +62,10 @@ namespace UnityGame.App
 		CustomInteger GetDamage(ulong lv, DamageRatioType ratio)
 		{
 			CustomInteger lvPow2 = CustomInteger.Pow(lv, 2);
-			float n1 = _DataWeaponBasic.DamageRatio[(int)ratio];
-			int n2 = _DataWeaponBasic.Damage;
-			float n3 = _DataWeaponBasic.DamageRatioSub[(int)ratio];
-			return lvPow2 * n1 - (lvPow2 * n3) + n2;
+			float damageRatio = _DataWeaponBasic.DamageRatio[(int)ratio];
+			int baseDamage = _DataWeaponBasic.Damage;
+			float damageRatioSub = _DataWeaponBasic.DamageRatioSub[(int)ratio];
+			return lvPow2 * damageRatio - (lvPow2 * damageRatioSub) + baseDamage;
 		}
 
 		/// <summary>
@@ -73,8 +73,8 @@ namespace UnityGame.App
 		/// </summary>
 		CustomInteger GetNextDamage(WeaponParameter param){
 			
-			CustomInteger n1 = GetDamage(param.Lv + 1 , param.Weapon.DamageRatio);
-			return n1 - GetDamage(param.Lv , param.Weapon.DamageRatio);
+			CustomInteger nextLvDamage = GetDamage(param.Lv + 1 , param.Weapon.DamageRatio);
+			return nextLvDamage - GetDamage(param.Lv , param.Weapon.DamageRatio);
 		}
 
 
@@ -126,7 +126,7 @@ namespace UnityGame.App
 
 		/// <summary>
 		/// Sums GetNextCost over levels lv..lv+add−1 using the sum-of-squares closed form, as
-		/// func(v1) − func(lv−1). For example, lv 2, add 3, ratio 1 and init 0 give 4 + 9 + 16 =
+		/// costUpTo(v1) − costUpTo(lv−1). For example, lv 2, add 3, ratio 1 and init 0 give 4 + 9 + 16 =
 		/// 29.
 		/// </summary>
 		public static CustomInteger GetCostSum(ulong lv, ref ulong add, CustomInteger limitcoin)
@@ -135,14 +135,14 @@ namespace UnityGame.App
 			CustomInteger v0 = CustomInteger.Max(lv0 - 1, 0);
 			CustomInteger v1 = lv0 + add - 1;
 
-			Func<CustomInteger, CustomInteger> func = (CustomInteger n) => {
-				CustomInteger tmp = n*(n+1)*(2*n+1)/6;
-				tmp = tmp * Singleton<WeaponManager>.Instance._DataWeaponBasic.CostRatio +  n * Singleton<WeaponManager>.Instance._DataWeaponBasic.CostInitValue;
-				return tmp;
+			Func<CustomInteger, CustomInteger> costUpTo = (CustomInteger n) => {
+				CustomInteger cost = n*(n+1)*(2*n+1)/6;
+				cost = cost * Singleton<WeaponManager>.Instance._DataWeaponBasic.CostRatio +  n * Singleton<WeaponManager>.Instance._DataWeaponBasic.CostInitValue;
+				return cost;
 			};
 
-			CustomInteger cost0 = func(v0);
-			CustomInteger cost1 = func(v1);
+			CustomInteger cost0 = costUpTo(v0);
+			CustomInteger cost1 = costUpTo(v1);
 
 			CustomInteger sum = CustomInteger.Max(cost1 - cost0, 0);
 
@@ -155,7 +155,7 @@ namespace UnityGame.App
 				{
 					add = (add / 10);
 					add = (add == 0 ? 1 : add);
-					cost1 = func(lv0 + add - 1);
+					cost1 = costUpTo(lv0 + add - 1);
 					sum = CustomInteger.Max(cost1 - cost0, 0);
 
 					if (sum <= limitcoin)
