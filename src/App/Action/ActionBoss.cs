@@ -107,7 +107,7 @@ namespace UnityGame.App.Action
 			// The first search is of direct children named Body, then a wider search. Without
 			// either, the effects centre on the boss itself.
 			var parent = transform.Find("Body")?.gameObject;
-			parent = parent ?? GameObjectExtension.FindObject(gameObject, "Body");
+			parent = parent ?? gameObject.FindObject("Body");
 			for(int i = 1; i <= 10; ++i)
 			{
                 // Range with ints excludes the top value, so each offset falls between -2 and 1.5

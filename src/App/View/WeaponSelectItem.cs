@@ -136,13 +136,13 @@ namespace UnityGame.App.View
 			_ImageRarity.sprite  =UIManager.Instance.GetRaritySprite(_Parameter.Weapon.Rarity);
 
 			// レア度の大きさを調整する
-			RectTransform _rt=_ImageRarity.gameObject.GetRectTransform();
-			Vector2       size=_rt.sizeDelta;
+			RectTransform rect=_ImageRarity.gameObject.GetRectTransform();
+			Vector2       size=rect.sizeDelta;
 			Vector3       spriteSize=_ImageRarity.sprite.bounds.size;
 			// Keeps the sprite's aspect ratio at the current height, e.g. a 2x1 sprite at height
 			// 40 gives width 80.
 			size.x=spriteSize.x / spriteSize.y * size.y;
-			_rt.sizeDelta = size;
+			rect.sizeDelta = size;
 
 			if(_ImageShellType!=null)
 			{
@@ -166,11 +166,11 @@ namespace UnityGame.App.View
                 // The shell prefab name is read from its sixth character on and must parse as an
                 // integer, or int.Parse throws.
                 int                        shellNo=int.Parse(_Parameter.Weapon.PrefabShell.name.Substring(5));
-                SpriteShell _spriteShell = _SpriteShell.Where(s => s.No == shellNo).FirstOrDefault();
+                SpriteShell spriteShell = _SpriteShell.Where(s => s.No == shellNo).FirstOrDefault();
 
-                if(_spriteShell != null)
+                if(spriteShell != null)
                 {
-                    _ImageOrbit[index].sprite = _spriteShell.Sprite;
+                    _ImageOrbit[index].sprite = spriteShell.Sprite;
                 }
             });
 		}
@@ -182,8 +182,8 @@ namespace UnityGame.App.View
 		/// <summary>アニメーションを再生</summary>
 		public void SetAnimation(string trigger)
 		{
-			Animator _anim=GetComponent<Animator>();
-			_anim.SetTrigger(trigger);
+			Animator anim=GetComponent<Animator>();
+			anim.SetTrigger(trigger);
 		}
 	}
 }
