@@ -13,7 +13,7 @@ namespace UnityGame.App
         [SerializeField] private Vector2 _ScrollSlow = Vector2.zero;
         [Range(0, 1f), SerializeField] private float _Alpha = 1f;
 
-        private const string MaterialName = "_MainTex";
+        private const string TextureName = "_MainTex";
 
         private Material _Mat;
         private Vector2 _ScrollSpeed;
