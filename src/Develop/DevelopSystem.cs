@@ -86,7 +86,7 @@ namespace UnityGame.Develop
         /// </summary>
         public bool IsOn(DevelopSystem.ContentId id)
         {
-            return (_DebugSetting[(int)id].Value == 0) ? false : true;
+            return _DebugSetting[(int)id].Value != 0;
         }
 
         public int GetValue(DevelopSystem.ContentId id)
